@@ -1,0 +1,36 @@
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace SolvoRo.WindowsForms.Fundament.Kontrolki
+{
+    public sealed class Menu : MenuStrip
+    {
+        #region Konstruktor
+
+        public Menu()
+        {
+            base.Text = String.Empty;
+        }
+
+        #endregion
+
+        #region Właściwości
+
+        /// <summary>
+        /// Only the getter is overridden, so the inherited setter still works in code. The
+        /// attributes stop the designer editing or saving it.
+        /// </summary>
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        [ReadOnly(true)]
+        public override String Text
+        {
+            get
+            {
+                return (base.Text);
+            }
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,44 @@
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace SolvoRo.WindowsForms.Fundament.Kontrolki
+{
+	public sealed class PrzyciskAnuluj : Przycisk
+	{
+		public PrzyciskAnuluj() : base()
+		{
+			// Cancel makes a click close a modal form with DialogResult.Cancel.
+			this.DialogResult = DialogResult.Cancel;
+			this.Text = "Anuluj";
+		}
+
+		[DefaultValue(DialogResult.Cancel)]
+		public override DialogResult DialogResult
+		{
+			get
+			{
+				return base.DialogResult;
+			}
+			set
+			{
+				base.DialogResult = value;
+			}
+		}
+
+		/// <summary>
+		/// Text is not serialized by the designer, so the constructor's caption always applies.
+		/// </summary>
+		[DefaultValue("Anuluj"), ReadOnly(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public override string Text
+		{
+			get
+			{
+				return base.Text;
+			}
+			set
+			{
+				base.Text = value;
+			}
+		}
+	}
+}

@@ -1,0 +1,27 @@
+using System.ComponentModel;
+
+namespace SolvoRo.WindowsForms.Fundament.Kontrolki
+{
+	public sealed class PrzyciskUsun : Przycisk
+	{
+		public PrzyciskUsun()
+			: base()
+		{
+			// No DialogResult is set, so a click does not close the form.
+			this.Text = "Usuń";
+		}
+
+		[DefaultValue("Usuń"), ReadOnly(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public override string Text
+		{
+			get
+			{
+				return base.Text;
+			}
+			set
+			{
+				base.Text = value;
+			}
+		}
+	}
+}

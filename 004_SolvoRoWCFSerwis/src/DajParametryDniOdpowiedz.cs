@@ -1,0 +1,11 @@
+using System.Runtime.Serialization;
+
+namespace SolvoRo.WCF.Serwis
+{
+    [DataContract]
+    public class DajParametryDniOdpowiedz : Odpowiedz
+    {
+        [DataMember]
+        public ParametryDni Rezultat { get; set; } = new ParametryDni();
+    }
+}

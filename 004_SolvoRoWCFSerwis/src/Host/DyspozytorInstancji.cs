@@ -1,0 +1,37 @@
+using SolvoRo.WCF.Interface;
+using System.ServiceModel;
+using System.ServiceModel.Dispatcher;
+
+namespace SolvoRo.WCF.Serwis.Host
+{
+    /// <summary>
+    /// WCF calls this provider to obtain a service object; every call returns a new Serwis built
+    /// from the one shared settings object.
+    /// </summary>
+    public class DyspozytorInstancji : IInstanceProvider
+    {
+        private ParametryUslugi _parametry;
+        public DyspozytorInstancji(ParametryUslugi pParametry)
+        {
+            _parametry = pParametry;
+        }
+        public object GetInstance(InstanceContext instanceContext, System.ServiceModel.Channels.Message message)
+        {
+            Serwis serwis = new Serwis(_parametry);
+            return serwis;
+        }
+        public object GetInstance(InstanceContext instanceContext)
+        {
+            Serwis serwis = new Serwis(_parametry);
+            return serwis;
+        }
+        /// <summary>
+        /// Nothing is released here, so disposing of the instance is left to WCF and the garbage
+        /// collector.
+        /// </summary>
+        public void ReleaseInstance(InstanceContext instanceContext, object instance)
+        {
+            ;
+        }
+    }
+}

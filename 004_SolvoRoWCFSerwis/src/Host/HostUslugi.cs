@@ -1,0 +1,111 @@
+using System;
+using System.ServiceModel;
+using System.ServiceModel.Description;
+using PlatanSystem;
+using SolvoRo.Fundament;
+
+namespace SolvoRo.WCF.Serwis.Host
+{
+	/// <summary>
+	/// Host for Serwis. It adds HTTP metadata, a basic HTTP endpoint and the instance provider from
+	/// ZachowanieUslugi. It will not open unless all three connection strings are set and each
+	/// database passes a test connection.
+	/// </summary>
+	public sealed class HostUslugi : ServiceHost
+	{
+		#region Zmienne prywatne
+
+		private ParametryUslugi _parametryUslugi = ParametryUslugi.Domyslne;
+
+		#endregion
+		#region Konstruktory
+
+		/// <summary>
+		/// A null pParametryUslugi throws in the base constructor call, before this body runs.
+		/// </summary>
+		public HostUslugi(ParametryUslugi pParametryUslugi)
+			: base(typeof(Serwis), new Uri(pParametryUslugi.Adres))
+		{
+			_parametryUslugi = pParametryUslugi;
+
+			ServiceMetadataBehavior zachowanieMetadanych = Description.Behaviors.Find<ServiceMetadataBehavior>();
+			if (zachowanieMetadanych == null)
+			{
+				zachowanieMetadanych = new ServiceMetadataBehavior();
+				Description.Behaviors.Add(zachowanieMetadanych);
+			}
+
+			zachowanieMetadanych.HttpGetEnabled = true;
+
+			ServiceDebugBehavior debugowanieUslugi = this.Description.Behaviors.Find<ServiceDebugBehavior>();
+			if (debugowanieUslugi == null)
+			{
+				debugowanieUslugi = new ServiceDebugBehavior();
+				Description.Behaviors.Add(debugowanieUslugi);
+			}
+			debugowanieUslugi.IncludeExceptionDetailInFaults = true;
+
+      // ZachowanieUslugi is added only if no behaviour of that type is already present.
+      ZachowanieUslugi zachowanieUslugi = this.Description.Behaviors.Find<ZachowanieUslugi>();
+      if (zachowanieUslugi == null)
+      {
+        Description.Behaviors.Add(new ZachowanieUslugi(_parametryUslugi));
+      }
+
+			// The "mex" address is relative to the base address taken from Adres.
+			AddServiceEndpoint(ServiceMetadataBehavior.MexContractName, MetadataExchangeBindings.CreateMexHttpBinding(), "mex");
+
+			BasicHttpBinding podstawowyBinding = new BasicHttpBinding();
+
+			ServiceEndpoint koncowkaUslugi = AddServiceEndpoint(typeof(ISerwis), podstawowyBinding, pParametryUslugi.Adres);
+		}
+
+		#endregion
+		#region Metody publiczne
+
+		/// <summary>
+		/// Checks run in the order Globe, Komax 2.0, reports. The first failure throws
+		/// InvalidOperationException, base.OnOpening is never reached and the host stays closed.
+		/// Any test exception message is appended in parentheses.
+		/// </summary>
+		protected override void OnOpening()
+		{
+			if (string.IsNullOrWhiteSpace(_parametryUslugi.StringPolaczeniaGlobe))
+			{
+				throw new InvalidOperationException("Nie określono stringu połączenia z bazą danych Globe");
+			}
+
+			Exception e;
+			if (!MSSQL.TestujPolaczenie(_parametryUslugi.StringPolaczeniaGlobe, out e))
+			{
+				throw new InvalidOperationException("Nie można połączyć z bazą danych Globe" + (e != null ? " (" + e.Message + ")" : string.Empty));
+			}
+
+			if (string.IsNullOrWhiteSpace(_parametryUslugi.StringPolaczeniaKomax))
+			{
+				throw new InvalidOperationException("Nie określono stringu połączenia z bazą danych Komax 2.0");
+			}
+
+			Exception e1;
+			if (!MSSQL.TestujPolaczenie(_parametryUslugi.StringPolaczeniaKomax, out e1))
+			{
+				throw new InvalidOperationException("Nie można połączyć z bazą danych Komax 2.0" + (e1 != null ? " (" + e1.Message + ")" : string.Empty));
+			}
+
+			if (string.IsNullOrWhiteSpace(_parametryUslugi.StringPolaczeniaRaportow))
+			{
+				throw new InvalidOperationException("Nie określono stringu połączenia z bazą danych raportów");
+			}
+
+			Exception e2;
+			if (!MSSQL.TestujPolaczenie(_parametryUslugi.StringPolaczeniaRaportow, out e2))
+			{
+				throw new InvalidOperationException("Nie można połączyć z bazą danych raportów" + (e2 != null ? " (" + e2.Message + ")" : string.Empty));
+			}
+
+			base.OnOpening();
+		}
+
+		#endregion
+	}
+}
