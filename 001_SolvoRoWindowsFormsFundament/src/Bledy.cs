@@ -123,7 +123,7 @@ public static class Bledy
 				using (StreamWriter pisarz = new StreamWriter(plik, true, Encoding.Default))
 				{
 					await pisarz.WriteLineAsync(string.Empty.PadLeft(100, '*'));
-					await pisarz.WriteLineAsync(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.dd"));
+					await pisarz.WriteLineAsync(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.ff"));
 					await pisarz.WriteLineAsync(e.DajTresc(true, true));
 					await pisarz.FlushAsync();
 					pisarz.Close();

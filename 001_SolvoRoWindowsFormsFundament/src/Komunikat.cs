@@ -110,13 +110,14 @@ public sealed partial class Komunikat : IKlonowalny<Komunikat>
 	}
 
 	/// <summary>
-	/// Opis. Pobierz.
+	/// Opis. Pobierz lub ustaw.
 	/// </summary>
 	/// <returns>Opis.</returns>
 	[DataMember]
 	public string Opis
 	{
 		get => this._opis;
+		set => this._opis = value ?? string.Empty;
 	}
 
 	/// <summary>
@@ -155,22 +156,24 @@ public sealed partial class Komunikat : IKlonowalny<Komunikat>
 	}
 
 	/// <summary>
-	/// Tytuł. Pobierz.
+	/// Tytuł. Pobierz lub ustaw.
 	/// </summary>
 	/// <returns>Tytuł.</returns>
 	[DataMember]
 	public string Tytul
 	{
 		get => this._tytul;
+		set => this._tytul = value ?? string.Empty;
 	}
 
 	/// <summary>
-	/// Właściwość. Pobierz.
+	/// Właściwość. Pobierz lub ustaw.
 	/// </summary>
 	/// <returns>Właściwość.</returns>
 	[DataMember]
 	public string Wlasciwosc
 	{
 		get => this._wlasciwosc;
+		set => this._wlasciwosc = value ?? string.Empty;
 	}
 }

@@ -77,5 +77,61 @@ namespace SolvoRo.WindowsForms.Fundament
         Sukces = 3,
 
 
+        /// <summary>
+        /// Wyraża pozytywny stan pustej kolekcji komunikatów (brak zastrzeżeń).
+        /// </summary>
+        [EnumMember]
+        Prawda = 5,
+
+
+        /// <summary>
+        /// Wyraża potwierdzenie wykonania operacji.
+        /// </summary>
+        [EnumMember]
+        Potwierdzenie = 6,
+
+
+        /// <summary>
+        /// Wyraża ostrzeżenie o pominięciu danych, które nie przerywa operacji.
+        /// </summary>
+        [EnumMember]
+        Ostrzezenie = 7,
+
+
+        /// <summary>
+        /// Wyraża istotny problem, który blokuje zapis danych.
+        /// </summary>
+        [EnumMember]
+        Wazne = -5,
+
+
+        /// <summary>
+        /// Wyraża błąd danych przetwarzanej pozycji.
+        /// </summary>
+        [EnumMember]
+        Błąd = -6,
+
+
+        /// <summary>
+        /// Wyraża błędy sprawdzenia poprawności obiektu.
+        /// </summary>
+        [EnumMember]
+        Bledy = -7,
+
+
+        /// <summary>
+        /// Wyraża brak uprawnień do wykonania operacji.
+        /// </summary>
+        [EnumMember]
+        BladDostepu = -8,
+
+
+        /// <summary>
+        /// Wyraża przerwanie operacji przed jej ukończeniem.
+        /// </summary>
+        [EnumMember]
+        Przerwanie = -9,
+
+
     }
 }

@@ -6,7 +6,7 @@ using System.Text;
 
 namespace SolvoRo.Fundament
 {
-    public static class RozszerzeniaCSharp
+    public static partial class RozszerzeniaCSharp
     {
         #region StringGodzin
         /// <summary>
@@ -314,6 +314,10 @@ namespace SolvoRo.Fundament
                     break;
                 case TraktowaniaZnakow.DuzeLitery:
                     pString = pString.ToUpper();
+                    break;
+                case TraktowaniaZnakow.ZapietyDoDługości:
+                    if (pMaksymalnaDlugosc.HasValue)
+                        pString = pString.PadRight(pMaksymalnaDlugosc.Value);
                     break;
                 case TraktowaniaZnakow.Normalne:
                 // Any undefined enum value falls through here and leaves the case unchanged.

@@ -12,6 +12,10 @@ namespace SolvoRo.Fundament
         /// <summary>
         /// Wszystkie znaki zapisanie normalnie - czyli taki sposób w jaki są wpisane
         /// </summary>
-        Normalne = 0
+        Normalne = 0,
+        /// <summary>
+        /// Znaki zapisane normalnie, dopełnione spacjami lub przycięte do zadanej długości
+        /// </summary>
+        ZapietyDoDługości = 2
     }
 }

@@ -12,7 +12,7 @@ using System.Text;
 /// <summary>
 /// Klasa z Extensions.
 /// </summary>
-public static class RozszerzeniaCSharp
+public static partial class RozszerzeniaCSharp
 {
 	/// <summary>
 	/// Sprawdź datę pod kątem wartości minimalnej i maksymalnej z bazy danych Microsoft SQL Server.
@@ -585,5 +585,17 @@ public static class RozszerzeniaCSharp
 		{
 			throw new InvalidCastException("Nie można skonwertować wartości na Int32");
 		}
+	}
+
+	/// <summary>
+	/// Daj wartość string z obiektu bazy danych; null i DBNull dają string.Empty.
+	/// </summary>
+	/// <param name="pObiekt">Wartość odczytana z bazy danych.</param>
+	public static string DajDBString(this object pObiekt)
+	{
+		if (pObiekt == null || pObiekt == DBNull.Value)
+			return string.Empty;
+
+		return Convert.ToString(pObiekt, CultureInfo.InvariantCulture);
 	}
 }

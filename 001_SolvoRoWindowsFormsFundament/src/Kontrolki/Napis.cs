@@ -1,0 +1,15 @@
+using System.Windows.Forms;
+
+namespace SolvoRo.WindowsForms.Fundament.Kontrolki
+{
+    /// <summary>
+    /// Napis (etykieta) biblioteki.
+    /// </summary>
+    public class Napis : Label
+    {
+    }
+}
+
+namespace SolvoRo.WindowsForms.Kontrolki
+{
+}
