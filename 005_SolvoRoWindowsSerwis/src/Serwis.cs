@@ -10,6 +10,8 @@ using System.Threading;
 using SolvoRo.WCF.Host;
 using SolvoRo.WCF.Serwis;
 using SolvoRo.WindowsForms.Fundament;
+using Bledy = SolvoRo.WCF.Host.Bledy;
+using ParametryWykonania = SolvoRo.WCF.Host.ParametryWykonania;
 
 namespace SolvoRo.Windows.Serwis
 {

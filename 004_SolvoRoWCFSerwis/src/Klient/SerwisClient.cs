@@ -1,5 +1,14 @@
 namespace SolvoRo.WindowsForms.Fundament.Serwis
 {
+    using SolvoRo.WCF.Serwis;
+    using SolvoRo.WCF.Serwis.RejestrGrafikow;
+    using SolvoRo.WCF.Serwis.RejestrKierownikow;
+    using SolvoRo.WCF.Serwis.RejestrKodow;
+    using SolvoRo.WCF.Serwis.RejestrNadgodzin;
+    using SolvoRo.WCF.Serwis.RejestrOdbic;
+    using SolvoRo.WCF.Serwis.RejestrPracownikow;
+    using SolvoRo.WCF.Serwis.RejestrZgloszen;
+
     [System.Diagnostics.DebuggerStepThrough()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public class SerwisClient : System.ServiceModel.ClientBase<ISerwis>, ISerwis
