@@ -2,7 +2,6 @@ using System.ServiceModel;
 using SolvoRo.Fundament;
 using SolvoRo.WCF.Fundament;
 using SolvoRo.WCF.Serwis.Host;
-using PlatanSystem;
 
 namespace SolvoRo.WCF.Serwis
 {

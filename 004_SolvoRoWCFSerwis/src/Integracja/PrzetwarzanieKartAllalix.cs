@@ -5,8 +5,6 @@ using System.Linq;
 using Platan.Fundament;
 using Platan.Fundament.RejestrInstancji;
 using Platan.PlatanSystem.RejestrCzasuPracy;
-using Platan.PlatanSystem.RCP2019;
-using Platan.PlatanSystem.Kadry.FunkcjonalnosciNaUzytkownika.ALLALIX.IntegracjaRCP;
 using Platan.PlatanSystem.Kadry.Nieobecnosci;
 using Platan.PlatanSystem.Kadry.RCPx.RejestrOdbicZegara;
 using Platan.PlatanSystem.Kadry.RCPx.RejestrOdbicZegara.Integracje;
@@ -71,7 +69,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
                         // catch and is reported as a message.
                         var idKonf = Guid.Parse(reader["IDKONF"].DajDBString());
                         var nazwa = reader["NAZWA"].ToString();
-                        var wartosc = reader["WARTOSC"].DajIntlDB();
+                        var wartosc = reader["WARTOSC"].DajDBInt();
 
                         if (idKonf == new Guid("41f8e7b7-cfdd-4fd3-a9c8-ff8f84d536d1"))
                             _tolerancjaNaWczesniejszePrzyjscieDoPracyWRCPx = wartosc;
@@ -134,7 +132,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
                             using (var reader = await polecenie.ExecuteReaderAsync())
                                 while (await reader.ReadAsync())
                                 {
-                                    var datRum = reader["DATRUM"].DajDateTimeNullableDB();
+                                    var datRum = reader["DATRUM"].DajDBDateTimeNullable();
                                     var sprRum = reader["SPRUM"].DajDBString();
 
                                     // A person with a termination date before the day and a
@@ -679,7 +677,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
                             using (var reader = await polecenie.ExecuteReaderAsync())
                                 while (await reader.ReadAsync())
                                 {
-                                    var datRum = reader["DATRUM"].DajDateTimeNullableDB();
+                                    var datRum = reader["DATRUM"].DajDBDateTimeNullable();
                                     var sprRum = reader["SPRUM"].DajDBString();
 
                                     if ((datRum.HasValue) && datRum.Value < pDzien && (!string.IsNullOrWhiteSpace(sprRum)))
@@ -961,7 +959,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
                             CzyAktualizowacERCP = true
                         };
 
-                        var komunikaty = MenadzerOdbic.Akceptuj(parametry, pParametryUslugi.StringPolaczeniaTalrorex, pParametryUslugi.StringPolaczeniaGlobe, pParametryUslugi.StringPolaczeniaRaportow);
+                        var komunikaty = MenadzerOdbic.Akceptuj(parametry, pParametryUslugi.StringPolaczeniaKomax, pParametryUslugi.StringPolaczeniaGlobe, pParametryUslugi.StringPolaczeniaRaportow);
 
                         // Each acceptance message gets the person and day line appended, so it can
                         // be identified in the combined list.

@@ -5,12 +5,6 @@ using System.Runtime.Serialization;
 using System.ServiceModel;
 using System.Windows.Forms;
 
-using PlatanSystem;
-using PlatanSystem.ObslugaXML;
-
-using PlatanFundament;
-using PlatanFundament.Wyjatki;
-
 using SolvoRo.Fundament;
 
 using FunForms = SolvoRo.WindowsForms.Fundament;
