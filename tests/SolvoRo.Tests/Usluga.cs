@@ -11,7 +11,7 @@ namespace SolvoRo.Tests
     /// </summary>
     public sealed class Usluga : IDisposable
     {
-        static int _nastepnyPort = 18790;
+        static int _nastepnyPort = int.Parse(Environment.GetEnvironmentVariable("SOLVORO_HTTP_PORT") ?? "18790");
 
         public ParametryUslugi Parametry { get; }
 

@@ -105,6 +105,17 @@ namespace SolvoRo.WCF.Serwis.Host
 			base.OnOpening();
 		}
 
+		/// <summary>
+		/// Mono's ServiceHost leaves an ambient transaction (Transaction.Current) on the thread that
+		/// opened it; later SqlConnections on that thread would enlist in it and their writes would
+		/// never commit. The opening thread gets no ambient transaction, as under .NET.
+		/// </summary>
+		protected override void OnOpened()
+		{
+			base.OnOpened();
+			System.Transactions.Transaction.Current = null;
+		}
+
 		#endregion
 	}
 }
