@@ -10,9 +10,9 @@ namespace SolvoRo.WCF.Serwis {
     public Komunikaty Komunikaty {
       get { return _komunikaty; }
       // Keeps this instance and passes value to ZastapKlonami, so the getter's reference never
-      // changes.
+      // changes. Deserialization skips field initialisers, so the instance may have to be made here.
       set {
-        _komunikaty.ZastapKlonami(value);
+        (_komunikaty ?? (_komunikaty = new Komunikaty())).ZastapKlonami(value);
       }
     }
   }
