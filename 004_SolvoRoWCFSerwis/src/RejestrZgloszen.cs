@@ -109,9 +109,9 @@ namespace SolvoRo.WCF.Serwis
 						using (var komenda = new SqlCommand(tekstKomendy, polaczenie))
 						{
 							komenda.Parameters.AddWithValue("MIN", Int32.MinValue);
-							// Only the date part of each bound is sent, and its time of day is
-							// dropped.
-							if (pParametry.DataDo.HasValue) komenda.Parameters.AddWithValue("DATADO", pParametry.DataDo.Value.Date);
+							// Only the date part of each bound counts; the upper bound is sent as the
+							// last datetime value of its day, so the whole last day is included.
+							if (pParametry.DataDo.HasValue) komenda.Parameters.AddWithValue("DATADO", pParametry.DataDo.Value.Date.AddDays(1).AddMilliseconds(-3));
 							if (pParametry.DataOd.HasValue) komenda.Parameters.AddWithValue("DATAOD", pParametry.DataOd.Value.Date);
 							if (pParametry.Gid.HasValue) komenda.Parameters.AddWithValue("GID", pParametry.Gid.Value);
 
