@@ -20,7 +20,9 @@ for _ in $(seq 1 120); do
 done
 
 runner=$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48" -name xunit.console.exe | head -1)
-mono "$runner" "tests/SolvoRo.Tests/bin/$config/net48/SolvoRo.Tests.dll" "$@" 2>&1 | tee "$out"
+# Some tests open WinForms windows: without a display they run under xvfb-run.
+ekran=(); [ -n "${DISPLAY:-}" ] || ekran=(xvfb-run -a)
+"${ekran[@]}" mono "$runner" "tests/SolvoRo.Tests/bin/$config/net48/SolvoRo.Tests.dll" "$@" 2>&1 | tee "$out"
 rc=${PIPESTATUS[0]}
 # One plain closing line: "N passed, N failed".
 awk '/Total:/ { gsub(",", ""); for (i = 1; i <= NF; i++) { if ($i == "Total:") t = $(i+1); if ($i == "Failed:") f = $(i+1); if ($i == "Errors:") e = $(i+1) } }

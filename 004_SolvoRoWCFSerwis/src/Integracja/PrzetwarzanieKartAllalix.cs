@@ -807,7 +807,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
 
                 foreach (var odbicie in pOdbicia)
                 {
-                    if (!odbicie.CzyAkcepracjaKierownika && !odbicie.CzyAkcepracjaAdministratora && !odbicie.CzyAkcepracjaKierownika)
+                    if (!odbicie.CzyAkcepracjaKierownika && !odbicie.CzyAkcepracjaAdministratora && !odbicie.CzyAkcepracjaKadr)
                     {
                         czyWszystkieZaakceptowane = false;
                         break;
