@@ -22,19 +22,13 @@ namespace SolvoRo.Tests
         public static string Raporty => Polaczenie("Raporty");
 
         /// <summary>Runs one statement; parameters are given as name, value pairs.</summary>
-        public static int Wykonaj(string pPolaczenie, string pSql, params object[] pNazwyIWartosci)
-        {
-            using (var polaczenie = new SqlConnection(pPolaczenie))
-            using (var polecenie = new SqlCommand(pSql, polaczenie))
-            {
-                for (int i = 0; i < pNazwyIWartosci.Length; i += 2)
-                    polecenie.Parameters.AddWithValue((string)pNazwyIWartosci[i], pNazwyIWartosci[i + 1] ?? DBNull.Value);
-                polaczenie.Open();
-                return polecenie.ExecuteNonQuery();
-            }
-        }
+        public static int Wykonaj(string pPolaczenie, string pSql, params object[] pNazwyIWartosci) =>
+            Polecenie(pPolaczenie, pSql, pNazwyIWartosci, p => p.ExecuteNonQuery());
 
-        public static object Skalar(string pPolaczenie, string pSql, params object[] pNazwyIWartosci)
+        public static object Skalar(string pPolaczenie, string pSql, params object[] pNazwyIWartosci) =>
+            Polecenie(pPolaczenie, pSql, pNazwyIWartosci, p => p.ExecuteScalar());
+
+        static T Polecenie<T>(string pPolaczenie, string pSql, object[] pNazwyIWartosci, Func<SqlCommand, T> pWykonaj)
         {
             using (var polaczenie = new SqlConnection(pPolaczenie))
             using (var polecenie = new SqlCommand(pSql, polaczenie))
@@ -42,7 +36,7 @@ namespace SolvoRo.Tests
                 for (int i = 0; i < pNazwyIWartosci.Length; i += 2)
                     polecenie.Parameters.AddWithValue((string)pNazwyIWartosci[i], pNazwyIWartosci[i + 1] ?? DBNull.Value);
                 polaczenie.Open();
-                return polecenie.ExecuteScalar();
+                return pWykonaj(polecenie);
             }
         }
     }
