@@ -570,8 +570,8 @@ namespace SolvoRo.WCF.Host
                 adres.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
                 adres.DataPropertyName = "Adres";
                 adres.HeaderText = "Adres nasłuchu";
-                adres.LinkBehavior = LinkBehavior.NeverUnderline;
                 _lista.Columns.Add(adres);
+                adres.LinkBehavior = LinkBehavior.NeverUnderline;
 
                 // Kolumna ze statusem uruchomienia usługi:
 
@@ -710,7 +710,7 @@ namespace SolvoRo.WCF.Host
                     {
                         // The selected row index doubles as the collection index here too. The
                         // entry is removed, then the file is rewritten.
-                        _kolekcja.RemoveAt(_lista.SelectedRows[0].Index);
+                        _zrodlo.RemoveAt(_lista.SelectedRows[0].Index);
                         _kolekcja.Zapisz(Aplikacja.PlikZapisuParametrowUslugi);
 
                         _zrodlo.ResetBindings(true);
