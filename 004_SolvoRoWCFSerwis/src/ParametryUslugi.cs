@@ -15,12 +15,15 @@ namespace SolvoRo.WCF.Serwis {
     public event PropertyChangedEventHandler PropertyChanged;
 
     /// <summary>
-    /// MemberwiseClone shares _host, the three alternative connection-string collections and the
-    /// PropertyChanged subscribers with the copy. Only Save is cloned, recursively down its own
-    /// Save chain.
+    /// MemberwiseClone shares _host and the PropertyChanged subscribers with the copy. The copy
+    /// gets its own three alternative connection-string collections, and Save is cloned,
+    /// recursively down its own Save chain.
     /// </summary>
     public object Clone() {
       var p=(ParametryUslugi)this.MemberwiseClone();
+      p._alternatywneStringiPolaczeniaKomax=new Collection<string>(new System.Collections.Generic.List<string>(_alternatywneStringiPolaczeniaKomax));
+      p._alternatywneStringiPolaczeniaGlobe=new Collection<string>(new System.Collections.Generic.List<string>(_alternatywneStringiPolaczeniaGlobe));
+      p._alternatywneStringiPolaczeniaRaportow=new Collection<string>(new System.Collections.Generic.List<string>(_alternatywneStringiPolaczeniaRaportow));
       p.Save=Save==null?null:Save.Klonuj();
       return p;
     }//------------------------------------------------------------------------------------------Clone

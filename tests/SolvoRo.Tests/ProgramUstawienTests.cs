@@ -73,11 +73,22 @@ namespace SolvoRo.Tests
         /// Takes the next step once its window is shown and free (no step of ours still runs in it,
         /// no close under way). The step runs posted, so the windows it opens get their own steps.
         /// A failing step, or a modal window left without a step for 20 s (an unexpected message),
-        /// closes every window, so Main returns and the test reports it.
+        /// stops the script: from then on each tick cancels or closes the topmost free window, so
+        /// Main returns and the test reports it.
         /// </summary>
         void Krok()
         {
             var otwarte = Application.OpenForms.Cast<Form>().Where(f => f.Visible).ToList();
+            if (_blad != null)
+            {
+                var wierzchnie = otwarte.LastOrDefault();
+                if (wierzchnie != null && !_zajete.Contains(wierzchnie))
+                {
+                    if (wierzchnie.Modal) wierzchnie.DialogResult = DialogResult.Cancel;
+                    else wierzchnie.Close();
+                }
+                return;
+            }
             var czekajace = otwarte.Where(f => f.Modal && !_zajete.Contains(f)).ToList();
             if (czekajace.Count > 0 && DateTime.Now - _ostatni > TimeSpan.FromSeconds(20))
                 Przerwij(new TimeoutException("no step for: " + string.Join("; ", czekajace.Select(f =>
@@ -101,9 +112,6 @@ namespace SolvoRo.Tests
         {
             _blad = _blad ?? pBlad;
             _kroki.Clear();
-            _ostatni = DateTime.MaxValue;
-            foreach (var f in Application.OpenForms.Cast<Form>().Reverse().ToList())
-                f.BeginInvoke((Action)(() => { if (f.Modal) f.DialogResult = DialogResult.Cancel; else f.Dispose(); }));
         }
 
         public static T Pole<T>(object pObiekt, string pNazwa)
@@ -328,7 +336,7 @@ namespace SolvoRo.Tests
         }
 
         [Fact]
-        public void AlternativeConnectionStringsAreAddedEditedAndDeletedAfterTheirTest()
+        public void AlternativeConnectionStringsAreAddedEditedAndDeletedAfterTheirTestCancelKeepsThem()
         {
             _plik.Zapisz(Usluga("Alfa", 1501));
             string zlySerwer = "127.0.0.1," + (PortHttp + 9);
@@ -343,12 +351,12 @@ namespace SolvoRo.Tests
             var program = new ProgramUstawien()
                 .Okno<OKolekcjaParametrowUslugi>(o =>
                 {
-                    Wybierz(o, 0);
-                    ProgramUstawien.Kliknij(o, "_edytujPrzycisk");
-                    zapisane.Add(_plik.Wpisy()[0]);
-                    Wybierz(o, 0);
-                    ProgramUstawien.Kliknij(o, "_edytujPrzycisk");
-                    zapisane.Add(_plik.Wpisy()[0]);
+                    for (int i = 0; i < 4; i++)
+                    {
+                        Wybierz(o, 0);
+                        ProgramUstawien.Kliknij(o, "_edytujPrzycisk");
+                        zapisane.Add(_plik.Wpisy()[0]);
+                    }
                     o.Close();
                 })
                 .Okno<OParametryUslugi>(d =>
@@ -379,13 +387,26 @@ namespace SolvoRo.Tests
                 {
                     Kliknij(d, "Usun");
                     wiersze.Add(ProgramUstawien.Pole<DataGridView>(d, "_alternatywneStringiPolaczenia").RowCount);
+                    ProgramUstawien.Kliknij(d, "_anulujPrzycisk");
+                })
+                .Okno<OParametryUslugi>(d =>
+                {
+                    wiersze.Add(ProgramUstawien.Pole<DataGridView>(d, "_alternatywneStringiPolaczenia").RowCount);
+                    ProgramUstawien.Kliknij(d, "_zapiszPrzycisk");
+                })
+                .Okno<OParametryUslugi>(d =>
+                {
+                    Kliknij(d, "Usun");
+                    wiersze.Add(ProgramUstawien.Pole<DataGridView>(d, "_alternatywneStringiPolaczenia").RowCount);
                     ProgramUstawien.Kliknij(d, "_zapiszPrzycisk");
                 });
             program.Uruchom();
 
             Assert.Single(program.Komunikaty);
             Assert.StartsWith("Nie można połączyć z bazą danych instancji Komax 2.0", program.Komunikaty[0]);
-            Assert.Equal(new[] { 1, 0 }, wiersze);
+            // Deleting a set and cancelling leaves it in the entry: the reopened dialog lists it
+            // and the next save keeps it; only a saved delete removes it.
+            Assert.Equal(new[] { 1, 0, 1, 0 }, wiersze);
             string[] Lista(XElement w, string pNazwa) => w.Element(pNazwa).Elements("string").Select(e => (string)e).ToArray();
             var komax = new SqlConnectionStringBuilder(Lista(zapisane[0], "AlternatywneStringiPolaczeniaKomax").Single());
             Assert.Equal("Zapasowe", komax.ApplicationName);
@@ -393,7 +414,11 @@ namespace SolvoRo.Tests
             Assert.Equal("Globe", new SqlConnectionStringBuilder(Lista(zapisane[0], "AlternatywneStringiPolaczeniaGlobe").Single()).InitialCatalog);
             Assert.Equal("Raporty", new SqlConnectionStringBuilder(Lista(zapisane[0], "AlternatywneStringiPolaczeniaRaportow").Single()).InitialCatalog);
             foreach (var lista in new[] { "AlternatywneStringiPolaczeniaKomax", "AlternatywneStringiPolaczeniaGlobe", "AlternatywneStringiPolaczeniaRaportow" })
-                Assert.Empty(Lista(zapisane[1], lista));
+            {
+                Assert.Equal(Lista(zapisane[0], lista), Lista(zapisane[1], lista));
+                Assert.Equal(Lista(zapisane[0], lista), Lista(zapisane[2], lista));
+                Assert.Empty(Lista(zapisane[3], lista));
+            }
         }
 
         [Fact]
