@@ -167,6 +167,8 @@ namespace SolvoRo.WCF.Serwis
         /// <param name="pZadanie">Zadanie usunięcia sesji</param>
         public void Wyloguj(TokenLogowania pToken, WylogujZadanie pZadanie)
         {
+            if (pToken.GidSesji != Guid.Empty)
+                new Sesja { Gid = pToken.GidSesji }.DELETE(_parametry.StringPolaczeniaKomax);
             if (_parametry.Save != null)
             {
                 _parametry.StringPolaczeniaGlobe = _parametry.Save.StringPolaczeniaGlobe;

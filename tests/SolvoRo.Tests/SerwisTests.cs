@@ -26,7 +26,7 @@ namespace SolvoRo.Tests
         }
 
         [Fact]
-        public void ZalogujWithCardThenWithSessionAndUnknownCardFails()
+        public void ZalogujWithCardThenWithSessionUnknownCardFailsAndWylogujEndsTheSession()
         {
             using (var klient = _usluga.Klient())
             {
@@ -43,6 +43,11 @@ namespace SolvoRo.Tests
 
                 Assert.Throws<FaultException<WyjatekPotrzebyPonownegoLogowania>>(() => klient.Zaloguj(new TokenLogowania { Karta = "NIEZNANA" }));
                 Assert.Throws<FaultException<WyjatekPotrzebyPonownegoLogowania>>(() => klient.Zaloguj(new TokenLogowania { GidSesji = Guid.NewGuid() }));
+
+                var token = new TokenLogowania { GidSesji = odpowiedz.GidSesji };
+                klient.Wyloguj(token, new WylogujZadanie());
+                Assert.Equal(0, Baza.Skalar(Baza.Komax, "SELECT COUNT(*) FROM K_RCP2016_SESJE WHERE GID = @G", "G", odpowiedz.GidSesji));
+                Assert.Throws<FaultException<WyjatekPotrzebyPonownegoLogowania>>(() => klient.DajKody(token, new DajKodyZadanie { Grupa = 138 }));
             }
         }
     
@@ -58,17 +63,6 @@ namespace SolvoRo.Tests
             Wiersz(4, 7, 7, 0, 0);
             Wiersz(2, 7, 16, 90, 30);
             Wiersz(1, 16, 16, 0, 0);
-        }
-
-        [Fact]
-        public void WylogujLeavesTheSessionUsable()
-        {
-            var token = _usluga.Zaloguj("KARTA602");
-            using (var klient = _usluga.Klient())
-            {
-                klient.Wyloguj(token, new WylogujZadanie());
-                Assert.Equal(602, klient.Zaloguj(token).Uzytkownik.NumerEwidencyjny);
-            }
         }
 
         [Fact]
