@@ -105,7 +105,8 @@ GO
 -- a LEFT JOIN), ParametryDniRozszerzenia.cs (direct casts: (string)IMIE, (string)NAZWISKO,
 -- (Guid)GID, (decimal)NREWID, hence NOT NULL and these exact types) and
 -- Integracja/PrzetwarzanieKartAllalix.cs (IMIE, NAZWISKO; DATRUM, SPRUM = termination date
--- 'yyyyMMdd' or '' and its reason); the user and employee lists still to be written read it too.
+-- 'yyyyMMdd' or '' and its reason); also Serwis.Sesje.cs (the session's user) and
+-- RejestrPracownikow/InformatorPracownikow.cs (the employee list).
 CREATE TABLE K_OSOBY (
     NREWID numeric(10,0) NOT NULL PRIMARY KEY,
     GID uniqueidentifier NOT NULL,
@@ -121,7 +122,7 @@ GO
 -- Read by 004 RejestrKierownikow/InformatorKierownikow.cs (NREWID, ZEWN_ROLA; ZEWN_ROLA must
 -- exist only here, it is unqualified in that query), Integracja/PrzetwarzanieKartAllalix.cs
 -- (ZEWN_KARTA, ZEWN_PROJEKT) and 003 OParametryUslugi.cs (ZEWN_KARTA, ZEWN_USER: card test);
--- the login still to be written (InicjujSesje) resolves cards and users here.
+-- the login (Serwis.Sesje.cs, InicjujSesje) resolves cards and users here.
 CREATE TABLE K_OSOBY1 (
     NREWID numeric(10,0) NOT NULL PRIMARY KEY,
     ZEWN_ROLA int NOT NULL DEFAULT 0,
@@ -167,7 +168,8 @@ GO
 
 -- Code lists: KODNUM = group (51 absences, 138 activities, 140 places, 141 sets), KODSYMB = code,
 -- TRESC = description. Read by 004 ParametryDniRozszerzenia.cs (group 51, LEFT JOIN on the
--- trimmed upper-case code) and by InformatorKodow still to be written (DajKody, DajOpisKodu).
+-- trimmed upper-case code) and by RejestrKodow/InformatorKodow.cs (DajKody for Serwis.DajKody and
+-- the absence list in Serwis.cs; DajOpisKodu for Odbicie's check of groups 138 and 140).
 CREATE TABLE K_BKODY (
     KODNUM int NOT NULL,
     KODSYMB varchar(10) NOT NULL,

@@ -4,9 +4,8 @@
 
 -- Drawings of a project: PROJEKT = project code (as in Globe PROJEKTY), RYSUNEK = drawing code
 -- (Odbicie.Rysunek, up to 50 characters), OPIS = description.
--- Read only by code still to be written: 004 InformatorKodow.DajOpisRysunku
--- (called at RejestrOdbic/Odbicie.cs:632 with the project and the drawing) and
--- DajKody for RodzajeKodow.Rysunki.
+-- Read only by 004 RejestrKodow/InformatorKodow.DajOpisRysunku, which Odbicie's check
+-- (RejestrOdbic/Odbicie.cs:632) calls with the project and the drawing. DajKody reads K_BKODY only.
 CREATE TABLE RYSUNKI (
     PROJEKT varchar(20) NOT NULL,
     RYSUNEK varchar(50) NOT NULL,

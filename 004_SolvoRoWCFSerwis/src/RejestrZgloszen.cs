@@ -83,8 +83,8 @@ namespace SolvoRo.WCF.Serwis
 					using (var polaczenie = new SqlConnection(pStringPolaczenia))
 					{
 						await polaczenie.OpenAsync(pToken);
-						// A set Gid takes precedence, and the date and status filters are then not
-						// applied.
+						// A set Gid takes precedence, and the date, archive and status filters are
+						// then not applied.
 						if (pParametry.Gid.HasValue)
 							tekstKomendy += " AND GID = @GID";
 						else
@@ -93,6 +93,8 @@ namespace SolvoRo.WCF.Serwis
 								tekstKomendy += " AND DATA <= @DATADO";
 							if (pParametry.DataOd.HasValue)
 								tekstKomendy += " AND DATA >= @DATAOD";
+							if (pParametry.CzyArchiwalne.HasValue)
+								tekstKomendy += " AND ARCHIWALNE = @ARCHIWALNE";
 							// Statuses are written into the text as invariant-culture integers. A
 							// null or empty array adds no status filter.
 							if (pParametry.Statusy != null && pParametry.Statusy.Length > 0)
@@ -114,6 +116,7 @@ namespace SolvoRo.WCF.Serwis
 							if (pParametry.DataDo.HasValue) komenda.Parameters.AddWithValue("DATADO", pParametry.DataDo.Value.Date.AddDays(1).AddMilliseconds(-3));
 							if (pParametry.DataOd.HasValue) komenda.Parameters.AddWithValue("DATAOD", pParametry.DataOd.Value.Date);
 							if (pParametry.Gid.HasValue) komenda.Parameters.AddWithValue("GID", pParametry.Gid.Value);
+							if (pParametry.CzyArchiwalne.HasValue) komenda.Parameters.AddWithValue("ARCHIWALNE", pParametry.CzyArchiwalne.Value);
 
 							using (var czytelnik = await komenda.ExecuteReaderAsync(pToken))
 							{

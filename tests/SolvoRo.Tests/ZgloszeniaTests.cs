@@ -75,26 +75,31 @@ namespace SolvoRo.Tests
         }
 
         [Fact]
-        public void DajZgloszeniaFiltersByStatusAndDateRangeNewestFirst()
+        public void DajZgloszeniaFiltersByStatusDateRangeAndArchiveNewestFirst()
         {
             Baza.Wykonaj(Baza.Komax, "DELETE FROM K_RCP2016_ZGLOSZENIA WHERE DATA >= @OD AND DATA < @DO", "OD", new DateTime(2031, 2, 1), "DO", new DateTime(2031, 4, 1));
             foreach (var (tytul, data, status) in new[] {
                 ("A", new DateTime(2031, 3, 1, 8, 0, 0), 0), ("B", new DateTime(2031, 3, 2, 16, 30, 0), 1),
                 ("C", new DateTime(2031, 3, 2, 9, 0, 0), 2), ("D", new DateTime(2031, 3, 3, 10, 0, 0), 0),
-                ("E", new DateTime(2031, 2, 28, 23, 0, 0), 0) })
-                Baza.Wykonaj(Baza.Komax, "INSERT INTO K_RCP2016_ZGLOSZENIA (GID, DATA, DATA_ZMIANY, STATUS, TYTUL) VALUES (@G, @D, @D, @S, @T)",
-                    "G", Guid.NewGuid(), "D", data, "S", status, "T", tytul);
+                ("E", new DateTime(2031, 2, 28, 23, 0, 0), 0), ("F", new DateTime(2031, 3, 1, 12, 0, 0), 0) })
+                Baza.Wykonaj(Baza.Komax, "INSERT INTO K_RCP2016_ZGLOSZENIA (GID, DATA, DATA_ZMIANY, STATUS, TYTUL, ARCHIWALNE) VALUES (@G, @D, @D, @S, @T, @A)",
+                    "G", Guid.NewGuid(), "D", data, "S", status, "T", tytul, "A", tytul == "F");
 
             var token = _usluga.Zaloguj("KARTA800");
             using (var klient = _usluga.Klient())
             {
-                var odpowiedz = klient.DajZgloszenia(token, new DajZgloszeniaZadanie
+                // F is archived: listed when the archive flag is not given, and only by its value.
+                foreach (var (archiwalne, oczekiwane) in new[] { ((bool?)null, "B F A"), (true, "F"), (false, "B A") })
                 {
-                    DataOd = new DateTime(2031, 3, 1),
-                    DataDo = new DateTime(2031, 3, 2),
-                    Statusy = new[] { StatusyZgloszenia.Otwarte, StatusyZgloszenia.WTrakcieRealizacji }
-                });
-                Assert.Equal(new[] { "B", "A" }, odpowiedz.Zgloszenia.Select(z => z.Tytul).ToArray());
+                    var odpowiedz = klient.DajZgloszenia(token, new DajZgloszeniaZadanie
+                    {
+                        CzyArchiwalne = archiwalne,
+                        DataOd = new DateTime(2031, 3, 1),
+                        DataDo = new DateTime(2031, 3, 2),
+                        Statusy = new[] { StatusyZgloszenia.Otwarte, StatusyZgloszenia.WTrakcieRealizacji }
+                    });
+                    Assert.Equal(oczekiwane, string.Join(" ", odpowiedz.Zgloszenia.Select(z => z.Tytul)));
+                }
             }
         }
 
