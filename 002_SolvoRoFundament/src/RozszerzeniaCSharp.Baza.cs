@@ -198,10 +198,10 @@ public static partial class RozszerzeniaCSharp
 		}
 		else 
 		{
-			// With no separator, only the first two digits count as hours, so "1430" becomes 14:00
-			// and "7" becomes 07:00.
+			// With no separator, the first two digits are hours and the next two minutes (hhmm),
+			// so "1430" becomes 14:30 and "7" becomes 07:00.
+			s1 = s2.Length > 2 ? s2.Substring(2, Math.Min(2, s2.Length - 2)).PadRight(2, '0') : "00";
 			s2 = s2.Length > 2 ? s2.Substring(0, 2) : s2.PadLeft(2, '0');
-			s1 = "00";
 		}
 
 		if (s2.Length == 2 && s1.Length == 2)
@@ -491,9 +491,8 @@ public static partial class RozszerzeniaCSharp
 	/// <returns>Guid.</returns>
 	public static Guid DajDBGuid(this object pObiekt)
 	{
-		// Unlike the other readers, null is not treated as empty: it fails the Guid test and
-		// throws InvalidCastException.
-		if (pObiekt == DBNull.Value)
+		// Like the other readers, null and DBNull give the empty value.
+		if (pObiekt == null || pObiekt == DBNull.Value)
 			return Guid.Empty;
 
 		if (pObiekt is Guid)

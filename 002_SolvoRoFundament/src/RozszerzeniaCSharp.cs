@@ -119,8 +119,7 @@ namespace SolvoRo.Fundament
         public static string JakoString(this Collection<int> pKolekcja)
         {
             // Semicolon matches one of the separators JakoKolekcjaInt splits on, so the text
-            // round-trips. Negative numbers are the exception, since '-' is also a separator
-            // there.
+            // round-trips, negative numbers included.
             return pKolekcja.JakoString(';');
         }
 
@@ -199,7 +198,7 @@ namespace SolvoRo.Fundament
             var kolekcja = new Collection<int>();
 
             // Rozdziel string po popularnych separatorach
-            var tablicaInt = pString.Split(new char[] { ';', ',', '-' }, StringSplitOptions.RemoveEmptyEntries);
+            var tablicaInt = pString.Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
 
             foreach (var szInt in tablicaInt)
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using SolvoRo.Fundament;
 using Xunit;
 
@@ -31,6 +32,13 @@ namespace SolvoRo.Tests
             Assert.Equal(Guid.Empty, DBNull.Value.DajDBGuid());
             Assert.True(1.DajDBBoolean());
             Assert.Equal(new DateTime(1753, 1, 1), DateTime.MinValue.MSSQL());
+        }
+
+        [Fact]
+        public void TimeWithoutSeparatorAndNegativeIntegersParse()
+        {
+            Assert.Equal(new TimeSpan(14, 30, 0), "1430".DajGodzine());
+            Assert.Equal(new[] { -5, 3, -12 }, new Collection<int> { -5, 3, -12 }.JakoString().JakoKolekcjaInt());
         }
     }
 }
