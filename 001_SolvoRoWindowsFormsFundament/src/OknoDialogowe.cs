@@ -155,10 +155,11 @@ public static class OknoDialogowe
 		}
 
 		// A non-interactive process has no desktop for the dialog, so ServiceNotification shows it
-		// on the active desktop instead; no owner may be passed with this option.
+		// on the active desktop instead; no owner may be passed with this option, so it is dropped.
 		if (!Environment.UserInteractive)
 		{
 			pOpcje = pOpcje | MessageBoxOptions.ServiceNotification;
+			pWlasciciel = null;
 		}
 
 		// A null or blank caption becomes empty so MessageBox gets a defined title.

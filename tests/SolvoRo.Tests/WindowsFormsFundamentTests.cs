@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Runtime.Serialization;
 using SolvoRo.WindowsForms.Fundament;
+using SolvoRo.WindowsForms.Fundament.Kontrolki;
 using SolvoRo.WindowsForms.Fundament.Properties;
 using Xunit;
 
@@ -39,6 +40,18 @@ namespace SolvoRo.Tests
             Assert.Equal("tytuł", kopia.Tytul);
             Assert.Equal("opis dalej", kopia.Opis);
             Assert.Equal(k.Gid, kopia.Gid);
+        }
+
+        [Fact]
+        public void PoleDatyICzasuTakesTheMinimumDateAsEmpty()
+        {
+            using (var pole = new PoleDatyICzasu())
+            {
+                pole.WartoscDateTime = new DateTime(2030, 5, 6, 14, 30, 0);
+                Assert.Equal(new DateTime(2030, 5, 6, 14, 30, 0), pole.Wartosc);
+                pole.WartoscDateTime = DateTime.MinValue;
+                Assert.Null(pole.Wartosc);
+            }
         }
 
         [Fact]

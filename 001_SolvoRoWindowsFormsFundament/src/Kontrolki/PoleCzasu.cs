@@ -76,9 +76,9 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 
 		protected override void OnGotFocus(EventArgs e)
 		{
-			// gì thì gì cứ select all cho nhanh đã
+			// As in OnEnter, the text is selected only when FocusSelect is set.
 			base.OnGotFocus(e);
-			this.SelectAll();
+			if (_focusSelect) this.SelectAll();
 		}
 
 		protected override void WndProc(ref Message m)

@@ -27,10 +27,8 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 			{
 				wartoscObiektu = null;
 			}
-			else if (pObiekt is DateTime?)
-			{
-				wartoscObiektu = (DateTime?)pObiekt;
-			}
+			// A boxed DateTime also passes the DateTime? test, so DateTime is tested first and
+			// its minimum value becomes empty.
 			else if (pObiekt is DateTime)
 			{
 				if (((DateTime)pObiekt) == DateTime.MinValue)
@@ -41,6 +39,10 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 				{
 					wartoscObiektu = (DateTime)pObiekt;
 				}
+			}
+			else if (pObiekt is DateTime?)
+			{
+				wartoscObiektu = (DateTime?)pObiekt;
 			}
 			else
 			{

@@ -86,9 +86,12 @@ namespace SolvoRo.WCF.Host
       }
 
       // With no interactive session there is no desktop for an ordinary box, so the message is
-      // routed as a service notification.
+      // routed as a service notification, which takes no owner.
       if (System.Environment.UserInteractive == false)
+      {
         pOpcje |= MessageBoxOptions.ServiceNotification;
+        pWlasciciel = null;
+      }
 
       // A null or whitespace-only caption is shown as an empty title.
       pNapis = (string.IsNullOrWhiteSpace(pNapis) == true ? string.Empty : pNapis);
