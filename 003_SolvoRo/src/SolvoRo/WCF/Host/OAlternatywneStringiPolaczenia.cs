@@ -290,16 +290,20 @@ namespace SolvoRo.WCF.Host
 				return false;
 			}
 
-			// The result is set to false before the busy flag is raised, so any early exit leaves
-			// a failed result rather than a stale success.
-			_czyTestOk = false;
+			// The busy flag is raised before the result is set to false, so the waiting loop in
+			// OnClosing never sees a result without the flag, and any early exit leaves a failed
+			// result rather than a stale success.
 			_czyTrwaTest = true;
+			_czyTestOk = false;
 			try
 			{
 				// The source exists only while a test runs; the abort button cancels it through
 				// _cts.
-				using (_cts = new CancellationTokenSource())
+				using (var zrodlo = _cts = new CancellationTokenSource())
 				{
+					// The token is read once here: the abort button cancels, disposes and clears
+					// _cts, and the later steps still see the cancellation through this copy.
+					CancellationToken token = zrodlo.Token;
 					// Przygotowanie bloków próbnych
 					try
 					{
@@ -307,12 +311,12 @@ namespace SolvoRo.WCF.Host
 						// first failure stops the rest.
 						using (SqlConnection polaczenie = new SqlConnection(StringPolaczeniaKomax))
 						{
-							await polaczenie.OpenAsync(_cts.Token);
+							await polaczenie.OpenAsync(token);
 							// A trivial query confirms the login can run a statement, not only
 							// open a connection.
 							using (SqlCommand komenda = new SqlCommand("SELECT @@VERSION", polaczenie))
 							{
-								await komenda.ExecuteScalarAsync();
+								await komenda.ExecuteScalarAsync(token);
 							}
 						}
 					}
@@ -323,7 +327,9 @@ namespace SolvoRo.WCF.Host
 					}
 					catch (Exception e)
 					{
-						MessageBox.Show(this, e.Message, "Nie można połączyć z bazą danych instancji Komax 2.0. Sprawdź parametry połączenia...", MessageBoxButtons.OK, MessageBoxIcon.Error);
+						// The test runs on a pool thread, so the box is shown through Invoke on the window's
+						// thread, which keeps pumping messages in OnClosing.
+						Invoke((Action)(() => MessageBox.Show(this, e.Message, "Nie można połączyć z bazą danych instancji Komax 2.0. Sprawdź parametry połączenia...", MessageBoxButtons.OK, MessageBoxIcon.Error)));
 						_czyTestOk = false;
 						return false;
 					}
@@ -331,10 +337,10 @@ namespace SolvoRo.WCF.Host
 					{
 						using (SqlConnection polaczenie = new SqlConnection(StringPolaczeniaGlobe))
 						{
-							await polaczenie.OpenAsync(_cts.Token);
+							await polaczenie.OpenAsync(token);
 							using (SqlCommand komenda = new SqlCommand("SELECT @@VERSION", polaczenie))
 							{
-								await komenda.ExecuteScalarAsync(_cts.Token);
+								await komenda.ExecuteScalarAsync(token);
 							}
 						}
 					}
@@ -345,7 +351,7 @@ namespace SolvoRo.WCF.Host
 					}
 					catch (Exception e)
 					{
-						MessageBox.Show(this, e.Message, "Nie można połączyć z bazą danych GLOBE. Sprawdź parametry połączenia...", MessageBoxButtons.OK, MessageBoxIcon.Error);
+						Invoke((Action)(() => MessageBox.Show(this, e.Message, "Nie można połączyć z bazą danych GLOBE. Sprawdź parametry połączenia...", MessageBoxButtons.OK, MessageBoxIcon.Error)));
 						_czyTestOk = false;
 						return false;
 					}
@@ -353,10 +359,10 @@ namespace SolvoRo.WCF.Host
 					{
 						using (SqlConnection polaczenie = new SqlConnection(StringPolaczeniaRaportow))
 						{
-							await polaczenie.OpenAsync(_cts.Token);
+							await polaczenie.OpenAsync(token);
 							using (SqlCommand komenda = new SqlCommand("SELECT @@VERSION", polaczenie))
 							{
-								await komenda.ExecuteScalarAsync(_cts.Token);
+								await komenda.ExecuteScalarAsync(token);
 							}
 						}
 					}
@@ -367,7 +373,7 @@ namespace SolvoRo.WCF.Host
 					}
 					catch (Exception e)
 					{
-						MessageBox.Show(this, e.Message, "Nie można połączyć z bazą danych raportów. Sprawdź parametry połączenia...", MessageBoxButtons.OK, MessageBoxIcon.Error);
+						Invoke((Action)(() => MessageBox.Show(this, e.Message, "Nie można połączyć z bazą danych raportów. Sprawdź parametry połączenia...", MessageBoxButtons.OK, MessageBoxIcon.Error)));
 						_czyTestOk = false;
 						return false;
 					}

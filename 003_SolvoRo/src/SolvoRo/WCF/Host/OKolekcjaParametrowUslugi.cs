@@ -115,7 +115,9 @@ namespace SolvoRo.WCF.Host
 
             try
             {
-                foreach(ParametryUslugi usluga in _kolekcja)
+                // The list is copied on the window's thread, where entries are added and deleted,
+                // so this pool thread never enumerates it while it changes.
+                foreach(ParametryUslugi usluga in _zawiadowca.Invoke(() => new List<ParametryUslugi>(_kolekcja)))
                     if(usluga.Host != null)
                     {
                         // While any host runs inside this window, the Windows service is not
