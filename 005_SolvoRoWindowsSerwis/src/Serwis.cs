@@ -190,7 +190,8 @@ namespace SolvoRo.Windows.Serwis
       }
       catch
       {        
-        ZanotujWPliku(k);
+        // Waited for, so the entry is in the file before a stop or shutdown lets the process end.
+        ZanotujWPliku(k).Wait();
       }
     }
 
@@ -198,7 +199,7 @@ namespace SolvoRo.Windows.Serwis
     ///   Zapisuje do logu plikowego
     /// </summary>
     /// <param name="e"></param>
-    private async void ZanotujWPliku(Komunikat e)
+    private async System.Threading.Tasks.Task ZanotujWPliku(Komunikat e)
     {
       if (e == null)
         return;
@@ -271,6 +272,7 @@ namespace SolvoRo.Windows.Serwis
     private void InitializeComponent()
     {
       CanHandlePowerEvent = true;
+      CanShutdown = true;
       ServiceName = "Allalix_RCP";
     }
     #endregion
