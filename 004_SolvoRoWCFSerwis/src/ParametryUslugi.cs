@@ -138,6 +138,15 @@ namespace SolvoRo.WCF.Serwis {
             _host.Abort();
             _host=null;
             throw;
+          } catch(CommunicationException) {
+            // Address in use or access denied; under Mono these come as a SocketException.
+            _host.Abort();
+            _host=null;
+            throw;
+          } catch(System.Net.Sockets.SocketException) {
+            _host.Abort();
+            _host=null;
+            throw;
           }
         }
       } catch(Exception exc) {

@@ -137,7 +137,7 @@ namespace SolvoRo.WCF.Serwis
 					// Attaches the SQL text under a fresh key so the failing query can be
 					// inspected from the exception.
 					e.Data.Add(Guid.NewGuid(), tekstKomendy);
-					throw e;
+					throw;
 				}
 				return rezultat;
 			}

@@ -517,6 +517,7 @@ namespace SolvoRo.WCF.Serwis
                 if (pZadanie.Zgloszenie == null)
                 {
                     odpowiedz.Komunikaty.Add(new Komunikat(RodzajeKomunikatu.Blad, Properties.Resources.Serwis_S7));
+                    return odpowiedz;
                 }
                 else
                 {
@@ -779,12 +780,14 @@ namespace SolvoRo.WCF.Serwis
                     var odbicie = wiersze[i];
                     if (odbicie.Gid != pZadanie.Odbicie.Gid)
                     {
-                        if (pZadanie.Odbicie.GodzinaOd > odbicie.GodzinaOd && pZadanie.Odbicie.GodzinaOd < odbicie.GodzinaDo)
+                        // An entry that starts or ends with another one overlaps it too; one
+                        // that only touches it, or a single punch at its edge, does not.
+                        if (pZadanie.Odbicie.GodzinaOd >= odbicie.GodzinaOd && pZadanie.Odbicie.GodzinaOd < odbicie.GodzinaDo && pZadanie.Odbicie.GodzinaDo > odbicie.GodzinaOd)
                         {
                             nachodzący_odbicie = odbicie;
                             break;
                         }
-                        if (pZadanie.Odbicie.GodzinaDo > odbicie.GodzinaOd && pZadanie.Odbicie.GodzinaDo < odbicie.GodzinaDo)
+                        if (pZadanie.Odbicie.GodzinaDo > odbicie.GodzinaOd && pZadanie.Odbicie.GodzinaDo <= odbicie.GodzinaDo && pZadanie.Odbicie.GodzinaOd < odbicie.GodzinaDo)
                         {
                             nachodzący_odbicie = odbicie;
                             break;
@@ -842,8 +845,9 @@ namespace SolvoRo.WCF.Serwis
 
                 if (pZadanie.Odbicie.UPDATE(Parametry.StringPolaczeniaKomax))
                 {
+                    // A failed recalculation is reported in place of the success message.
                     try { MenadzerOdbic.KontrolujPrzeliczDzien(parametrykip, Parametry.StringPolaczeniaKomax, Parametry.StringPolaczeniaGlobe, Parametry.StringPolaczeniaRaportow); }
-                    catch { }
+                    catch (Exception e) { GdyBladUslugi(e, odpowiedz.Komunikaty); return odpowiedz; }
 
                     odpowiedz.Komunikaty.Add(new Komunikat(RodzajeKomunikatu.Sukces, Properties.Resources.Serwis_S19));
                 }
@@ -921,6 +925,7 @@ namespace SolvoRo.WCF.Serwis
         public DajLimitNadgodzinOdpowiedz DajLimitNadgodzin(TokenLogowania pToken, DajLimitNadgodzinZadanie pZadanie)
         {
             DajLimitNadgodzinOdpowiedz odpowiedz = WeryfikujZadanie<DajLimitNadgodzinOdpowiedz, DajLimitNadgodzinZadanie>(pToken, pZadanie);
+            bool czyUstalono = false;
 
             try
             {
@@ -951,6 +956,7 @@ namespace SolvoRo.WCF.Serwis
 
                 #endregion
 
+                czyUstalono = true;
                 return odpowiedz;
             }
             catch (FaultException e)
@@ -965,7 +971,8 @@ namespace SolvoRo.WCF.Serwis
             {
                 #region Jeśli suche komunikaty odbicia, wprowadź komunikat
 
-                if (odpowiedz.Komunikaty.Count == 0)
+                // A successful read carries no message, so the error is added only after a failure.
+                if (odpowiedz.Komunikaty.Count == 0 && !czyUstalono)
                     odpowiedz.Komunikaty.Add(new Komunikat(RodzajeKomunikatu.Blad, Properties.Resources.Serwis_S21));
 
                 #endregion

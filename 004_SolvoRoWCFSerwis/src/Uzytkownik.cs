@@ -32,7 +32,8 @@ namespace SolvoRo.WCF.Serwis
         {
             // MemberwiseClone copies references, so the copy shares Komorki, NumeryEwidencyjne,
             // Piony, Platnicy and Stanowiska with the original; only the two subordinate lists
-            // below get their own storage.
+            // below get their own storage. They are read through their properties, which also
+            // serve a deserialized user, whose lists start out null.
             Uzytkownik kopia = this.MemberwiseClone() as Uzytkownik;
             // The subordinate lists are rebuilt so that adding to or removing from the copy's
             // lists leaves the original's lists unchanged.
@@ -102,7 +103,7 @@ namespace SolvoRo.WCF.Serwis
         /// </summary>
         public Collection<String> Komorki
         {
-            get { return this._komorki; }
+            get { return this._komorki ?? (this._komorki = new Collection<String>()); }
             // Assigning null stores a new empty list, so the getter never returns null; every
             // collection setter follows this rule.
             set { this._komorki = value == null ? new Collection<String>() : value; }
@@ -121,27 +122,27 @@ namespace SolvoRo.WCF.Serwis
         }
         public Collection<Int32> NumeryEwidencyjne
         {
-            get { return this._numeryEwidencyjne; }
+            get { return this._numeryEwidencyjne ?? (this._numeryEwidencyjne = new Collection<Int32>()); }
             set { this._numeryEwidencyjne = value == null ? new Collection<Int32>() : value; }
         }
         public Collection<String> Piony
         {
-            get { return this._piony; }
+            get { return this._piony ?? (this._piony = new Collection<String>()); }
             set { this._piony = value == null ? new Collection<String>() : value; }
         }
         public Collection<String> Platnicy
         {
-            get { return this._platnicy; }
+            get { return this._platnicy ?? (this._platnicy = new Collection<String>()); }
             set { this._platnicy = value == null ? new Collection<String>() : value; }
         }
         public Collection<Guid> PodlegliIdentyfikatory
         {
-            get { return this._podlegliIdentyfikatory; }
+            get { return this._podlegliIdentyfikatory ?? (this._podlegliIdentyfikatory = new Collection<Guid>()); }
             set { this._podlegliIdentyfikatory = value == null ? new Collection<Guid>() : value; }
         }
         public Collection<Int32> PodlegliNumeryEwidencyjne
         {
-            get { return this._podlegliNumeryEwidencyjne; }
+            get { return this._podlegliNumeryEwidencyjne ?? (this._podlegliNumeryEwidencyjne = new Collection<Int32>()); }
             set { this._podlegliNumeryEwidencyjne = value == null ? new Collection<Int32>() : value; }
         }
         [DataMember()]
@@ -152,7 +153,7 @@ namespace SolvoRo.WCF.Serwis
         }
         public Collection<String> Stanowiska
         {
-            get { return this._stanowiska; }
+            get { return this._stanowiska ?? (this._stanowiska = new Collection<String>()); }
             set { this._stanowiska = value == null ? new Collection<String>() : value; }
         }
     }

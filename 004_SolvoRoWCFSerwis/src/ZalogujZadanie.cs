@@ -1,8 +1,10 @@
+using System.Runtime.Serialization;
+
 namespace SolvoRo.WCF.Serwis
 {
     /// <summary>
-    /// Login request with no members of its own; unlike the other requests it has no DataContract
-    /// attribute.
+    /// Login request with no members of its own.
     /// </summary>
+    [DataContract]
     public sealed class ZalogujZadanie : Zadanie { }
 }

@@ -155,6 +155,9 @@ namespace SolvoRo.Tests
                 Assert.Equal("Serwis_S14", komunikat.Tytul);
                 Assert.StartsWith("'Przyjscie'", komunikat.Opis);
 
+                var tePowtarza = klient.EdytujOdbicie(token, new EdytujOdbicieZadanie { Odbicie = Czynnosc(710, dzien, dzien.AddHours(10), dzien.AddHours(12).AddMinutes(30), a) });
+                Assert.Equal("Serwis_S16 " + dzien.ToString("yyyy.MM.dd"), Assert.Single(tePowtarza.Komunikaty).Tytul);
+
                 Assert.Equal(dzien.AddHours(7), Pole(a, "GODZINAOD"));
                 Assert.Equal(dzien.AddHours(10), Pole(a, "GODZINADO"));
                 Assert.Equal(dzien.AddHours(6).AddMinutes(50), Pole(przyjscie, "GODZINAOD"));
@@ -247,6 +250,15 @@ namespace SolvoRo.Tests
                 Assert.Equal("Nie masz uprawnień do akceptacji dnia tego pracownika", komunikat.Tytul);
                 Assert.Equal(0, Convert.ToInt32(Baza.Skalar(Baza.Komax, "SELECT COUNT(*) FROM K_RCP2016_ODBICIA WHERE NREWID = 742 AND AKCEPTACJAKIEROWNIKA = 1")));
                 Assert.Equal(0, Convert.ToInt32(Baza.Skalar(Baza.Komax, "SELECT COUNT(*) FROM K_ERCP WHERE NREWID = 742")));
+
+                // A day that fails its checks keeps its K_ERCP rows.
+                DateTime otwarty = DzienRoboczy(3);
+                Wiersz(740, otwarty, RodzajeOdbic.Przyjscie, otwarty.AddHours(7), otwarty.AddHours(7));
+                Wiersz(740, otwarty, RodzajeOdbic.Czynnosc, otwarty.AddHours(7), otwarty.AddHours(9));
+                Baza.Wykonaj(Baza.Komax, "INSERT INTO K_ERCP (GID, NREWID, DZIEN) VALUES (@G, 740, @D)", "G", Guid.NewGuid(), "D", otwarty.ToString("yyyyMMdd"));
+                var bezWyjscia = klient.AkceptujDzien(token, new AkceptujDzienZadanie { Dzien = otwarty, NumeryEwidencyjny = 740 });
+                Assert.Equal("Dzień pracy nie kończy się odbiciem wyjścia", Assert.Single(bezWyjscia.Komunikaty).Tytul);
+                Assert.Equal(1, Convert.ToInt32(Baza.Skalar(Baza.Komax, "SELECT COUNT(*) FROM K_ERCP WHERE NREWID = 740 AND DZIEN = @D", "D", otwarty.ToString("yyyyMMdd"))));
             }
         }
     }

@@ -16,14 +16,15 @@ namespace SolvoRo.Tests
     /// <summary>
     /// The day processing of 003's "Przetwarzaj odbicia dnia" through PrzetwarzanieKartAllalix on the
     /// SQL stand-in: the DormaKaba import (raw punches K_ODBICIA_ZEGARA paired by the Platan stand-in)
-    /// and the automatic acceptance. Office workers 950, 951 (punches) and 952 (punches, absent) on
-    /// Tuesday 2032-06-15, each with an own schedule 08:00-16:00 (8 h). It opens a progress window
-    /// (OPasekPostepu) even in silent mode, so it needs a display (tests/run.sh uses xvfb-run).
+    /// and the automatic acceptance. Office workers 950, 951 (punches), 952 (punches, absent) and
+    /// 953 (arrival only) on Tuesday 2032-06-15, each with an own schedule 08:00-16:00 (8 h). It opens
+    /// a progress window (OPasekPostepu) even in silent mode, so it needs a display (tests/run.sh
+    /// uses xvfb-run).
     /// </summary>
     public class PrzetwarzanieKartTests
     {
         private static readonly DateTime Dzien = new DateTime(2032, 6, 15);
-        private static readonly int[] Nrewidy = { 950, 951, 952 };
+        private static readonly int[] Nrewidy = { 950, 951, 952, 953 };
         private readonly ITestOutputHelper _wyjscie;
 
         public PrzetwarzanieKartTests(ITestOutputHelper pWyjscie)
@@ -46,6 +47,7 @@ namespace SolvoRo.Tests
             Odbij(950, "07:43", 1); Odbij(950, "15:20", 2);
             Odbij(951, "07:52", 1); Odbij(951, "16:10", 2);
             Odbij(952, "07:50", 1); Odbij(952, "16:00", 2);
+            Odbij(953, "07:55", 1);
             Baza.Wykonaj(Baza.Komax, "INSERT INTO K_NIEOBEC (NREWID, DATAOD, DATADO, KODNIE) VALUES (952, @D, @D, 'UW')", "D", Dzien.ToString("yyyyMMdd"));
         }
 
@@ -131,6 +133,7 @@ namespace SolvoRo.Tests
             Assert.Single(WierszeERCP(951));
             Assert.Empty(Wiersze(952));
             Assert.Empty(WierszeERCP(952));
+            Assert.Empty(Wiersze(953));
             Assert.Equal(2, Tytuly(komunikaty, RodzajeKomunikatu.Sukces).Length);
             Assert.Contains(Tytuly(komunikaty, RodzajeKomunikatu.Ostrzezenie), t => t.StartsWith("Pominieto pracownika 952 - Osoba Numer952 w dniu 2032.06.15.") && t.Contains("W tym dniu pracownik jest nieobecny: UW"));
 

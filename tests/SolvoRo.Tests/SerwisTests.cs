@@ -1,7 +1,10 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.ServiceModel;
 using SolvoRo.WCF.Serwis;
+using SolvoRo.WCF.Serwis.RejestrKalendarzyHarmonogramow;
 using SolvoRo.WCF.Serwis.RejestrKierownikow;
 using SolvoRo.WCF.Serwis.RejestrKodow;
 using SolvoRo.WCF.Serwis.RejestrNadgodzin;
@@ -35,6 +38,7 @@ namespace SolvoRo.Tests
                 Assert.Equal(601, odpowiedz.Uzytkownik.NumerEwidencyjny);
                 Assert.Equal("Anna", odpowiedz.Uzytkownik.Imie);
                 Assert.True(odpowiedz.Uzytkownik.Rola.HasFlag(RoleUzytkownika.Kierownik));
+                Assert.Equal(601, odpowiedz.Uzytkownik.Klonuj().NumerEwidencyjny);
                 Assert.Equal(601m, Baza.Skalar(Baza.Komax, "SELECT NREWID FROM K_RCP2016_SESJE WHERE GID = @G", "G", odpowiedz.GidSesji));
 
                 var ponownie = klient.Zaloguj(new TokenLogowania { GidSesji = odpowiedz.GidSesji });
@@ -51,6 +55,28 @@ namespace SolvoRo.Tests
             }
         }
     
+        [Fact]
+        public void HostOnAPortInUseFailsAndOpensOnceThePortIsFree()
+        {
+            var parametry = ParametryUslugi.Domyslne;
+            parametry.Nazwa = "Zajety";
+            parametry.Port = _usluga.Parametry.Port + 50;
+            parametry.StringPolaczeniaKomax = Baza.Komax;
+            parametry.StringPolaczeniaGlobe = Baza.Globe;
+            parametry.StringPolaczeniaRaportow = Baza.Raporty;
+            var zajety = new TcpListener(IPAddress.Loopback, parametry.Port);
+            zajety.Start();
+            try
+            {
+                Assert.False(parametry.UruchomHost().Status > 0);
+                Assert.Null(parametry.Host);
+            }
+            finally { zajety.Stop(); }
+            parametry.UruchomHost();
+            Assert.NotNull(parametry.Host);
+            parametry.ZatrzymajHost();
+        }
+
         static readonly DateTime Dzien = DateTime.Today;
         static readonly DateTime Swieto = new DateTime(2031, 5, 3);
 
@@ -170,11 +196,14 @@ namespace SolvoRo.Tests
 
                 var godzina = klient.DajGodzineRozpoczecia(token, new DajRozpoczeciePracyWDniuZadanie { NumerEwidencyjny = 602, Data = Dzien }).Godzina;
                 Assert.Equal(new TimeSpan(7, 30, 0), godzina);
+                Assert.Equal(new TimeSpan(15, 30, 0), InformatorKalendarzyHarmonogramow.DajGodzineZakonczeniaPracyWDniu(Baza.Komax, 602, Dzien));
+                Assert.Equal(TimeSpan.FromHours(8), InformatorKalendarzyHarmonogramow.DajIloscGodzinPracyPracyWDniu(Baza.Komax, 602, Dzien));
 
                 var limit = klient.DajLimitNadgodzin(token, new DajLimitNadgodzinZadanie { NumerEwidencyjny = 602 });
                 Assert.Equal(TimeSpan.FromHours(2), limit.WykorzystaneNadgodziny);
                 Assert.False(limit.CzyPrzekroczenie);
                 Assert.Equal(416, limit.LimitNadgodzin);
+                Assert.Empty(limit.Komunikaty);
             }
         }
     }

@@ -125,6 +125,9 @@ namespace SolvoRo.Tests
                 Assert.Equal("Wezwano serwis", zapisane.Realizacja);
                 Assert.Equal("Kowalska Beata", zapisane.Zmieniajacy);
                 Assert.Equal("Nowak Adam", zapisane.Zglaszajacy);
+
+                var bezZgloszenia = klient.EdytujZgloszenie(token, new ZadanieEdycjiZgloszenia());
+                Assert.Equal("Serwis_S7", bezZgloszenia.Komunikaty.Single().Tytul);
             }
         }
 

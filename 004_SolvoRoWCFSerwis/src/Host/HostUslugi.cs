@@ -42,7 +42,9 @@ namespace SolvoRo.WCF.Serwis.Host
 				debugowanieUslugi = new ServiceDebugBehavior();
 				Description.Behaviors.Add(debugowanieUslugi);
 			}
-			debugowanieUslugi.IncludeExceptionDetailInFaults = true;
+			// Callers get no exception details. Mono's dispatcher alone passes on the text of a
+			// FaultException thrown by the service (its own refusals) only with the details on.
+			debugowanieUslugi.IncludeExceptionDetailInFaults = Type.GetType("Mono.Runtime") != null;
 
       // ZachowanieUslugi is added only if no behaviour of that type is already present.
       ZachowanieUslugi zachowanieUslugi = this.Description.Behaviors.Find<ZachowanieUslugi>();
@@ -113,6 +115,16 @@ namespace SolvoRo.WCF.Serwis.Host
 		protected override void OnOpened()
 		{
 			base.OnOpened();
+			System.Transactions.Transaction.Current = null;
+		}
+
+		/// <summary>
+		/// The same after an open that failed, which ParametryUslugi.UruchomHost aborts on the
+		/// opening thread.
+		/// </summary>
+		protected override void OnAbort()
+		{
+			base.OnAbort();
 			System.Transactions.Transaction.Current = null;
 		}
 

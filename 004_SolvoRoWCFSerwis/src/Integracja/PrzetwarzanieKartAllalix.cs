@@ -605,12 +605,15 @@ namespace SolvoRo.WCF.Serwis.Integracja
                                             }
                                             catch
                                             {
+                                                // The failure reaches the catch below as a message,
+                                                // in place of the success message.
                                                 transakcja.Rollback();
+                                                throw;
                                             }
                                         }
-                                    }
 
-                                    rezultat.Insert(0, new Komunikat(RodzajeKomunikatu.Sukces, $"Automatycznie utworzono odbicia z Dormakaba dla pracownika: {pracownik} w dniu {pDzien:yyyy.MM.dd}.", $"Odbica Dormakaba:\r\n{paryOdbicZegara.JakoString("")}"));
+                                        rezultat.Insert(0, new Komunikat(RodzajeKomunikatu.Sukces, $"Automatycznie utworzono odbicia z Dormakaba dla pracownika: {pracownik} w dniu {pDzien:yyyy.MM.dd}.", $"Odbica Dormakaba:\r\n{paryOdbicZegara.JakoString("")}"));
+                                    }
 
                                     return rezultat;
                                 }

@@ -103,12 +103,15 @@ namespace SolvoRo.WCF.Serwis.RejestrKalendarzyHarmonogramow
               if (nrewid == pNrewid && data.Date == pDzien.Date)
               {
                 var godzinaStr = czytelnik["Godzina_Rozpoczecia"].DajDBString();
+                var godzinaDoStr = czytelnik["Godzina_Zakonczenia"].DajDBString();
 
                 // Only the exact hh:mm form is accepted. A missing or malformed value skips the
-                // row, and null is returned if no row matches.
-                if (TimeSpan.TryParseExact(godzinaStr, @"hh\:mm", CultureInfo.InvariantCulture, TimeSpanStyles.None, out TimeSpan result))
+                // row, and null is returned if no row matches. The hours run from the start to
+                // the end; an end before the start falls on the next day.
+                if (TimeSpan.TryParseExact(godzinaStr, @"hh\:mm", CultureInfo.InvariantCulture, TimeSpanStyles.None, out TimeSpan result)
+                  && TimeSpan.TryParseExact(godzinaDoStr, @"hh\:mm", CultureInfo.InvariantCulture, TimeSpanStyles.None, out TimeSpan resultDo))
                 {
-                  return result;
+                  return resultDo >= result ? resultDo - result : resultDo + TimeSpan.FromDays(1) - result;
                 }
               }
             }
@@ -208,7 +211,7 @@ namespace SolvoRo.WCF.Serwis.RejestrKalendarzyHarmonogramow
     }
 
     /// <summary>
-    /// Same lookup as the start-time method but with Typ 1, reading the Godzina_Rozpoczecia column
+    /// Same lookup as the start-time method but with Typ 1, reading the Godzina_Zakonczenia column
     /// of the matching row.
     /// </summary>
     public static TimeSpan? DajGodzineZakonczeniaPracyWDniu(SqlConnection pPolaczenie, int pNrewid, DateTime pDzien, bool pCzyCichyTryb = false)
@@ -232,7 +235,7 @@ namespace SolvoRo.WCF.Serwis.RejestrKalendarzyHarmonogramow
 
               if (nrewid == pNrewid && data.Date == pDzien.Date)
               {
-                var godzinaStr = czytelnik["Godzina_Rozpoczecia"].DajDBString();
+                var godzinaStr = czytelnik["Godzina_Zakonczenia"].DajDBString();
 
                 if (TimeSpan.TryParseExact(godzinaStr, @"hh\:mm", CultureInfo.InvariantCulture, TimeSpanStyles.None, out TimeSpan result))
                 {

@@ -64,20 +64,8 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
             {
                 if (pParametry.Uzytkownik.Rola >= RolaOperatora.Kierownik)
                 {
-                    // usuwamy istniejący rekord z k_ERCP
-                    using (SqlConnection l_SqlConnection = new SqlConnection(pStringPolaczenia))
-                    {
-                        l_SqlConnection.Open();
-
-                        k_SqlSprawdzenia = "DELETE FROM K_ERCP WHERE NREWID = @NREWID AND DZIEN = @DZIEN";
-                        using (SqlCommand l_SqlCommand = new SqlCommand(k_SqlSprawdzenia, l_SqlConnection))
-                        {
-                            l_SqlCommand.Parameters.AddWithValue("NREWID", pParametry.NumeryEwidencyjny);
-                            l_SqlCommand.Parameters.AddWithValue("DZIEN", pParametry.Dzien.ToString("yyyyMMdd"));
-                            l_SqlCommand.ExecuteNonQuery();
-                        }
-                    }
-
+                    // The day's K_ERCP rows are deleted in KontrolujPrzeliczDzien, only once the
+                    // day passes its checks, right before they are written again.
                     pParametry.CzyAktualizowacERCP = true;
                 }
             }
@@ -343,6 +331,20 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 
             if (pParametry.CzyAktualizowacERCP && k_Komunikaty.Status > 0)
             {
+                // usuwamy istniejący rekord z k_ERCP
+                using (SqlConnection l_SqlConnection = new SqlConnection(pStringPolaczenia))
+                {
+                    l_SqlConnection.Open();
+
+                    string k_SqlSprawdzenia = "DELETE FROM K_ERCP WHERE NREWID = @NREWID AND DZIEN = @DZIEN";
+                    using (SqlCommand l_SqlCommand = new SqlCommand(k_SqlSprawdzenia, l_SqlConnection))
+                    {
+                        l_SqlCommand.Parameters.AddWithValue("NREWID", pParametry.NumeryEwidencyjny);
+                        l_SqlCommand.Parameters.AddWithValue("DZIEN", pParametry.Dzien.ToString("yyyyMMdd"));
+                        l_SqlCommand.ExecuteNonQuery();
+                    }
+                }
+
                 foreach (var k_Odbicie in k_Odbicia)
                 {
                     if (k_Odbicie.Rodzaj == RodzajeOdbic.Czynnosc)

@@ -283,9 +283,9 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 				if (Czas50 != TimeSpan.Zero) sb.Append(", nadgodzinach 50%: " + Czas50.ToString(@"hh\:mm"));
 				if (Czas100 != TimeSpan.Zero) sb.Append(", nadgodzinach 100%: " + Czas100.ToString(@"hh\:mm"));
 				if (CzasNoc != TimeSpan.Zero) sb.Append(", nocy: " + CzasNoc.ToString(@"hh\:mm"));
-				// Each part starts with ", "; ToString(1, ...) drops the leading comma and keeps
-				// the space after "w". When every time is zero the result is an empty string.
-				return sb.Length > 0 ? ("Zaliczono pracę w " + sb.ToString(1, sb.Length - 1)) : string.Empty;
+				// Each part starts with ", "; ToString(2, ...) drops the leading comma and space,
+				// so one space follows "w". When every time is zero the result is an empty string.
+				return sb.Length > 0 ? ("Zaliczono pracę w " + sb.ToString(2, sb.Length - 2)) : string.Empty;
 			}
 		}
 		/// <summary>
@@ -349,7 +349,7 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 			// immutable.
 			Odbicie o = this.MemberwiseClone() as Odbicie;
 			o._akceptacje = new Collection<Guid>();
-			foreach (Guid id in this._akceptacje)
+			foreach (Guid id in this.Akceptacje)
 				o._akceptacje.Add(id);
 			return (object)o;
 		}
@@ -480,8 +480,8 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 				_ERCP.Add(new SqlParameter("RYSUNEK", this.Rysunek.Trim()));
 				// SUMA and the G100/G50/GNOCNE/GNORMA columns are "hh:mm" text, empty when the
 				// time is zero. The "hh" format shows only the hours part of the day, so a
-				// duration of 24h or more loses its days; Kontroluj rejects spans over one day for
-				// this reason.
+				// duration of 24h or more loses its days; Kontroluj rejects spans of one day or
+				// more for this reason.
 				_ERCP.Add(new SqlParameter("SUMA", this.Czas > TimeSpan.Zero ? this.Czas.ToString(@"hh\:mm") : ""));
 				// SUMA_G and SUMA_M split the same duration into whole hours and the leftover
 				// minutes. Example: 150 minutes gives SUMA_G = 2 and SUMA_M = 30.
@@ -572,15 +572,15 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 			{
 				pKomunikaty.Add(new Komunikat(RodzajeKomunikatu.Błąd, "Nie określono numeru ewidencyjnego pracownika", "Każde odbicie musi być przypisane do konkretnego pracownika"));
 			}
-			// The span check runs only when the end is not before the start; a span of exactly one
-			// day is still accepted because only more than 1.0 days is rejected.
+			// The span check runs only when the end is not before the start; a span of one day or
+			// more is rejected, since K_ERCP keeps the hours of a day only.
 			if (this.GodzinaOd > this.GodzinaDo)
 			{
 				pKomunikaty.Add(new Komunikat(RodzajeKomunikatu.Błąd, "Godzina zakończenia czynności nie może być większa od godziny jej rozpoczęcia", "Zmień godzinę zakończenia czynności"));
 			}
 			else
 			{
-				if ((this.GodzinaDo - this.GodzinaOd).TotalDays > 1.0)
+				if ((this.GodzinaDo - this.GodzinaOd).TotalDays >= 1.0)
 				{
 					pKomunikaty.Add(new Komunikat(RodzajeKomunikatu.Błąd, "Czas wykonania czynności przekracza 24h", "Czas wykonanaia pojedynczej czynności nie może przekroczyć jednej doby, zmień godzinę zakończenia czynności"));
 				}

@@ -21,6 +21,7 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
   /// Request to process one clock-in record. CzyZZaplikacjiPC defaults to false unless the caller
   /// sets it.
   /// </summary>
+  [DataContract]
   public sealed class PrzetwarzajOdbicieZadanie : Zadanie
   {
     private Odbicie _odbicie = null;
