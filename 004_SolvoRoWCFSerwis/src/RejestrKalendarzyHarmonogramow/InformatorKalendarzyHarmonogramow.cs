@@ -128,7 +128,7 @@ namespace SolvoRo.WCF.Serwis.RejestrKalendarzyHarmonogramow
           return null;
         }
         else
-          throw ex;
+          throw;
       }
 
       return null;
@@ -191,7 +191,7 @@ namespace SolvoRo.WCF.Serwis.RejestrKalendarzyHarmonogramow
           return null;
         }
         else
-          throw ex;
+          throw;
       }
 
       return null;
@@ -254,7 +254,7 @@ namespace SolvoRo.WCF.Serwis.RejestrKalendarzyHarmonogramow
           return null;
         }
         else
-          throw ex;
+          throw;
       }
 
       return null;
