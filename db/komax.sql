@@ -238,7 +238,8 @@ GO
 -- Schedule of one month (@Miesiac) of the current year. @Typ 1 with @Nrewid 0 = all employees;
 -- otherwise (@Typ 2, or @Typ 1 with a number) the employee @Nrewid only.
 -- Called by 004 RejestrKalendarzyHarmonogramow/InformatorKalendarzyHarmonogramow.cs
--- (reads Nrewid via DajDBInt, Data via DajDBDateTime, Godzina_Rozpoczecia and Godzina_Zakonczenia parsed as 'hh:mm')
+-- (reads Nrewid via DajDBInt, Data via DajDBDateTime, Godzina_Rozpoczecia and
+-- Godzina_Zakonczenia parsed as 'hh:mm')
 -- and ParametryDniRozszerzenia.cs (exec usp_KP_Harmonogramy 1,@MIESIAC,@NREWID with 0; reads
 -- DATA, Godzina_Rozpoczecia, Godzina_Zakonczenia, NREWID).
 CREATE PROCEDURE usp_KP_Harmonogramy @Typ int, @Miesiac int, @Nrewid int
