@@ -164,51 +164,51 @@ public static partial class RozszerzeniaCSharp
 		if (string.IsNullOrWhiteSpace(pString))
 			return null;
 
-		// Digits before the first non-digit go to s2 as hours and all later digits to s1 as
-		// minutes; flaga marks that a separator was seen.
-		bool flaga = false;
-		string s1 = string.Empty;
-		string s2 = string.Empty;
+		// Digits before the first non-digit are the hours and all later digits the minutes;
+		// czyPoSeparatorze marks that a separator was seen.
+		bool czyPoSeparatorze = false;
+		string minuty = string.Empty;
+		string godziny = string.Empty;
 
 		for (int n = 0; n < pString.Length; n++)
 		{
 			if(char.IsDigit(pString[n]))
 			{
-				if (flaga)
+				if (czyPoSeparatorze)
 				{
-					s1 += pString[n].ToString();
+					minuty += pString[n].ToString();
 				}
 				else
 				{
-					s2 += pString[n].ToString();
+					godziny += pString[n].ToString();
 				}
 			}
 			else
 			{
-				flaga = true;
+				czyPoSeparatorze = true;
 			}
 		}
 
-		if (flaga)
+		if (czyPoSeparatorze)
 		{
 			// Hours are left-padded and minutes right-padded, so "9:3" becomes 09 and 30, giving
 			// 09:30, and "12.5" gives 12:50; extra digits are cut to two.
-			s2 = s2.Length > 2 ? s2.Substring(0, 2) : s2.PadLeft(2, '0');
-			s1 = s1.Length > 2 ? s1.Substring(0, 2) : s1.PadRight(2, '0');
+			godziny = godziny.Length > 2 ? godziny.Substring(0, 2) : godziny.PadLeft(2, '0');
+			minuty = minuty.Length > 2 ? minuty.Substring(0, 2) : minuty.PadRight(2, '0');
 		}
 		else 
 		{
 			// With no separator, the first two digits are hours and the next two minutes (hhmm),
 			// so "1430" becomes 14:30 and "7" becomes 07:00.
-			s1 = s2.Length > 2 ? s2.Substring(2, Math.Min(2, s2.Length - 2)).PadRight(2, '0') : "00";
-			s2 = s2.Length > 2 ? s2.Substring(0, 2) : s2.PadLeft(2, '0');
+			minuty = godziny.Length > 2 ? godziny.Substring(2, Math.Min(2, godziny.Length - 2)).PadRight(2, '0') : "00";
+			godziny = godziny.Length > 2 ? godziny.Substring(0, 2) : godziny.PadLeft(2, '0');
 		}
 
-		if (s2.Length == 2 && s1.Length == 2)
+		if (godziny.Length == 2 && minuty.Length == 2)
 		{
 			// hhmm accepts hours 0 to 23 and minutes 0 to 59 only; "25:00" or "9:75" returns null,
 			// which DajGodzine turns into zero.
-			if (TimeSpan.TryParseExact(s2 + s1, "hhmm", CultureInfo.InvariantCulture, out TimeSpan godzina))
+			if (TimeSpan.TryParseExact(godziny + minuty, "hhmm", CultureInfo.InvariantCulture, out TimeSpan godzina))
 			{
 				return godzina;
 			}
@@ -422,7 +422,7 @@ public static partial class RozszerzeniaCSharp
 		}
 		else if (pObiekt is int)
 		{
-			return (decimal)(int)pObiekt;
+			return (int)pObiekt;
 		}
 		else if (pObiekt is bool)
 		{
@@ -461,7 +461,7 @@ public static partial class RozszerzeniaCSharp
 		}
 		else if (pObiekt is int)
 		{
-			return (double)(int)pObiekt;
+			return (int)pObiekt;
 		}
 		else if (pObiekt is bool)
 		{
@@ -562,10 +562,9 @@ public static partial class RozszerzeniaCSharp
 		}
 		else if (pObiekt is decimal)
 		{
-			decimal pm = (decimal)pObiekt;
 			// The fraction is dropped toward zero, so 2.9 gives 2 and -2.9 gives -2; values beyond
 			// the Int32 range make Convert throw OverflowException.
-			return Convert.ToInt32(Math.Truncate(pm));
+			return Convert.ToInt32(Math.Truncate((decimal)pObiekt));
 		}
 		else if (pObiekt is string)
 		{

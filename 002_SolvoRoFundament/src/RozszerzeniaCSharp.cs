@@ -384,45 +384,45 @@ namespace SolvoRo.Fundament
         /// <summary>
         /// Zastępuje zawartość kolekcji kolekcją przekazaną jako parametr
         /// </summary>
-        /// <param name="pKolekcja0">Docelowa kolekcja</param>
-        /// <param name="pKolekcja1">Źródłowa kolekcja</param>
+        /// <param name="pKolekcjaDocelowa">Docelowa kolekcja</param>
+        /// <param name="pKolekcjaZrodlowa">Źródłowa kolekcja</param>
         /// <returns>Zaktualizowana kolekcja</returns>
-        public static Collection<int> Zastap(this Collection<int> pKolekcja0, IEnumerable<int> pKolekcja1)
+        public static Collection<int> Zastap(this Collection<int> pKolekcjaDocelowa, IEnumerable<int> pKolekcjaZrodlowa)
         {
             // With a null target a new collection is created. The caller's variable stays null, so
             // only the return value carries the result.
-            if (pKolekcja0 == null)
-                pKolekcja0 = new Collection<int>();
+            if (pKolekcjaDocelowa == null)
+                pKolekcjaDocelowa = new Collection<int>();
 
             // The target is cleared before copying. If the source enumerates the same collection,
             // the result is therefore empty.
-            pKolekcja0.Clear();
+            pKolekcjaDocelowa.Clear();
 
-            if (pKolekcja1 != null)
+            if (pKolekcjaZrodlowa != null)
             {
-                foreach (var item in pKolekcja1)
-                    pKolekcja0.Add(item);
+                foreach (var item in pKolekcjaZrodlowa)
+                    pKolekcjaDocelowa.Add(item);
             }
 
-            return pKolekcja0;
+            return pKolekcjaDocelowa;
         }
 
         /// <summary>
         /// Zastępuje zawartość kolekcji pojedynczą wskazaną wartością
         /// </summary>
-        /// <param name="pKolekcja0">Docelowa kolekcja</param>
+        /// <param name="pKolekcjaDocelowa">Docelowa kolekcja</param>
         /// <param name="pWartosc">Wartość do ustawienia</param>
         /// <returns>Zaktualizowana kolekcja</returns>
-        public static Collection<int> Zastap(this Collection<int> pKolekcja0, int pWartosc)
+        public static Collection<int> Zastap(this Collection<int> pKolekcjaDocelowa, int pWartosc)
         {
-            if (pKolekcja0 == null)
-                pKolekcja0 = new Collection<int>();
+            if (pKolekcjaDocelowa == null)
+                pKolekcjaDocelowa = new Collection<int>();
 
-            pKolekcja0.Clear();
+            pKolekcjaDocelowa.Clear();
             // After this call the collection always holds exactly one element.
-            pKolekcja0.Add(pWartosc);
+            pKolekcjaDocelowa.Add(pWartosc);
 
-            return pKolekcja0;
+            return pKolekcjaDocelowa;
         }
         #endregion
     }
