@@ -15,7 +15,6 @@ using ParametryWykonania = SolvoRo.WCF.Host.ParametryWykonania;
 
 namespace SolvoRo.Windows.Serwis
 {
-    #region CLASS: Serwis
   /// <summary>
   /// Windows service that starts one host for each saved endpoint setting and stops them on stop or
   /// shutdown.
@@ -168,24 +167,24 @@ namespace SolvoRo.Windows.Serwis
 
       try
       {
-        String zrodloTekstWbazieDanychZdarzenWindows = "Allalix RCP";
+        String nazwaDziennika = "Allalix RCP";
 
-        String zrodloMoje = "Allalix RCP";
+        String zrodlo = "Allalix RCP";
 
         //Okby utworzyc wpis w dzienniku good practis: http://msdn.microsoft.com/en-us/library/system.diagnostics.eventlog.source.aspx
-        if (!EventLog.SourceExists(zrodloMoje))
+        if (!EventLog.SourceExists(zrodlo))
         {
-          EventLog.CreateEventSource(zrodloMoje, zrodloTekstWbazieDanychZdarzenWindows);
+          EventLog.CreateEventSource(zrodlo, nazwaDziennika);
         }
 
         // A status above zero is logged as information; zero or negative is logged as an error.
         if (k.Status > 0)
         {
-          EventLog.WriteEntry(zrodloMoje, k.Tytul + Environment.NewLine + Environment.NewLine + k.Opis, EventLogEntryType.Information);
+          EventLog.WriteEntry(zrodlo, k.Tytul + Environment.NewLine + Environment.NewLine + k.Opis, EventLogEntryType.Information);
         }
         else
         {
-          EventLog.WriteEntry(zrodloMoje, k.Tytul + Environment.NewLine + Environment.NewLine + k.Opis, EventLogEntryType.Error);
+          EventLog.WriteEntry(zrodlo, k.Tytul + Environment.NewLine + Environment.NewLine + k.Opis, EventLogEntryType.Error);
         }
       }
       catch
@@ -198,10 +197,10 @@ namespace SolvoRo.Windows.Serwis
     /// <summary>
     ///   Zapisuje do logu plikowego
     /// </summary>
-    /// <param name="e"></param>
-    private async System.Threading.Tasks.Task ZanotujWPliku(Komunikat e)
+    /// <param name="k"></param>
+    private async System.Threading.Tasks.Task ZanotujWPliku(Komunikat k)
     {
-      if (e == null)
+      if (k == null)
         return;
 
       Int32 prob = 0;
@@ -220,8 +219,8 @@ namespace SolvoRo.Windows.Serwis
           {
             await pisarz.WriteLineAsync(String.Empty.PadLeft(100, '*'));
             await pisarz.WriteLineAsync(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.ff"));
-            await pisarz.WriteLineAsync(e.Tytul);
-            await pisarz.WriteLineAsync(e.Opis);
+            await pisarz.WriteLineAsync(k.Tytul);
+            await pisarz.WriteLineAsync(k.Opis);
             await pisarz.FlushAsync();
             pisarz.Close();
             break;
@@ -277,9 +276,6 @@ namespace SolvoRo.Windows.Serwis
     }
     #endregion
   }
-    #endregion
-
-    #region CLASS: Aplikacja
 
     internal static class Aplikacja
     {
@@ -302,6 +298,4 @@ namespace SolvoRo.Windows.Serwis
         }
         #endregion
     }
-
-    #endregion
 }
