@@ -1,7 +1,5 @@
 namespace SolvoRo.WindowsForms.Fundament;
 
-using System;
-
 /// <summary>
 /// Komunikat: konstruktor pełny i progi statusu.
 /// </summary>

@@ -3,7 +3,6 @@ namespace SolvoRo.WindowsForms.Fundament;
 using System;
 using System.Globalization;
 using System.Windows.Forms;
-using static SolvoRo.Fundament.RozszerzeniaCSharp;
 
 /// <summary>
 /// Klasa do wyświetlania okien dialogowych.

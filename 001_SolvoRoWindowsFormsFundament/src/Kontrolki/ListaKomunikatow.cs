@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using SolvoRo.WindowsForms.Fundament.Properties;
-using SolvoRo.WindowsForms.Kontrolki;
 
 namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 {

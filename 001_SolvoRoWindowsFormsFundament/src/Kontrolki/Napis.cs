@@ -9,7 +9,3 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
     {
     }
 }
-
-namespace SolvoRo.WindowsForms.Kontrolki
-{
-}

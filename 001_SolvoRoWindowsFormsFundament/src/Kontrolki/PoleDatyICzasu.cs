@@ -1,4 +1,3 @@
-using SolvoRo.Fundament;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;

@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Windows.Forms;
 using Microsoft.Reporting.WinForms;
 using SolvoRo.WindowsForms.Fundament.Kontrolki;
 
