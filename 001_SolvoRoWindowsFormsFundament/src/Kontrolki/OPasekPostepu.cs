@@ -47,11 +47,11 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 		private TabelaPrzyciskow _dolnaTabela;
 		private PrzyciskPrzerwij _przerwijPrzycisk;
 		private Tabela _ukladTabela;
-		private Napis _napis0;
-		private PasekPostepu _pasek0;
+		private Napis _napisGlowny;
+		private PasekPostepu _pasekGlowny;
 		private Napis _opis;
-		private PasekPostepu _pasek1;
-		private Napis _napis1;
+		private PasekPostepu _pasekSzczegolowy;
+		private Napis _napisSzczegolowy;
 
 		[DefaultValue(false), ReadOnly(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public bool CzyPrzerwac {
@@ -65,34 +65,34 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 		private ParametryPaskaPostepu _parametry = ParametryPaskaPostepu.Domyslne;
 
 		[Browsable(false), ReadOnly(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		public Napis Napis0 {
-			get { return _napis0; }
+		public Napis NapisGlowny {
+			get { return _napisGlowny; }
 		}
 
 		[Category("Empiria"), DefaultValue(""), DisplayName("Tekst napisu głównego paska postępu"), Description("Teks napisu powyżej głównego paska postępu")]
-		public string Napis0Text {
+		public string NapisGlownyText {
 			// Refresh repaints at once, so the text shows even while the UI thread is busy.
 			set {
-				_napis0.Text = value;
+				_napisGlowny.Text = value;
 				if(!DesignMode)
-					_napis0.Refresh();
+					_napisGlowny.Refresh();
 			}
-			get { return _napis0.Text; }
+			get { return _napisGlowny.Text; }
 		}
 
 		[Browsable(false), ReadOnly(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		public Napis Napis1 {
-			get { return _napis1; }
+		public Napis NapisSzczegolowy {
+			get { return _napisSzczegolowy; }
 		}
 
 		[Category("Empiria"), DefaultValue(""), DisplayName("Tekst napisu szczegółowego paska postępu"), Description("Teks napisu powyżej szczegółowego paska postępu")]
-		public string Napis1Text {
+		public string NapisSzczegolowyText {
 			set {
-				_napis1.Text = value;
+				_napisSzczegolowy.Text = value;
 				if(!DesignMode)
-					_napis1.Refresh();
+					_napisSzczegolowy.Refresh();
 			}
-			get { return _napis1.Text; }
+			get { return _napisSzczegolowy.Text; }
 		}
 
 		[Browsable(false), ReadOnly(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -111,13 +111,13 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 		}
 
 		[Browsable(false), ReadOnly(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		public PasekPostepu Pasek0 {
-			get { return _pasek0; }
+		public PasekPostepu PasekGlowny {
+			get { return _pasekGlowny; }
 		}
 
 		[Browsable(false), ReadOnly(true), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		public PasekPostepu Pasek1 {
-			get { return _pasek1; }
+		public PasekPostepu PasekSzczegolowy {
+			get { return _pasekSzczegolowy; }
 		}
 
 		public OPasekPostepu() {
@@ -158,20 +158,20 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 			if(DesignMode)
 				return;
 
-			_napis0.Text = string.Empty;
-			_napis1.Text = string.Empty;
+			_napisGlowny.Text = string.Empty;
+			_napisSzczegolowy.Text = string.Empty;
 
 			// Step 1 means each PerformStep adds one.
-			_pasek0.Step = 1;
-			_pasek1.Step = 1;
+			_pasekGlowny.Step = 1;
+			_pasekSzczegolowy.Step = 1;
 
 			_opis.Text = string.Empty;
 
 			if(!_parametry.CzyDrugiPasekPostepu) {
-				_napis1.Enabled = false;
-				_napis1.Visible = false;
-				_pasek1.Enabled = false;
-				_pasek1.Visible = false;
+				_napisSzczegolowy.Enabled = false;
+				_napisSzczegolowy.Visible = false;
+				_pasekSzczegolowy.Enabled = false;
+				_pasekSzczegolowy.Visible = false;
 			}
 
 			if(!_parametry.CzyMożliwoscPrzerwania) {
@@ -202,11 +202,11 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 		/// Invoke is synchronous: the calling thread waits until the text is set. The other text
 		/// setters do not marshal.
 		/// </summary>
-		public void UstawNapis0Text(string pText) {
+		public void UstawNapisGlownyText(string pText) {
 			if(this.InvokeRequired)
-				this.Invoke(new Action<string>(UstawNapis0Text), pText);
+				this.Invoke(new Action<string>(UstawNapisGlownyText), pText);
 			else
-				_napis0.Text = pText;
+				_napisGlowny.Text = pText;
 		}
 
 		#region Dispose
@@ -224,11 +224,11 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 			this._dolnaTabela = new SolvoRo.WindowsForms.Fundament.Kontrolki.TabelaPrzyciskow();
 			this._przerwijPrzycisk = new SolvoRo.WindowsForms.Fundament.Kontrolki.PrzyciskPrzerwij();
 			this._ukladTabela = new SolvoRo.WindowsForms.Fundament.Kontrolki.Tabela();
-			this._napis0 = new SolvoRo.WindowsForms.Fundament.Kontrolki.Napis();
-			this._pasek0 = new SolvoRo.WindowsForms.Fundament.Kontrolki.PasekPostepu();
+			this._napisGlowny = new SolvoRo.WindowsForms.Fundament.Kontrolki.Napis();
+			this._pasekGlowny = new SolvoRo.WindowsForms.Fundament.Kontrolki.PasekPostepu();
 			this._opis = new SolvoRo.WindowsForms.Fundament.Kontrolki.Napis();
-			this._pasek1 = new SolvoRo.WindowsForms.Fundament.Kontrolki.PasekPostepu();
-			this._napis1 = new SolvoRo.WindowsForms.Fundament.Kontrolki.Napis();
+			this._pasekSzczegolowy = new SolvoRo.WindowsForms.Fundament.Kontrolki.PasekPostepu();
+			this._napisSzczegolowy = new SolvoRo.WindowsForms.Fundament.Kontrolki.Napis();
 			this._dolnaTabela.SuspendLayout();
 			this._ukladTabela.SuspendLayout();
 			this.SuspendLayout();
@@ -260,11 +260,11 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 			// 
 			this._ukladTabela.ColumnCount = 1;
 			this._ukladTabela.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
-			this._ukladTabela.Controls.Add(this._napis0, 0, 0);
-			this._ukladTabela.Controls.Add(this._pasek0, 0, 1);
+			this._ukladTabela.Controls.Add(this._napisGlowny, 0, 0);
+			this._ukladTabela.Controls.Add(this._pasekGlowny, 0, 1);
 			this._ukladTabela.Controls.Add(this._opis, 0, 5);
-			this._ukladTabela.Controls.Add(this._pasek1, 0, 4);
-			this._ukladTabela.Controls.Add(this._napis1, 0, 3);
+			this._ukladTabela.Controls.Add(this._pasekSzczegolowy, 0, 4);
+			this._ukladTabela.Controls.Add(this._napisSzczegolowy, 0, 3);
 			this._ukladTabela.Dock = System.Windows.Forms.DockStyle.Fill;
 			this._ukladTabela.Location = new System.Drawing.Point(0, 0);
 			this._ukladTabela.Name = "_ukladTabela";
@@ -279,27 +279,27 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 			this._ukladTabela.Size = new System.Drawing.Size(484, 182);
 			this._ukladTabela.TabIndex = 1;
 			// 
-			// _napis0
+			// _napisGlowny
 			// 
-			this._napis0.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+			this._napisGlowny.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-			this._napis0.AutoSize = true;
-			this._napis0.Location = new System.Drawing.Point(21, 18);
-			this._napis0.Name = "_napis0";
-			this._napis0.Size = new System.Drawing.Size(442, 33);
-			this._napis0.TabIndex = 0;
-			this._napis0.Text = "...";
-			this._napis0.TextAlign = System.Drawing.ContentAlignment.BottomLeft;
+			this._napisGlowny.AutoSize = true;
+			this._napisGlowny.Location = new System.Drawing.Point(21, 18);
+			this._napisGlowny.Name = "_napisGlowny";
+			this._napisGlowny.Size = new System.Drawing.Size(442, 33);
+			this._napisGlowny.TabIndex = 0;
+			this._napisGlowny.Text = "...";
+			this._napisGlowny.TextAlign = System.Drawing.ContentAlignment.BottomLeft;
 			// 
-			// _pasek0
+			// _pasekGlowny
 			// 
-			this._pasek0.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+			this._pasekGlowny.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-			this._pasek0.Location = new System.Drawing.Point(21, 54);
-			this._pasek0.Name = "_pasek0";
-			this._pasek0.Size = new System.Drawing.Size(442, 23);
-			this._pasek0.TabIndex = 1;
+			this._pasekGlowny.Location = new System.Drawing.Point(21, 54);
+			this._pasekGlowny.Name = "_pasekGlowny";
+			this._pasekGlowny.Size = new System.Drawing.Size(442, 23);
+			this._pasekGlowny.TabIndex = 1;
 			// 
 			// _opis
 			// 
@@ -313,27 +313,27 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 			this._opis.TabIndex = 4;
 			this._opis.Text = "...";
 			// 
-			// _pasek1
+			// _pasekSzczegolowy
 			// 
-			this._pasek1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+			this._pasekSzczegolowy.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-			this._pasek1.Location = new System.Drawing.Point(21, 114);
-			this._pasek1.Name = "_pasek1";
-			this._pasek1.Size = new System.Drawing.Size(442, 13);
-			this._pasek1.TabIndex = 3;
+			this._pasekSzczegolowy.Location = new System.Drawing.Point(21, 114);
+			this._pasekSzczegolowy.Name = "_pasekSzczegolowy";
+			this._pasekSzczegolowy.Size = new System.Drawing.Size(442, 13);
+			this._pasekSzczegolowy.TabIndex = 3;
 			// 
-			// _napis1
+			// _napisSzczegolowy
 			// 
-			this._napis1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+			this._napisSzczegolowy.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-			this._napis1.AutoEllipsis = true;
-			this._napis1.AutoSize = true;
-			this._napis1.Location = new System.Drawing.Point(21, 98);
-			this._napis1.Name = "_napis1";
-			this._napis1.Size = new System.Drawing.Size(442, 13);
-			this._napis1.TabIndex = 2;
-			this._napis1.Text = "...";
-			this._napis1.TextAlign = System.Drawing.ContentAlignment.BottomLeft;
+			this._napisSzczegolowy.AutoEllipsis = true;
+			this._napisSzczegolowy.AutoSize = true;
+			this._napisSzczegolowy.Location = new System.Drawing.Point(21, 98);
+			this._napisSzczegolowy.Name = "_napisSzczegolowy";
+			this._napisSzczegolowy.Size = new System.Drawing.Size(442, 13);
+			this._napisSzczegolowy.TabIndex = 2;
+			this._napisSzczegolowy.Text = "...";
+			this._napisSzczegolowy.TextAlign = System.Drawing.ContentAlignment.BottomLeft;
 			// 
 			// OPasekPostepu
 			// 

@@ -112,7 +112,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
                 {
                     _pasekPostepu.Text = $"Przetwarzanie dnia {pDzien:yyyy.MM.dd}";
                     _pasekPostepu.StartPosition = pRodzic != null ? FormStartPosition.CenterParent : FormStartPosition.CenterScreen;
-                    _pasekPostepu.Napis0Text = "Trwa pobieranie listy osób...";
+                    _pasekPostepu.NapisGlownyText = "Trwa pobieranie listy osób...";
 
                     if (!pCzyCichyTryb)
                         _pasekPostepu.Show(pRodzic);
@@ -152,16 +152,16 @@ namespace SolvoRo.WCF.Serwis.Integracja
 
                     if (!pCzyCichyTryb)
                     {
-                        _pasekPostepu.Pasek0.Minimum = 0;
-                        _pasekPostepu.Pasek0.Value = 0;
-                        _pasekPostepu.Pasek0.Maximum = nrewidy.Count;
-                        _pasekPostepu.Pasek0.Step = 1;
+                        _pasekPostepu.PasekGlowny.Minimum = 0;
+                        _pasekPostepu.PasekGlowny.Value = 0;
+                        _pasekPostepu.PasekGlowny.Maximum = nrewidy.Count;
+                        _pasekPostepu.PasekGlowny.Step = 1;
                     }
 
                     foreach (var nrewid in nrewidy)
                     {
                         if (!pCzyCichyTryb)
-                            _pasekPostepu.Pasek0.PerformStep();
+                            _pasekPostepu.PasekGlowny.PerformStep();
 
                         // DoEvents keeps the progress window responsive and lets its cancel button
                         // set CzyPrzerwac. The check runs even in silent mode, when the window is
@@ -334,7 +334,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
                         // already be closing after a cancellation.
                         if ((!pCzyCichyTryb) && pOkno != null && (!pOkno.Disposing) && (!pOkno.IsDisposed))
                         {
-                            pOkno.UstawNapis0Text($"Przetwarzanie osoby numer: {pracownik.NumerEwidencyjny} - {pracownik.Imie} {pracownik.Nazwisko}");
+                            pOkno.UstawNapisGlownyText($"Przetwarzanie osoby numer: {pracownik.NumerEwidencyjny} - {pracownik.Imie} {pracownik.Nazwisko}");
                             System.Windows.Forms.Application.DoEvents();
                         }
 
@@ -660,7 +660,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
                 {
                     _pasekPostepu.Text = $"Automatyczna akceptacja odbić dnia {pDzien:yyyy.MM.dd}";
                     _pasekPostepu.StartPosition = pRodzic != null ? FormStartPosition.CenterParent : FormStartPosition.CenterScreen;
-                    _pasekPostepu.Napis0Text = "Trwa pobieranie listy osób...";
+                    _pasekPostepu.NapisGlownyText = "Trwa pobieranie listy osób...";
 
                     if (!pCzyCichyTryb)
                         _pasekPostepu.Show(pRodzic);
@@ -696,16 +696,16 @@ namespace SolvoRo.WCF.Serwis.Integracja
 
                     if (!pCzyCichyTryb)
                     {
-                        _pasekPostepu.Pasek0.Minimum = 0;
-                        _pasekPostepu.Pasek0.Value = 0;
-                        _pasekPostepu.Pasek0.Maximum = nrewidy.Count;
-                        _pasekPostepu.Pasek0.Step = 1;
+                        _pasekPostepu.PasekGlowny.Minimum = 0;
+                        _pasekPostepu.PasekGlowny.Value = 0;
+                        _pasekPostepu.PasekGlowny.Maximum = nrewidy.Count;
+                        _pasekPostepu.PasekGlowny.Step = 1;
                     }
 
                     foreach (var nrewid in nrewidy)
                     {
                         if (!pCzyCichyTryb)
-                            _pasekPostepu.Pasek0.PerformStep();
+                            _pasekPostepu.PasekGlowny.PerformStep();
 
                         System.Windows.Forms.Application.DoEvents();
 
