@@ -129,9 +129,9 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 		}
 
 		/// <summary>
-		/// Until Zaknij runs, every close is cancelled. Only the first attempt asks for
+		/// Until Zamknij runs, every close is cancelled. Only the first attempt asks for
 		/// confirmation; Yes sets CzyPrzerwac and raises Przerwanie once. The operation must react
-		/// and then call Zaknij.
+		/// and then call Zamknij.
 		/// </summary>
 		protected override void OnClosing(CancelEventArgs e) {
 			if(!_czyZakonczono) {
@@ -141,7 +141,7 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 						Przerwanie?.Invoke(this, new EventArgs());
 					}
 				}
-				// Cancelled even after Yes, so the window stays until Zaknij.
+				// Cancelled even after Yes, so the window stays until Zamknij.
 				e.Cancel = true;
 			}
 			else
@@ -193,7 +193,7 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 		/// The only way this form can actually close. Close is called directly, so call this on the
 		/// UI thread.
 		/// </summary>
-		public void Zaknij() {
+		public void Zamknij() {
 			_czyZakonczono = true;
 			Close();
 		}
