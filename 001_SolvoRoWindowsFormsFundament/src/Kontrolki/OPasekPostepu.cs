@@ -10,12 +10,12 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 	/// </summary>
 	public struct ParametryPaskaPostepu
 	{
-		public bool CzyMożliwoscPrzerwania {
-			set { _czyMożliwoscPrzerwania = value; }
-			get { return _czyMożliwoscPrzerwania; }
+		public bool CzyMozliwoscPrzerwania {
+			set { _czyMozliwoscPrzerwania = value; }
+			get { return _czyMozliwoscPrzerwania; }
 		}
 
-		private bool _czyMożliwoscPrzerwania;
+		private bool _czyMozliwoscPrzerwania;
 
 		public bool CzyDrugiPasekPostepu {
 			set { _czyDrugiPasekPostepu = value; }
@@ -32,11 +32,11 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 		private bool _czyOpis;
 
 		public static ParametryPaskaPostepu Domyslne {
-			get { return new ParametryPaskaPostepu { CzyDrugiPasekPostepu = false, CzyMożliwoscPrzerwania = true, CzyOpis = false }; }
+			get { return new ParametryPaskaPostepu { CzyDrugiPasekPostepu = false, CzyMozliwoscPrzerwania = true, CzyOpis = false }; }
 		}
 
 		public static ParametryPaskaPostepu Pelne {
-			get { return new ParametryPaskaPostepu { CzyDrugiPasekPostepu = true, CzyMożliwoscPrzerwania = true, CzyOpis = true }; }
+			get { return new ParametryPaskaPostepu { CzyDrugiPasekPostepu = true, CzyMozliwoscPrzerwania = true, CzyOpis = true }; }
 		}
 	}
 
@@ -174,7 +174,7 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 				_pasekSzczegolowy.Visible = false;
 			}
 
-			if(!_parametry.CzyMożliwoscPrzerwania) {
+			if(!_parametry.CzyMozliwoscPrzerwania) {
 				_przerwijPrzycisk.Enabled = false;
 				_przerwijPrzycisk.Visible = false;
 			}

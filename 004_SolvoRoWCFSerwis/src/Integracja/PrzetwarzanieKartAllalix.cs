@@ -106,7 +106,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
                 using (var _pasekPostepu = new OPasekPostepu(new ParametryPaskaPostepu()
                 {
                     CzyDrugiPasekPostepu = false,
-                    CzyMożliwoscPrzerwania = true,
+                    CzyMozliwoscPrzerwania = true,
                     CzyOpis = false
                 }))
                 {
@@ -654,7 +654,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
                 using (var _pasekPostepu = new OPasekPostepu(new ParametryPaskaPostepu()
                 {
                     CzyDrugiPasekPostepu = false,
-                    CzyMożliwoscPrzerwania = true,
+                    CzyMozliwoscPrzerwania = true,
                     CzyOpis = false
                 }))
                 {
