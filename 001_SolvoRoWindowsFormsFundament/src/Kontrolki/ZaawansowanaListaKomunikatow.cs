@@ -166,7 +166,7 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
                 _lista.Columns.Add(lObrazekKolumna);
                 _lista.Columns.Add(lTytulKolumna);
                 _lista.DataSource = _zrodlo;
-                _lista.SelectionChanged += GdyLlistaSelectionChanged;
+                _lista.SelectionChanged += GdyListaSelectionChanged;
                 _lista.CellFormatting += GdyListaCellFormatting;
             }
         }
@@ -250,7 +250,7 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
         }
 
 
-        private void GdyLlistaSelectionChanged(object sender, EventArgs e)
+        private void GdyListaSelectionChanged(object sender, EventArgs e)
         {
             // MultiSelect is off, so anything other than one selected row means no selection and
             // the details pane is cleared.
