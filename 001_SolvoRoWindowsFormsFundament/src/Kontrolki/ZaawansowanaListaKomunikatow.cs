@@ -315,12 +315,12 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
             {
                 // The reverse loop needs indexing, so the input is copied to a list first. This
                 // also enumerates it once before the list changes.
-                List<Komunikat> lTmp = new List<Komunikat>(pKolekcja);
+                List<Komunikat> lKopia = new List<Komunikat>(pKolekcja);
 
                 // Inserting each item at index 0 from last to first keeps the given order at the
                 // top. For example, [A,B] into [X] gives [B,X] and then [A,B,X].
-                for (int lNr = lTmp.Count - 1; lNr >= 0; lNr--)
-                    _komunikaty.Insert(0, lTmp[lNr].Klonuj());
+                for (int lNr = lKopia.Count - 1; lNr >= 0; lNr--)
+                    _komunikaty.Insert(0, lKopia[lNr].Klonuj());
 
                 _zrodlo.ResetBindings(false);
             }
