@@ -136,11 +136,11 @@ public static class OknoDialogowe
 		}
 		else
 		{
-			Form zachowaj = Control.FromHandle(pWlasciciel.Handle) as Form;
+			Form oknoWlasciciela = Control.FromHandle(pWlasciciel.Handle) as Form;
 
 			// An owner that does not map to a live Form, for example a control on a closed form,
 			// is also replaced by the main form.
-			if (!(zachowaj != null && !zachowaj.Disposing) || zachowaj.IsDisposed) // chodzi tu o usytuowany nie tam komponent
+			if (!(oknoWlasciciela != null && !oknoWlasciciela.Disposing) || oknoWlasciciela.IsDisposed) // chodzi tu o usytuowany nie tam komponent
 			{
 				pWlasciciel = ParametryBiblioteki.OknoGlowne;
 			}
