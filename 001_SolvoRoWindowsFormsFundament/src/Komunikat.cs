@@ -85,8 +85,7 @@ public sealed partial class Komunikat : IKlonowalny<Komunikat>
 	{
 		// A shallow copy; the strings are immutable and the Guid is copied by value, so the clone
 		// is independent but keeps the same Gid.
-		Komunikat klon = MemberwiseClone() as Komunikat;
-		return klon;
+		return MemberwiseClone() as Komunikat;
 	}
 
 	/// <summary>
