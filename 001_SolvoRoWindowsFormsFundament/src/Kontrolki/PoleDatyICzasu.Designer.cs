@@ -47,7 +47,7 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 			this._data.Size = new System.Drawing.Size(60, 20);
 			this._data.TabIndex = 0;
 			this._data.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
-			this._data.TextChanged += new System.EventHandler(this.poleDaty1_TextChanged);
+			this._data.TextChanged += new System.EventHandler(this._data_TextChanged);
 			// 
 			// _czas
 			// 

@@ -210,7 +210,7 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 			}
 		}
 
-		private void poleDaty1_TextChanged(object sender, EventArgs e)
+		private void _data_TextChanged(object sender, EventArgs e)
 		{
 
 		}
