@@ -1,4 +1,3 @@
-using SolvoRo.Fundament;
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -211,7 +210,7 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
 			}
 		}
 
-		private void poleDaty1_TextChanged(object sender, EventArgs e)
+		private void _data_TextChanged(object sender, EventArgs e)
 		{
 
 		}

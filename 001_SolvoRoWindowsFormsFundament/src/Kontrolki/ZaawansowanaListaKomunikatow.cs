@@ -166,7 +166,7 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
                 _lista.Columns.Add(lObrazekKolumna);
                 _lista.Columns.Add(lTytulKolumna);
                 _lista.DataSource = _zrodlo;
-                _lista.SelectionChanged += GdyLlistaSelectionChanged;
+                _lista.SelectionChanged += GdyListaSelectionChanged;
                 _lista.CellFormatting += GdyListaCellFormatting;
             }
         }
@@ -250,7 +250,7 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
         }
 
 
-        private void GdyLlistaSelectionChanged(object sender, EventArgs e)
+        private void GdyListaSelectionChanged(object sender, EventArgs e)
         {
             // MultiSelect is off, so anything other than one selected row means no selection and
             // the details pane is cleared.
@@ -315,12 +315,12 @@ namespace SolvoRo.WindowsForms.Fundament.Kontrolki
             {
                 // The reverse loop needs indexing, so the input is copied to a list first. This
                 // also enumerates it once before the list changes.
-                List<Komunikat> lTmp = new List<Komunikat>(pKolekcja);
+                List<Komunikat> lKopia = new List<Komunikat>(pKolekcja);
 
                 // Inserting each item at index 0 from last to first keeps the given order at the
                 // top. For example, [A,B] into [X] gives [B,X] and then [A,B,X].
-                for (int lNr = lTmp.Count - 1; lNr >= 0; lNr--)
-                    _komunikaty.Insert(0, lTmp[lNr].Klonuj());
+                for (int lNr = lKopia.Count - 1; lNr >= 0; lNr--)
+                    _komunikaty.Insert(0, lKopia[lNr].Klonuj());
 
                 _zrodlo.ResetBindings(false);
             }
