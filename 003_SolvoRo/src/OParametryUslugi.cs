@@ -180,33 +180,33 @@ namespace SolvoRo.WCF.Host
             // this assignment does not call Wpisz.
             _port.Value = _parametry.Port;
 
-            _budowniczyGlobePrzycisk.Click += (cm, s) => { Edytuj(_budowniczyGlobe, "Parametry połączenia z bazą danych Globe"); };
-            _budowniczyKomaxPrzycisk.Click += (cn, s) => { Edytuj(_budowniczyKomax, "Parametry połączenia z bazą danych Komax 2.0"); };
-            _budowniczyRaportowPrzycisk.Click += (co, s) => { Edytuj(_budowniczyRaportow, "Parametry poączenia z bazą danych raportów"); };
-            _dodajEMK.Click += (cp, s) => { DodajAlternatywneStringiPolaczenia(); };
-            _dodajPrzycisk.Click += (cq, s) => { DodajAlternatywneStringiPolaczenia(); };
+            _budowniczyGlobePrzycisk.Click += (s, a) => { Edytuj(_budowniczyGlobe, "Parametry połączenia z bazą danych Globe"); };
+            _budowniczyKomaxPrzycisk.Click += (s, a) => { Edytuj(_budowniczyKomax, "Parametry połączenia z bazą danych Komax 2.0"); };
+            _budowniczyRaportowPrzycisk.Click += (s, a) => { Edytuj(_budowniczyRaportow, "Parametry poączenia z bazą danych raportów"); };
+            _dodajEMK.Click += (s, a) => { DodajAlternatywneStringiPolaczenia(); };
+            _dodajPrzycisk.Click += (s, a) => { DodajAlternatywneStringiPolaczenia(); };
             // This is the only place that sets _czySaZmiany. Steruj, which redraws the address and
             // the connection captions, runs on this event and once at load.
-            _parametry.PropertyChanged += (cr, s) => { _czySaZmiany = true; Steruj(); };
-            _port.ValueChanged += (cs, s) => { Wpisz(); };
+            _parametry.PropertyChanged += (s, a) => { _czySaZmiany = true; Steruj(); };
+            _port.ValueChanged += (s, a) => { Wpisz(); };
             _alternatywneStringiPolaczenia.AllowUserToResizeRows = false;
             _alternatywneStringiPolaczenia.AllowUserToResizeColumns = false;
             _alternatywneStringiPolaczenia.ReadOnly = true;
             _alternatywneStringiPolaczenia.ColumnHeadersVisible = false;
-            var by = new DataGridViewButtonColumn();
-            by.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-            by.Text = "Edytuj";
-            by.Name = "Edytuj";
-            by.HeaderText = string.Empty;
-            by.UseColumnTextForButtonValue = true;
-            var ct = new DataGridViewButtonColumn();
-            ct.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-            ct.Text = "Usuń";
-            ct.Name = "Usun";
-            ct.HeaderText = string.Empty;
-            ct.UseColumnTextForButtonValue = true;
-            _alternatywneStringiPolaczenia.Columns.Add(by);
-            _alternatywneStringiPolaczenia.Columns.Add(ct);
+            var edytuj = new DataGridViewButtonColumn();
+            edytuj.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+            edytuj.Text = "Edytuj";
+            edytuj.Name = "Edytuj";
+            edytuj.HeaderText = string.Empty;
+            edytuj.UseColumnTextForButtonValue = true;
+            var usun = new DataGridViewButtonColumn();
+            usun.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+            usun.Text = "Usuń";
+            usun.Name = "Usun";
+            usun.HeaderText = string.Empty;
+            usun.UseColumnTextForButtonValue = true;
+            _alternatywneStringiPolaczenia.Columns.Add(edytuj);
+            _alternatywneStringiPolaczenia.Columns.Add(usun);
             // The grid shows only the Komax list. The Globe and report lists are matched to it by
             // position, so every add, edit and delete must touch all three at the same index.
             _zrodlo = new BindingSource(_parametry.AlternatywneStringiPolaczeniaKomax, null);
@@ -266,9 +266,9 @@ namespace SolvoRo.WCF.Host
                             polaczenie.Open();
                         }
                     }
-                    catch (Exception e1)
+                    catch (Exception ex)
                     {
-                        wyniki.AppendLine(scb.DataSource + "\\" + scb.InitialCatalog + " - błąd: '" + e1.Message + "'");
+                        wyniki.AppendLine(scb.DataSource + "\\" + scb.InitialCatalog + " - błąd: '" + ex.Message + "'");
                     }
                 }
                 catch
@@ -287,22 +287,22 @@ namespace SolvoRo.WCF.Host
                             using (var polecenieL = new SqlCommand(zapytanieL, polaczenie))
                             {
                                 polecenieL.Parameters.AddWithValue("ZEWN_KARTA", _nrKarty.Text);
-                                using (SqlDataReader citacz = polecenieL.ExecuteReader())
+                                using (SqlDataReader czytnik = polecenieL.ExecuteReader())
                                 {
                                     // Every matching row is reported, and a hit in any Komax
                                     // database counts as found.
-                                    while (citacz.Read())
+                                    while (czytnik.Read())
                                     {
-                                        wyniki.AppendLine(scb.DataSource + "\\" + scb.InitialCatalog + " - znaleziono: '" + citacz["ZEWN_USER"].DajDBString() + "'");
+                                        wyniki.AppendLine(scb.DataSource + "\\" + scb.InitialCatalog + " - znaleziono: '" + czytnik["ZEWN_USER"].DajDBString() + "'");
                                         znaleziono = true;
                                     }
                                 }
                             }
                         }
                     }
-                    catch (Exception e1)
+                    catch (Exception ex)
                     {
-                        wyniki.AppendLine(scb.DataSource + "\\" + scb.InitialCatalog + " - błąd: '" + e1.Message + "'");
+                        wyniki.AppendLine(scb.DataSource + "\\" + scb.InitialCatalog + " - błąd: '" + ex.Message + "'");
                     }
                 }
                 catch 
@@ -320,9 +320,9 @@ namespace SolvoRo.WCF.Host
                             polaczenie.Open();
                         }
                     }
-                    catch (Exception e1)
+                    catch (Exception ex)
                     {
-                        wyniki.AppendLine(scb.DataSource + "\\" + scb.InitialCatalog + " - błąd: '" + e1.Message + "'");
+                        wyniki.AppendLine(scb.DataSource + "\\" + scb.InitialCatalog + " - błąd: '" + ex.Message + "'");
                     }
                 }
                 catch
@@ -352,12 +352,12 @@ namespace SolvoRo.WCF.Host
                 // Rows map straight to list indexes, which holds only while the grid shows the
                 // list unsorted and unfiltered.
                 var stringKomax = _parametry.AlternatywneStringiPolaczeniaKomax[e.RowIndex];
-                var stringGabe = _parametry.AlternatywneStringiPolaczeniaGlobe[e.RowIndex];
+                var stringGlobe = _parametry.AlternatywneStringiPolaczeniaGlobe[e.RowIndex];
                 var stringRaport = _parametry.AlternatywneStringiPolaczeniaRaportow[e.RowIndex];
 
                 if (komorkaPrzycisk.Name == "Edytuj")
                 {
-                    using (OAlternatywneStringiPolaczenia okno = new OAlternatywneStringiPolaczenia(stringKomax, stringGabe, stringRaport))
+                    using (OAlternatywneStringiPolaczenia okno = new OAlternatywneStringiPolaczenia(stringKomax, stringGlobe, stringRaport))
                     {
                         if (okno.ShowDialog(this) == DialogResult.OK)
                         {
