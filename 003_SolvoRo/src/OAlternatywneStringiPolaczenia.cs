@@ -211,19 +211,19 @@ namespace SolvoRo.WCF.Host
 			this.AcceptButton = _zapiszPrzycisk;
 			this.CancelButton = _anulujPrzycisk;
 			// Obsługa zmiany ustawień połączenia
-			_stringPolaczeniaKomaxPanel.PropertyValueChanged += (as_, s) =>
+			_stringPolaczeniaKomaxPanel.PropertyValueChanged += (s, a) =>
 			{
 				SprawdzISteruj();
 				// Any edit invalidates an earlier test result.
 				_czyTestOk = false;
 			};
 			// Obsługa zmiany ustawień połączenia
-			_stringPolaczeniaGlobePanel.PropertyValueChanged += (by, s) =>
+			_stringPolaczeniaGlobePanel.PropertyValueChanged += (s, a) =>
 			{
 				SprawdzISteruj();
 				_czyTestOk = false;
 			};
-			_stringPolaczeniaRaportowPanel.PropertyValueChanged += (cj, s) =>
+			_stringPolaczeniaRaportowPanel.PropertyValueChanged += (s, a) =>
 			{
 				SprawdzISteruj();
 				_czyTestOk = false;

@@ -401,7 +401,7 @@ namespace SolvoRo.WCF.Host
 
         #region Zdarzenia własne
 
-        private void GdyIkonaNotyfikacjiDoubleClick(object Sender, EventArgs e)
+        private void GdyIkonaNotyfikacjiDoubleClick(object sender, EventArgs e)
         {
             if(!_czyZainicjowano) return;
             if(WindowState == FormWindowState.Minimized) WindowState = FormWindowState.Normal;

@@ -85,12 +85,12 @@ namespace SolvoRo.WCF.Host
             // Nrewidy is parsed again when the field loses focus and on every text change. So the
             // property always matches the text, whichever event fires last before the dialog
             // closes.
-            _nrewidyPole.LostFocus += (@as, s) => { WpiszDane(); };
-            _nrewidyPole.TextChanged += (by, s) => { WpiszDane(); };
+            _nrewidyPole.LostFocus += (s, a) => { WpiszDane(); };
+            _nrewidyPole.TextChanged += (s, a) => { WpiszDane(); };
             _uruchomPrzycisk.DialogResult = DialogResult.OK;
             // The handler sets DialogResult itself before calling Close. OnClosing therefore sees
             // OK and saves the choices.
-            _uruchomPrzycisk.Click += (cj, s) => { DialogResult = DialogResult.OK; Close(); };
+            _uruchomPrzycisk.Click += (s, a) => { DialogResult = DialogResult.OK; Close(); };
         }
 
         /// <summary>
