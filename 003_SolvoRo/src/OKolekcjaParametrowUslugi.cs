@@ -354,7 +354,7 @@ namespace SolvoRo.WCF.Host
                     int indeks = _lista.SelectedRows[0].Index;
                     object el = _lista.Rows[indeks].DataBoundItem;
 
-                    if (el is ParametryUslugi uslugaItemUslugi)
+                    if (el is ParametryUslugi usluga)
                     {
                         using (OParametryAutomatu okno = new OParametryAutomatu())
                         {
@@ -366,19 +366,19 @@ namespace SolvoRo.WCF.Host
                             // is still shown.
                             if (okno.ShowDialog(this) == DialogResult.OK)
                             {
-                                Komunikaty treatment = new Komunikaty();
+                                Komunikaty komunikaty = new Komunikaty();
                                 if (okno.CzyPobieranie)
                                 {
-                                    PrzetwarzanieKartAllalix przetwarzanie = new PrzetwarzanieKartAllalix(uslugaItemUslugi.StringPolaczeniaKomax);
-                                    treatment.Dodaj(await przetwarzanie.ImportujOdbiciaDormaKabaAsync(okno.Dzien , false, true, okno.CzyRekursywnie, okno.Nrewidy, this));
+                                    PrzetwarzanieKartAllalix przetwarzanie = new PrzetwarzanieKartAllalix(usluga.StringPolaczeniaKomax);
+                                    komunikaty.Dodaj(await przetwarzanie.ImportujOdbiciaDormaKabaAsync(okno.Dzien , false, true, okno.CzyRekursywnie, okno.Nrewidy, this));
                                 }
                                 if (okno.CzyAkceptacja)
                                 {
-                                    PrzetwarzanieKartAllalix przetwarzanie = new PrzetwarzanieKartAllalix(uslugaItemUslugi.StringPolaczeniaKomax);
-                                    treatment.Dodaj(await przetwarzanie.AutomatycznieOkceptujOdbiciaAsync(okno.Dzien,uslugaItemUslugi, false, true, okno.Nrewidy, this));
+                                    PrzetwarzanieKartAllalix przetwarzanie = new PrzetwarzanieKartAllalix(usluga.StringPolaczeniaKomax);
+                                    komunikaty.Dodaj(await przetwarzanie.AutomatycznieOkceptujOdbiciaAsync(okno.Dzien,usluga, false, true, okno.Nrewidy, this));
                                 }
 
-                                OKomunikaty.Pokaz(treatment, "Komunikaty przetwarzania dnia", this);
+                                OKomunikaty.Pokaz(komunikaty, "Komunikaty przetwarzania dnia", this);
                             }
                         }
                     }
