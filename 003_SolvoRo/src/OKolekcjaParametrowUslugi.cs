@@ -123,7 +123,7 @@ namespace SolvoRo.WCF.Host
                         // While any host runs inside this window, the Windows service is not
                         // queried at all. Status -2 disables the service button and leaves the
                         // interactive start and stop controls enabled.
-                        _zawiadowca.Invoke((Action)(() => UstawStatusPrzycisku(-2)));
+                        _zawiadowca.Invoke(() => UstawStatusPrzycisku(-2));
                         return;
                     }
 
@@ -133,26 +133,26 @@ namespace SolvoRo.WCF.Host
 
                 if(_kontrolerSerwisu.Status == ServiceControllerStatus.Stopped)
                 {
-                    _zawiadowca.Invoke((Action)(() => UstawStatusPrzycisku(-1)));
+                    _zawiadowca.Invoke(() => UstawStatusPrzycisku(-1));
                     return;
                 }
 
                 if(_kontrolerSerwisu.Status == ServiceControllerStatus.Running)
                 {
-                    _zawiadowca.Invoke((Action)(() => UstawStatusPrzycisku(1)));
+                    _zawiadowca.Invoke(() => UstawStatusPrzycisku(1));
                     return;
                 }
 
                 // Any state other than Stopped or Running, such as StartPending or StopPending,
                 // maps to 0. That disables every start and stop control until the transition ends.
-                _zawiadowca.Invoke((Action)(() => UstawStatusPrzycisku(0)));
+                _zawiadowca.Invoke(() => UstawStatusPrzycisku(0));
             }
             catch(InvalidOperationException)
             {
                 // Reading Status throws InvalidOperationException when no service with the
                 // configured name can be reached. Code -3 hides the service button but keeps
                 // interactive hosting available.
-                _zawiadowca.Invoke((Action)(() => UstawStatusPrzycisku(-3)));
+                _zawiadowca.Invoke(() => UstawStatusPrzycisku(-3));
             }
             catch(System.Threading.Tasks.TaskCanceledException)
             { }
