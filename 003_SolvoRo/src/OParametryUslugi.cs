@@ -344,7 +344,7 @@ namespace SolvoRo.WCF.Host
             // Header clicks come with index -1 and are ignored.
             if ((e.ColumnIndex < 0) || (e.RowIndex < 0)) return;
             var komorkaPrzycisk = this._alternatywneStringiPolaczenia.Columns[e.ColumnIndex] as DataGridViewButtonColumn;
-            var wiersz = this._alternatywneStringiPolaczenia.Rows[e.RowIndex] as DataGridViewRow;
+            var wiersz = this._alternatywneStringiPolaczenia.Rows[e.RowIndex];
 
             if ((komorkaPrzycisk != null) && (wiersz != null))
             {
