@@ -343,10 +343,10 @@ namespace SolvoRo.WCF.Host
         {
             // Header clicks come with index -1 and are ignored.
             if ((e.ColumnIndex < 0) || (e.RowIndex < 0)) return;
-            var komorkaPrzycisk = this._alternatywneStringiPolaczenia.Columns[e.ColumnIndex] as DataGridViewButtonColumn;
+            var kolumnaPrzycisku = this._alternatywneStringiPolaczenia.Columns[e.ColumnIndex] as DataGridViewButtonColumn;
             var wiersz = this._alternatywneStringiPolaczenia.Rows[e.RowIndex];
 
-            if ((komorkaPrzycisk != null) && (wiersz != null))
+            if ((kolumnaPrzycisku != null) && (wiersz != null))
             {
 
                 // Rows map straight to list indexes, which holds only while the grid shows the
@@ -355,7 +355,7 @@ namespace SolvoRo.WCF.Host
                 var stringGlobe = _parametry.AlternatywneStringiPolaczeniaGlobe[e.RowIndex];
                 var stringRaport = _parametry.AlternatywneStringiPolaczeniaRaportow[e.RowIndex];
 
-                if (komorkaPrzycisk.Name == "Edytuj")
+                if (kolumnaPrzycisku.Name == "Edytuj")
                 {
                     using (OAlternatywneStringiPolaczenia okno = new OAlternatywneStringiPolaczenia(stringKomax, stringGlobe, stringRaport))
                     {
@@ -371,7 +371,7 @@ namespace SolvoRo.WCF.Host
                     }
                 }
 
-                if (komorkaPrzycisk.Name == "Usun")
+                if (kolumnaPrzycisku.Name == "Usun")
                 {
 
                     // All three lists lose the same index to keep them matched.
