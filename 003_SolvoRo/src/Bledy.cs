@@ -75,13 +75,13 @@ namespace SolvoRo.WCF.Host
             if (e == null) return;
             try
             {
-                string port   = @"Allalix RCP";
+                string log    = @"Allalix RCP";
                 string sekcja = @"Allalix RCP";
                 // Creating a source needs administrator rights; if that or the write fails, the
                 // entry goes to the file instead.
                 if (EventLog.SourceExists(sekcja) == false)
                 {
-                    EventLog.CreateEventSource(sekcja, port);
+                    EventLog.CreateEventSource(sekcja, log);
                 }
 
                 EventLog.WriteEntry(sekcja, e.DajTresc(true, true), EventLogEntryType.Error);
