@@ -1,7 +1,5 @@
 using System;
 using System.Diagnostics;
-using System.Globalization;
-using System.Text;
 using System.Windows.Forms;
 using System.IO;
 

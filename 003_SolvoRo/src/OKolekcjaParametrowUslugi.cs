@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.ServiceProcess;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Windows.Threading;
 using SolvoRo.WCF.Host.Properties;

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using SolvoRo.Fundament;
 using SolvoRo.WCF.Host.Properties;
 using SolvoRo.WCF.Serwis;
-using SolvoRo.WindowsForms.Fundament;
 using SolvoRo.WindowsForms.Fundament.Kontrolki;
 using SolvoRo.WindowsForms.Fundament.Kontrolki.Przyciski;
 

@@ -1,5 +1,3 @@
-using SolvoRo.WCF.Host.Properties;
-
 namespace SolvoRo.WCF.Host;
 
 
