@@ -25,26 +25,26 @@ public static class Rozszerzenia
         public static string DajTresc(this Exception e, bool pCzyTrescSzczegolowa, bool pCzyBezSeparacjiLinii)
         {
             if (e == null) return null;
-            var vBsb = new System.Text.StringBuilder();
+            var bufor = new System.Text.StringBuilder();
             if (pCzyTrescSzczegolowa || System.Diagnostics.Debugger.IsAttached)
 			{
 			    foreach (System.Collections.DictionaryEntry de in e.Data)
 			    {
 			        // Entries after the first get an extra blank line unless pCzyBezSeparacjiLinii
 			        // is set.
-			        if (de.Value is string) vBsb.AppendLine((!pCzyBezSeparacjiLinii && vBsb.Length != 0 ? "\r\n" : string.Empty) + de.Value + " (" + de.Key + ")");
+			        if (de.Value is string) bufor.AppendLine((!pCzyBezSeparacjiLinii && bufor.Length != 0 ? "\r\n" : string.Empty) + de.Value + " (" + de.Key + ")");
 			    }
-			    vBsb.Append(e.ToString());
+			    bufor.Append(e.ToString());
 			}
             else
 			{
 			    foreach (System.Collections.DictionaryEntry de in e.Data)
 			    {
-			        if (de.Value is string) vBsb.AppendLine((!pCzyBezSeparacjiLinii && vBsb.Length != 0 ? "\r\n" : string.Empty) + de.Value);
+			        if (de.Value is string) bufor.AppendLine((!pCzyBezSeparacjiLinii && bufor.Length != 0 ? "\r\n" : string.Empty) + de.Value);
 			    }
-			    vBsb.AppendLine(e.Message);
+			    bufor.AppendLine(e.Message);
 			}
-            return vBsb.ToString();
+            return bufor.ToString();
         }
 
 }
