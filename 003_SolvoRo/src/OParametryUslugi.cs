@@ -247,7 +247,7 @@ namespace SolvoRo.WCF.Host
 
             // Both sides are trimmed and upper-cased, so " ab12 " in the box matches "AB12" in
             // K_OSOBY1. The card number is sent as a parameter, not pasted into the text.
-            var zapytanieL = "SELECT ZEWN_KARTA,ZEWN_USER FROM K_OSOBY1 WHERE LTRIM(RTRIM(UPPER(ZEWN_KARTA))) = LTRIM(RTRIM(UPPER(@ZEWN_KARTA)))";
+            var zapytanie = "SELECT ZEWN_KARTA,ZEWN_USER FROM K_OSOBY1 WHERE LTRIM(RTRIM(UPPER(ZEWN_KARTA))) = LTRIM(RTRIM(UPPER(@ZEWN_KARTA)))";
 
             for (int i = 0; i < stringiKomax.Count;  i++)
             {
@@ -283,10 +283,10 @@ namespace SolvoRo.WCF.Host
                         using (var polaczenie = new SqlConnection(stringiKomax[i]))
                         {
                             polaczenie.Open();
-                            using (var polecenieL = new SqlCommand(zapytanieL, polaczenie))
+                            using (var polecenie = new SqlCommand(zapytanie, polaczenie))
                             {
-                                polecenieL.Parameters.AddWithValue("ZEWN_KARTA", _nrKarty.Text);
-                                using (SqlDataReader czytnik = polecenieL.ExecuteReader())
+                                polecenie.Parameters.AddWithValue("ZEWN_KARTA", _nrKarty.Text);
+                                using (SqlDataReader czytnik = polecenie.ExecuteReader())
                                 {
                                     // Every matching row is reported, and a hit in any Komax
                                     // database counts as found.
