@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using SolvoRo.Fundament;
 using SolvoRo.WCF.Host.Properties;
 using SolvoRo.WCF.Serwis;
-using SolvoRo.WindowsForms.Fundament;
 using SolvoRo.WindowsForms.Fundament.Kontrolki;
 using SolvoRo.WindowsForms.Fundament.Kontrolki.Przyciski;
 
@@ -180,33 +179,33 @@ namespace SolvoRo.WCF.Host
             // this assignment does not call Wpisz.
             _port.Value = _parametry.Port;
 
-            _budowniczyGlobePrzycisk.Click += (cm, s) => { Edytuj(_budowniczyGlobe, "Parametry połączenia z bazą danych Globe"); };
-            _budowniczyKomaxPrzycisk.Click += (cn, s) => { Edytuj(_budowniczyKomax, "Parametry połączenia z bazą danych Komax 2.0"); };
-            _budowniczyRaportowPrzycisk.Click += (co, s) => { Edytuj(_budowniczyRaportow, "Parametry poączenia z bazą danych raportów"); };
-            _dodajEMK.Click += (cp, s) => { DodajAlternatywneStringiPolaczenia(); };
-            _dodajPrzycisk.Click += (cq, s) => { DodajAlternatywneStringiPolaczenia(); };
+            _budowniczyGlobePrzycisk.Click += (s, a) => { Edytuj(_budowniczyGlobe, "Parametry połączenia z bazą danych Globe"); };
+            _budowniczyKomaxPrzycisk.Click += (s, a) => { Edytuj(_budowniczyKomax, "Parametry połączenia z bazą danych Komax 2.0"); };
+            _budowniczyRaportowPrzycisk.Click += (s, a) => { Edytuj(_budowniczyRaportow, "Parametry poączenia z bazą danych raportów"); };
+            _dodajEMK.Click += (s, a) => { DodajAlternatywneStringiPolaczenia(); };
+            _dodajPrzycisk.Click += (s, a) => { DodajAlternatywneStringiPolaczenia(); };
             // This is the only place that sets _czySaZmiany. Steruj, which redraws the address and
             // the connection captions, runs on this event and once at load.
-            _parametry.PropertyChanged += (cr, s) => { _czySaZmiany = true; Steruj(); };
-            _port.ValueChanged += (cs, s) => { Wpisz(); };
+            _parametry.PropertyChanged += (s, a) => { _czySaZmiany = true; Steruj(); };
+            _port.ValueChanged += (s, a) => { Wpisz(); };
             _alternatywneStringiPolaczenia.AllowUserToResizeRows = false;
             _alternatywneStringiPolaczenia.AllowUserToResizeColumns = false;
             _alternatywneStringiPolaczenia.ReadOnly = true;
             _alternatywneStringiPolaczenia.ColumnHeadersVisible = false;
-            var by = new DataGridViewButtonColumn();
-            by.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-            by.Text = "Edytuj";
-            by.Name = "Edytuj";
-            by.HeaderText = string.Empty;
-            by.UseColumnTextForButtonValue = true;
-            var ct = new DataGridViewButtonColumn();
-            ct.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
-            ct.Text = "Usuń";
-            ct.Name = "Usun";
-            ct.HeaderText = string.Empty;
-            ct.UseColumnTextForButtonValue = true;
-            _alternatywneStringiPolaczenia.Columns.Add(by);
-            _alternatywneStringiPolaczenia.Columns.Add(ct);
+            var edytuj = new DataGridViewButtonColumn();
+            edytuj.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+            edytuj.Text = "Edytuj";
+            edytuj.Name = "Edytuj";
+            edytuj.HeaderText = string.Empty;
+            edytuj.UseColumnTextForButtonValue = true;
+            var usun = new DataGridViewButtonColumn();
+            usun.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+            usun.Text = "Usuń";
+            usun.Name = "Usun";
+            usun.HeaderText = string.Empty;
+            usun.UseColumnTextForButtonValue = true;
+            _alternatywneStringiPolaczenia.Columns.Add(edytuj);
+            _alternatywneStringiPolaczenia.Columns.Add(usun);
             // The grid shows only the Komax list. The Globe and report lists are matched to it by
             // position, so every add, edit and delete must touch all three at the same index.
             _zrodlo = new BindingSource(_parametry.AlternatywneStringiPolaczeniaKomax, null);
@@ -248,7 +247,7 @@ namespace SolvoRo.WCF.Host
 
             // Both sides are trimmed and upper-cased, so " ab12 " in the box matches "AB12" in
             // K_OSOBY1. The card number is sent as a parameter, not pasted into the text.
-            var zapytanieL = "SELECT ZEWN_KARTA,ZEWN_USER FROM K_OSOBY1 WHERE LTRIM(RTRIM(UPPER(ZEWN_KARTA))) = LTRIM(RTRIM(UPPER(@ZEWN_KARTA)))";
+            var zapytanie = "SELECT ZEWN_KARTA,ZEWN_USER FROM K_OSOBY1 WHERE LTRIM(RTRIM(UPPER(ZEWN_KARTA))) = LTRIM(RTRIM(UPPER(@ZEWN_KARTA)))";
 
             for (int i = 0; i < stringiKomax.Count;  i++)
             {
@@ -266,9 +265,9 @@ namespace SolvoRo.WCF.Host
                             polaczenie.Open();
                         }
                     }
-                    catch (Exception e1)
+                    catch (Exception ex)
                     {
-                        wyniki.AppendLine(scb.DataSource + "\\" + scb.InitialCatalog + " - błąd: '" + e1.Message + "'");
+                        wyniki.AppendLine(scb.DataSource + "\\" + scb.InitialCatalog + " - błąd: '" + ex.Message + "'");
                     }
                 }
                 catch
@@ -284,25 +283,25 @@ namespace SolvoRo.WCF.Host
                         using (var polaczenie = new SqlConnection(stringiKomax[i]))
                         {
                             polaczenie.Open();
-                            using (var polecenieL = new SqlCommand(zapytanieL, polaczenie))
+                            using (var polecenie = new SqlCommand(zapytanie, polaczenie))
                             {
-                                polecenieL.Parameters.AddWithValue("ZEWN_KARTA", _nrKarty.Text);
-                                using (SqlDataReader citacz = polecenieL.ExecuteReader())
+                                polecenie.Parameters.AddWithValue("ZEWN_KARTA", _nrKarty.Text);
+                                using (SqlDataReader czytnik = polecenie.ExecuteReader())
                                 {
                                     // Every matching row is reported, and a hit in any Komax
                                     // database counts as found.
-                                    while (citacz.Read())
+                                    while (czytnik.Read())
                                     {
-                                        wyniki.AppendLine(scb.DataSource + "\\" + scb.InitialCatalog + " - znaleziono: '" + citacz["ZEWN_USER"].DajDBString() + "'");
+                                        wyniki.AppendLine(scb.DataSource + "\\" + scb.InitialCatalog + " - znaleziono: '" + czytnik["ZEWN_USER"].DajDBString() + "'");
                                         znaleziono = true;
                                     }
                                 }
                             }
                         }
                     }
-                    catch (Exception e1)
+                    catch (Exception ex)
                     {
-                        wyniki.AppendLine(scb.DataSource + "\\" + scb.InitialCatalog + " - błąd: '" + e1.Message + "'");
+                        wyniki.AppendLine(scb.DataSource + "\\" + scb.InitialCatalog + " - błąd: '" + ex.Message + "'");
                     }
                 }
                 catch 
@@ -320,9 +319,9 @@ namespace SolvoRo.WCF.Host
                             polaczenie.Open();
                         }
                     }
-                    catch (Exception e1)
+                    catch (Exception ex)
                     {
-                        wyniki.AppendLine(scb.DataSource + "\\" + scb.InitialCatalog + " - błąd: '" + e1.Message + "'");
+                        wyniki.AppendLine(scb.DataSource + "\\" + scb.InitialCatalog + " - błąd: '" + ex.Message + "'");
                     }
                 }
                 catch
@@ -343,21 +342,21 @@ namespace SolvoRo.WCF.Host
         {
             // Header clicks come with index -1 and are ignored.
             if ((e.ColumnIndex < 0) || (e.RowIndex < 0)) return;
-            var komorkaPrzycisk = this._alternatywneStringiPolaczenia.Columns[e.ColumnIndex] as DataGridViewButtonColumn;
-            var wiersz = this._alternatywneStringiPolaczenia.Rows[e.RowIndex] as DataGridViewRow;
+            var kolumnaPrzycisku = this._alternatywneStringiPolaczenia.Columns[e.ColumnIndex] as DataGridViewButtonColumn;
+            var wiersz = this._alternatywneStringiPolaczenia.Rows[e.RowIndex];
 
-            if ((komorkaPrzycisk != null) && (wiersz != null))
+            if ((kolumnaPrzycisku != null) && (wiersz != null))
             {
 
                 // Rows map straight to list indexes, which holds only while the grid shows the
                 // list unsorted and unfiltered.
                 var stringKomax = _parametry.AlternatywneStringiPolaczeniaKomax[e.RowIndex];
-                var stringGabe = _parametry.AlternatywneStringiPolaczeniaGlobe[e.RowIndex];
+                var stringGlobe = _parametry.AlternatywneStringiPolaczeniaGlobe[e.RowIndex];
                 var stringRaport = _parametry.AlternatywneStringiPolaczeniaRaportow[e.RowIndex];
 
-                if (komorkaPrzycisk.Name == "Edytuj")
+                if (kolumnaPrzycisku.Name == "Edytuj")
                 {
-                    using (OAlternatywneStringiPolaczenia okno = new OAlternatywneStringiPolaczenia(stringKomax, stringGabe, stringRaport))
+                    using (OAlternatywneStringiPolaczenia okno = new OAlternatywneStringiPolaczenia(stringKomax, stringGlobe, stringRaport))
                     {
                         if (okno.ShowDialog(this) == DialogResult.OK)
                         {
@@ -371,7 +370,7 @@ namespace SolvoRo.WCF.Host
                     }
                 }
 
-                if (komorkaPrzycisk.Name == "Usun")
+                if (kolumnaPrzycisku.Name == "Usun")
                 {
 
                     // All three lists lose the same index to keep them matched.

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.ServiceProcess;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.Windows.Threading;
 using SolvoRo.WCF.Host.Properties;
@@ -123,7 +122,7 @@ namespace SolvoRo.WCF.Host
                         // While any host runs inside this window, the Windows service is not
                         // queried at all. Status -2 disables the service button and leaves the
                         // interactive start and stop controls enabled.
-                        _zawiadowca.Invoke((Action)(() => UstawStatusPrzycisku(-2)));
+                        _zawiadowca.Invoke(() => UstawStatusPrzycisku(-2));
                         return;
                     }
 
@@ -133,26 +132,26 @@ namespace SolvoRo.WCF.Host
 
                 if(_kontrolerSerwisu.Status == ServiceControllerStatus.Stopped)
                 {
-                    _zawiadowca.Invoke((Action)(() => UstawStatusPrzycisku(-1)));
+                    _zawiadowca.Invoke(() => UstawStatusPrzycisku(-1));
                     return;
                 }
 
                 if(_kontrolerSerwisu.Status == ServiceControllerStatus.Running)
                 {
-                    _zawiadowca.Invoke((Action)(() => UstawStatusPrzycisku(1)));
+                    _zawiadowca.Invoke(() => UstawStatusPrzycisku(1));
                     return;
                 }
 
                 // Any state other than Stopped or Running, such as StartPending or StopPending,
                 // maps to 0. That disables every start and stop control until the transition ends.
-                _zawiadowca.Invoke((Action)(() => UstawStatusPrzycisku(0)));
+                _zawiadowca.Invoke(() => UstawStatusPrzycisku(0));
             }
             catch(InvalidOperationException)
             {
                 // Reading Status throws InvalidOperationException when no service with the
                 // configured name can be reached. Code -3 hides the service button but keeps
                 // interactive hosting available.
-                _zawiadowca.Invoke((Action)(() => UstawStatusPrzycisku(-3)));
+                _zawiadowca.Invoke(() => UstawStatusPrzycisku(-3));
             }
             catch(System.Threading.Tasks.TaskCanceledException)
             { }
@@ -354,7 +353,7 @@ namespace SolvoRo.WCF.Host
                     int indeks = _lista.SelectedRows[0].Index;
                     object el = _lista.Rows[indeks].DataBoundItem;
 
-                    if (el is ParametryUslugi uslugaItemUslugi)
+                    if (el is ParametryUslugi usluga)
                     {
                         using (OParametryAutomatu okno = new OParametryAutomatu())
                         {
@@ -366,19 +365,19 @@ namespace SolvoRo.WCF.Host
                             // is still shown.
                             if (okno.ShowDialog(this) == DialogResult.OK)
                             {
-                                Komunikaty treatment = new Komunikaty();
+                                Komunikaty komunikaty = new Komunikaty();
                                 if (okno.CzyPobieranie)
                                 {
-                                    PrzetwarzanieKartAllalix przetwarzanie = new PrzetwarzanieKartAllalix(uslugaItemUslugi.StringPolaczeniaKomax);
-                                    treatment.Dodaj(await przetwarzanie.ImportujOdbiciaDormaKabaAsync(okno.Dzien , false, true, okno.CzyRekursywnie, okno.Nrewidy, this));
+                                    PrzetwarzanieKartAllalix przetwarzanie = new PrzetwarzanieKartAllalix(usluga.StringPolaczeniaKomax);
+                                    komunikaty.Dodaj(await przetwarzanie.ImportujOdbiciaDormaKabaAsync(okno.Dzien , false, true, okno.CzyRekursywnie, okno.Nrewidy, this));
                                 }
                                 if (okno.CzyAkceptacja)
                                 {
-                                    PrzetwarzanieKartAllalix przetwarzanie = new PrzetwarzanieKartAllalix(uslugaItemUslugi.StringPolaczeniaKomax);
-                                    treatment.Dodaj(await przetwarzanie.AutomatycznieOkceptujOdbiciaAsync(okno.Dzien,uslugaItemUslugi, false, true, okno.Nrewidy, this));
+                                    PrzetwarzanieKartAllalix przetwarzanie = new PrzetwarzanieKartAllalix(usluga.StringPolaczeniaKomax);
+                                    komunikaty.Dodaj(await przetwarzanie.AutomatycznieOkceptujOdbiciaAsync(okno.Dzien,usluga, false, true, okno.Nrewidy, this));
                                 }
 
-                                OKomunikaty.Pokaz(treatment, "Komunikaty przetwarzania dnia", this);
+                                OKomunikaty.Pokaz(komunikaty, "Komunikaty przetwarzania dnia", this);
                             }
                         }
                     }
@@ -401,7 +400,7 @@ namespace SolvoRo.WCF.Host
 
         #region Zdarzenia własne
 
-        private void GdyIkonaNotyfikacjiDoubleClick(object Sender, EventArgs e)
+        private void GdyIkonaNotyfikacjiDoubleClick(object sender, EventArgs e)
         {
             if(!_czyZainicjowano) return;
             if(WindowState == FormWindowState.Minimized) WindowState = FormWindowState.Normal;
