@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Data.SqlClient;
 using SolvoRo.Fundament;
 using SolvoRo.WindowsForms.Fundament;
-using SolvoRo.Program.Enumeratory;
 
 namespace SolvoRo.WCF.Serwis
 {

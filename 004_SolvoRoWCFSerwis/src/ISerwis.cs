@@ -1,6 +1,5 @@
 using System.ServiceModel;
 using SolvoRo.Fundament;
-using SolvoRo.WCF.Fundament;
 using SolvoRo.WCF.Serwis.Host;
 
 namespace SolvoRo.WCF.Serwis

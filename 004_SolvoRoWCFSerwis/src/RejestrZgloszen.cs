@@ -11,7 +11,6 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using SolvoRo.Fundament;
 using SolvoRo.WindowsForms.Fundament;
-using SolvoRo.Program.Enumeratory;
 
 namespace SolvoRo.WCF.Serwis
 {

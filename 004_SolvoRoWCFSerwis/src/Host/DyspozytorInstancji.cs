@@ -1,4 +1,3 @@
-using SolvoRo.WCF.Interface;
 using System.ServiceModel;
 using System.ServiceModel.Dispatcher;
 

@@ -11,7 +11,6 @@ using Platan.PlatanSystem.Kadry.RCPx.RejestrOdbicZegara.Integracje;
 using Platan.PlatanSystem.Kadry.RejestrUmowOPrace;
 using SolvoRo.Fundament;
 using SolvoRo.WCF.Serwis.RejestrOdbic;
-using SolvoRo.WCF.Serwis.RejestrOsob;
 using SolvoRo.WindowsForms.Fundament;
 using SolvoRo.WindowsForms.Fundament.Kontrolki;
 using Platan.Fundament.RejestrZdarzen;
