@@ -1,5 +1,4 @@
 using System.ServiceModel;
-using SolvoRo.Fundament;
 using SolvoRo.WCF.Serwis.Host;
 
 namespace SolvoRo.WCF.Serwis

@@ -1,4 +1,3 @@
-using SolvoRo.WindowsForms;
 using SolvoRo.WindowsForms.Fundament;
 using System;
 using System.Collections.ObjectModel;

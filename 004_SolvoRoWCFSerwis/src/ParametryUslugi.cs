@@ -4,10 +4,8 @@ using System.ServiceModel;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
-using System.IO;
 using System.ComponentModel;
 using SolvoRo.WCF.Serwis.Host;
-using SolvoRo.WCF.Serwis.Properties;
 
 namespace SolvoRo.WCF.Serwis {
   [DataContract()]
