@@ -75,10 +75,10 @@ namespace SolvoRo.WCF.Serwis.Host
 				throw new InvalidOperationException("Nie określono stringu połączenia z bazą danych Globe");
 			}
 
-			Exception e;
-			if (!MSSQL.TestujPolaczenie(_parametryUslugi.StringPolaczeniaGlobe, out e))
+			Exception bladGlobe;
+			if (!MSSQL.TestujPolaczenie(_parametryUslugi.StringPolaczeniaGlobe, out bladGlobe))
 			{
-				throw new InvalidOperationException("Nie można połączyć z bazą danych Globe" + (e != null ? " (" + e.Message + ")" : string.Empty));
+				throw new InvalidOperationException("Nie można połączyć z bazą danych Globe" + (bladGlobe != null ? " (" + bladGlobe.Message + ")" : string.Empty));
 			}
 
 			if (string.IsNullOrWhiteSpace(_parametryUslugi.StringPolaczeniaKomax))
@@ -86,10 +86,10 @@ namespace SolvoRo.WCF.Serwis.Host
 				throw new InvalidOperationException("Nie określono stringu połączenia z bazą danych Komax 2.0");
 			}
 
-			Exception e1;
-			if (!MSSQL.TestujPolaczenie(_parametryUslugi.StringPolaczeniaKomax, out e1))
+			Exception bladKomax;
+			if (!MSSQL.TestujPolaczenie(_parametryUslugi.StringPolaczeniaKomax, out bladKomax))
 			{
-				throw new InvalidOperationException("Nie można połączyć z bazą danych Komax 2.0" + (e1 != null ? " (" + e1.Message + ")" : string.Empty));
+				throw new InvalidOperationException("Nie można połączyć z bazą danych Komax 2.0" + (bladKomax != null ? " (" + bladKomax.Message + ")" : string.Empty));
 			}
 
 			if (string.IsNullOrWhiteSpace(_parametryUslugi.StringPolaczeniaRaportow))
@@ -97,10 +97,10 @@ namespace SolvoRo.WCF.Serwis.Host
 				throw new InvalidOperationException("Nie określono stringu połączenia z bazą danych raportów");
 			}
 
-			Exception e2;
-			if (!MSSQL.TestujPolaczenie(_parametryUslugi.StringPolaczeniaRaportow, out e2))
+			Exception bladRaportow;
+			if (!MSSQL.TestujPolaczenie(_parametryUslugi.StringPolaczeniaRaportow, out bladRaportow))
 			{
-				throw new InvalidOperationException("Nie można połączyć z bazą danych raportów" + (e2 != null ? " (" + e2.Message + ")" : string.Empty));
+				throw new InvalidOperationException("Nie można połączyć z bazą danych raportów" + (bladRaportow != null ? " (" + bladRaportow.Message + ")" : string.Empty));
 			}
 
 			base.OnOpening();
