@@ -196,11 +196,11 @@ namespace SolvoRo.WCF.Serwis
 
         private void UzupelnijParametryDni(IEnumerable<IParametryDnia> pDni)
         {
-            using (SqlConnection polaczenie0 = new SqlConnection(Parametry.StringPolaczeniaKomax))
+            using (SqlConnection polaczenie = new SqlConnection(Parametry.StringPolaczeniaKomax))
             {
-                polaczenie0.Open();
+                polaczenie.Open();
 
-                Task.Run(async () => await ParametryDniRozszerzenia.UzupelnijParametryDniAsync(pDni, polaczenie0)).Wait();
+                Task.Run(async () => await ParametryDniRozszerzenia.UzupelnijParametryDniAsync(pDni, polaczenie)).Wait();
             }
         }
 

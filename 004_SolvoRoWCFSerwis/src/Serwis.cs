@@ -279,9 +279,9 @@ namespace SolvoRo.WCF.Serwis
 
                 odpowiedz.Rezultat = InformatorOdbic.Daj(parametry, Parametry.StringPolaczeniaKomax, false);
 
-                using (SqlConnection polaczenie0 = new SqlConnection(Parametry.StringPolaczeniaKomax))
+                using (SqlConnection polaczenie = new SqlConnection(Parametry.StringPolaczeniaKomax))
                 {
-                    polaczenie0.Open();
+                    polaczenie.Open();
 
                     #region Uzupełnij parametry dnia
 
@@ -289,7 +289,7 @@ namespace SolvoRo.WCF.Serwis
                     {
                         #region 1 - Znajdź numery dni
 
-                        await ParametryDniRozszerzenia.UzupelnijParametryDniAsync(odpowiedz.Rezultat, polaczenie0);
+                        await ParametryDniRozszerzenia.UzupelnijParametryDniAsync(odpowiedz.Rezultat, polaczenie);
 
                         #endregion
                     }).Wait();
@@ -883,9 +883,9 @@ namespace SolvoRo.WCF.Serwis
         /// <returns>Znacznik lub pusty tekst</returns> 
         public string DajZNNaDzien(int pNrewid, DateTime pDzien)
         {
-            using (SqlConnection polaczenie0 = new SqlConnection(_parametry.StringPolaczeniaKomax))
+            using (SqlConnection polaczenie = new SqlConnection(_parametry.StringPolaczeniaKomax))
             {
-                polaczenie0.Open();
+                polaczenie.Open();
 
                 #region SQL
 
@@ -895,16 +895,16 @@ namespace SolvoRo.WCF.Serwis
                     "NREWID = @NREWID AND DU <= @DZIEN AND (DR = '' OR DR >= @DZIEN)";
 
                 #endregion
-                using (SqlCommand cmm1 = new SqlCommand(sql, polaczenie0))
+                using (SqlCommand polecenie = new SqlCommand(sql, polaczenie))
                 {
-                    cmm1.Parameters.AddWithValue("NREWID", pNrewid);
-                    cmm1.Parameters.AddWithValue("DZIEN", pDzien.ToString("yyyyMMdd"));
+                    polecenie.Parameters.AddWithValue("NREWID", pNrewid);
+                    polecenie.Parameters.AddWithValue("DZIEN", pDzien.ToString("yyyyMMdd"));
 
-                    using (SqlDataReader odczyt0 = cmm1.ExecuteReader())
+                    using (SqlDataReader odczyt = polecenie.ExecuteReader())
                     {
-                        while (odczyt0.Read())
+                        while (odczyt.Read())
                         {
-                            return RozszerzeniaCSharp.DajDBString(odczyt0["ZN"]).ToUpper().Trim();
+                            return RozszerzeniaCSharp.DajDBString(odczyt["ZN"]).ToUpper().Trim();
                         }
                     }
                 }
@@ -1328,9 +1328,9 @@ namespace SolvoRo.WCF.Serwis
         {
             try
             {
-                using (SqlConnection polaczenie0 = new SqlConnection(Parametry.StringPolaczeniaKomax))
+                using (SqlConnection polaczenie = new SqlConnection(Parametry.StringPolaczeniaKomax))
                 {
-                    polaczenie0.Open();
+                    polaczenie.Open();
 
                     #region Uzupełnij istotne informacje
 
@@ -1343,18 +1343,18 @@ namespace SolvoRo.WCF.Serwis
                         "NREWID = @NREWID AND DATAOD <= @DZIEN AND DATADO >= @DZIEN";
 
                     #endregion
-                    using (SqlCommand polecenie0 = new SqlCommand(sql, polaczenie0))
+                    using (SqlCommand polecenie = new SqlCommand(sql, polaczenie))
                     {
-                        polecenie0.Parameters.AddWithValue("DZIEN", pDzien.ToString("yyyyMMdd"));
-                        polecenie0.Parameters.AddWithValue("NREWID", pNrewid);
+                        polecenie.Parameters.AddWithValue("DZIEN", pDzien.ToString("yyyyMMdd"));
+                        polecenie.Parameters.AddWithValue("NREWID", pNrewid);
 
-                        using (SqlDataReader odczyt0 = polecenie0.ExecuteReader())
+                        using (SqlDataReader odczyt = polecenie.ExecuteReader())
                         {
-                            while (odczyt0.Read())
+                            while (odczyt.Read())
                             {
-                                if (RozszerzeniaCSharp.DajDBString(odczyt0["KODNIE"]) != "569")
+                                if (RozszerzeniaCSharp.DajDBString(odczyt["KODNIE"]) != "569")
                                 {
-                                    return RozszerzeniaCSharp.DajDBString(odczyt0["KODNIE"]);
+                                    return RozszerzeniaCSharp.DajDBString(odczyt["KODNIE"]);
                                 }
                             }
                         }
@@ -1397,18 +1397,18 @@ namespace SolvoRo.WCF.Serwis
                     "NREWID = @NREWID AND DATAOD <= @DZIEN AND DATADO >= @DZIEN";
 
                 #endregion
-                using (SqlCommand polecenie0 = new SqlCommand(sql, pPolaczenie))
+                using (SqlCommand polecenie = new SqlCommand(sql, pPolaczenie))
                 {
-                    polecenie0.Parameters.AddWithValue("DZIEN", pDzien.ToString("yyyyMMdd"));
-                    polecenie0.Parameters.AddWithValue("NREWID", pNrewid);
+                    polecenie.Parameters.AddWithValue("DZIEN", pDzien.ToString("yyyyMMdd"));
+                    polecenie.Parameters.AddWithValue("NREWID", pNrewid);
 
-                    using (SqlDataReader odczyt0 = polecenie0.ExecuteReader())
+                    using (SqlDataReader odczyt = polecenie.ExecuteReader())
                     {
-                        while (odczyt0.Read())
+                        while (odczyt.Read())
                         {
-                            if (RozszerzeniaCSharp.DajDBString(odczyt0["KODNIE"]) != "569")
+                            if (RozszerzeniaCSharp.DajDBString(odczyt["KODNIE"]) != "569")
                             {
-                                return RozszerzeniaCSharp.DajDBString(odczyt0["KODNIE"]);
+                                return RozszerzeniaCSharp.DajDBString(odczyt["KODNIE"]);
                             }
                         }
                     }
@@ -1473,9 +1473,9 @@ namespace SolvoRo.WCF.Serwis
 
                 var kody_nieobecnosci = InformatorKodow.DajKody(51, Parametry.StringPolaczeniaKomax);
 
-                using (var polaczenie0 = new SqlConnection(Parametry.StringPolaczeniaKomax))
+                using (var polaczenie = new SqlConnection(Parametry.StringPolaczeniaKomax))
                 {
-                    polaczenie0.Open();
+                    polaczenie.Open();
 
                     #region Znajdź nieobecność
 
@@ -1488,19 +1488,19 @@ namespace SolvoRo.WCF.Serwis
                         "NREWID = @NREWID AND DATAOD <= @DZIEN AND DATADO >= @DZIEN";
 
                     #endregion
-                    using (var polecenie0 = new SqlCommand(sql, polaczenie0))
+                    using (var polecenie = new SqlCommand(sql, polaczenie))
                     {
-                        polecenie0.Parameters.AddWithValue("DZIEN", pZadanie.Dzien.ToString("yyyyMMdd"));
-                        polecenie0.Parameters.AddWithValue("NREWID", pZadanie.NumerPracownika);
+                        polecenie.Parameters.AddWithValue("DZIEN", pZadanie.Dzien.ToString("yyyyMMdd"));
+                        polecenie.Parameters.AddWithValue("NREWID", pZadanie.NumerPracownika);
 
-                        using (SqlDataReader odczyt0 = polecenie0.ExecuteReader())
+                        using (SqlDataReader odczyt = polecenie.ExecuteReader())
                         {
-                            while (odczyt0.Read())
+                            while (odczyt.Read())
                             {
-                                if (RozszerzeniaCSharp.DajDBString(odczyt0["KODNIE"]) != "569")
+                                if (RozszerzeniaCSharp.DajDBString(odczyt["KODNIE"]) != "569")
                                 {
                                     odpowiedz.CzyNieobecnosc = true;
-                                    odpowiedz.NieobecnoscKod = RozszerzeniaCSharp.DajDBString(odczyt0["KODNIE"]);
+                                    odpowiedz.NieobecnoscKod = RozszerzeniaCSharp.DajDBString(odczyt["KODNIE"]);
                                     odpowiedz.NieobecnoscOpis = kody_nieobecnosci.Opisz(odpowiedz.NieobecnoscKod);
                                     break;
                                 }
@@ -1928,11 +1928,11 @@ namespace SolvoRo.WCF.Serwis
                 #endregion
                 #region Dla każdego rekordu jeżeli istnieje usuwaj od najpóźniejszego
 
-                using (SqlConnection polaczenie0 = new SqlConnection(Parametry.StringPolaczeniaKomax))
+                using (SqlConnection polaczenie = new SqlConnection(Parametry.StringPolaczeniaKomax))
                 {
-                    polaczenie0.Open();
+                    polaczenie.Open();
 
-                    var transakcja = polaczenie0.BeginTransaction();
+                    var transakcja = polaczenie.BeginTransaction();
 
                     try
                     {
@@ -1941,11 +1941,11 @@ namespace SolvoRo.WCF.Serwis
                             if (odbicie.GodzinaOd > odbicie_a1.GodzinaOd)
                             {
                                 if (pZadanie.CzyWszystkiePozniejsze)
-                                    odbicie.DELETE(polaczenie0, transakcja);
+                                    odbicie.DELETE(polaczenie, transakcja);
                             }
                             else if (odbicie.Gid == odbicie_a1.Gid)
                             {
-                                odbicie.DELETE(polaczenie0, transakcja);
+                                odbicie.DELETE(polaczenie, transakcja);
                             }
                             else if (odbicie.GodzinaOd < odbicie_a1.GodzinaOd)
                             {
