@@ -1904,26 +1904,26 @@ namespace SolvoRo.WCF.Serwis
 
                 ParametryWyboruOdbic parametry = new ParametryWyboruOdbic(Uzytkownik);
                 parametry.Gids = new Collection<Guid> { pZadanie.Gid };
-                Odbicia lista_odbic_a1 = InformatorOdbic.Daj(parametry, Parametry.StringPolaczeniaKomax, false);
+                Odbicia lista_odbic_docelowych = InformatorOdbic.Daj(parametry, Parametry.StringPolaczeniaKomax, false);
 
-                if (lista_odbic_a1.Count != 1)
+                if (lista_odbic_docelowych.Count != 1)
                 {
                     throw new FaultException(Properties.Resources.Serwis_S30);
                 }
 
-                Odbicie odbicie_a1 = lista_odbic_a1[0].Klonuj();
+                Odbicie odbicie_docelowe = lista_odbic_docelowych[0].Klonuj();
 
                 #endregion
                 #region Pobierz listę odbić
 
                 parametry = new ParametryWyboruOdbic(Uzytkownik);
-                parametry.NumeryEwidencyjne = new Collection<int> { odbicie_a1.NumerEwidencyjny };
-                parametry.OkresDo = odbicie_a1.Dzien;
-                parametry.OkresOd = odbicie_a1.Dzien;
+                parametry.NumeryEwidencyjne = new Collection<int> { odbicie_docelowe.NumerEwidencyjny };
+                parametry.OkresDo = odbicie_docelowe.Dzien;
+                parametry.OkresOd = odbicie_docelowe.Dzien;
 
-                Odbicia lista_odbic_a2 = InformatorOdbic.Daj(parametry, Parametry.StringPolaczeniaKomax, false);
+                Odbicia lista_odbic_dnia = InformatorOdbic.Daj(parametry, Parametry.StringPolaczeniaKomax, false);
 
-                var lista_odbic_a3 = lista_odbic_a2.OrderBy(wiersze => wiersze.Dzien).ThenByDescending(wiersze => wiersze.GodzinaOd);
+                var lista_odbic_posortowana = lista_odbic_dnia.OrderBy(wiersz => wiersz.Dzien).ThenByDescending(wiersz => wiersz.GodzinaOd);
 
                 #endregion
                 #region Dla każdego rekordu jeżeli istnieje usuwaj od najpóźniejszego
@@ -1936,18 +1936,18 @@ namespace SolvoRo.WCF.Serwis
 
                     try
                     {
-                        foreach (Odbicie odbicie in lista_odbic_a3)
+                        foreach (Odbicie odbicie in lista_odbic_posortowana)
                         {
-                            if (odbicie.GodzinaOd > odbicie_a1.GodzinaOd)
+                            if (odbicie.GodzinaOd > odbicie_docelowe.GodzinaOd)
                             {
                                 if (pZadanie.CzyWszystkiePozniejsze)
                                     odbicie.DELETE(polaczenie, transakcja);
                             }
-                            else if (odbicie.Gid == odbicie_a1.Gid)
+                            else if (odbicie.Gid == odbicie_docelowe.Gid)
                             {
                                 odbicie.DELETE(polaczenie, transakcja);
                             }
-                            else if (odbicie.GodzinaOd < odbicie_a1.GodzinaOd)
+                            else if (odbicie.GodzinaOd < odbicie_docelowe.GodzinaOd)
                             {
                                 break;
                             }
