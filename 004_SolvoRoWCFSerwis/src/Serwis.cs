@@ -329,20 +329,20 @@ namespace SolvoRo.WCF.Serwis
             {
                 #region Znajdź ostatni dzień
 
-                Odbicie d = InformatorOdbic.DajOstatniePrzyjscie(pZadanie.NumerEwidencyjny, Parametry.StringPolaczeniaKomax);
+                Odbicie ostatnie_przyjscie = InformatorOdbic.DajOstatniePrzyjscie(pZadanie.NumerEwidencyjny, Parametry.StringPolaczeniaKomax);
 
                 #endregion
                 #region Jeśli ostatni dzień istnieje, pobierz odbicia z tego dnia
 
-                if (d != null)
+                if (ostatnie_przyjscie != null)
                 {
                     #region Ustal parametry wyszukania odbić
 
                     ParametryWyboruOdbic parametry = new ParametryWyboruOdbic(Uzytkownik)
                     {
                         NumeryEwidencyjne = new Collection<int> { pZadanie.NumerEwidencyjny },
-                        OkresDo = d.Dzien,
-                        OkresOd = d.Dzien
+                        OkresDo = ostatnie_przyjscie.Dzien,
+                        OkresOd = ostatnie_przyjscie.Dzien
                     };
 
                     #endregion
@@ -531,14 +531,14 @@ namespace SolvoRo.WCF.Serwis
 
                 Zgloszenia sprawdzanie = InformatorZgloszen.Daj(Parametry.StringPolaczeniaKomax, parametry);
 
-                Zgloszenie staregl = sprawdzanie != null ? sprawdzanie.Any() ? sprawdzanie[0] : null : null;
+                Zgloszenie stare_zgloszenie = sprawdzanie != null ? sprawdzanie.Any() ? sprawdzanie[0] : null : null;
 
                 #endregion
                 #region Nazwij zmieniającego
 
-                if (staregl != null)
+                if (stare_zgloszenie != null)
                 {
-                    if (staregl.Status != pZadanie.Zgloszenie.Status)
+                    if (stare_zgloszenie.Status != pZadanie.Zgloszenie.Status)
                     {
                         pZadanie.Zgloszenie.Zmieniajacy = _uzytkownik.Nazwisko + " " + _uzytkownik.Imie;
                     }
