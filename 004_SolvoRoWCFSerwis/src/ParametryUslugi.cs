@@ -243,7 +243,7 @@ namespace SolvoRo.WCF.Serwis {
     /// </summary>
     public static SolvoRo.WCF.Serwis.ParametryUslugi Domyslne {
       get {
-        var Wynik=new SolvoRo.WCF.Serwis.ParametryUslugi() {
+        return new SolvoRo.WCF.Serwis.ParametryUslugi() {
           Gid=Guid.NewGuid(),
           LimitCzasuSesji=2880,
           Nazwa=String.Empty,
@@ -252,7 +252,6 @@ namespace SolvoRo.WCF.Serwis {
           StringPolaczeniaGlobe=Properties.Settings.Default.StringPolaczeniaGlobe,
           StringPolaczeniaRaportow=Properties.Settings.Default.StringPolaczeniaRaportow
         };
-        return Wynik;
       }
     }//---------------------------------------------------------------------------------------------Domyslne
 

@@ -114,9 +114,7 @@ namespace SolvoRo.WCF.Serwis
 
                 if (typeof(O) == typeof(ZalogujOdpowiedz))
                 {
-                    ZalogujOdpowiedz odpowiedz = new ZalogujOdpowiedz(Sesja.Gid, Parametry, Uzytkownik, Sesja.Kultura);
-
-                    return odpowiedz as O;
+                    return new ZalogujOdpowiedz(Sesja.Gid, Parametry, Uzytkownik, Sesja.Kultura) as O;
                 }
                 else
                 {

@@ -17,8 +17,7 @@ namespace SolvoRo.WCF.Serwis
         {
             // All fields are value types or strings, so a memberwise copy is independent of the
             // source.
-            Sesja Klon = (Sesja)this.MemberwiseClone();
-            return Klon;
+            return this.MemberwiseClone();
         }
 
         public Sesja Klonuj()

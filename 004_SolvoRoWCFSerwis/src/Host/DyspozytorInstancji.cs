@@ -16,13 +16,11 @@ namespace SolvoRo.WCF.Serwis.Host
         }
         public object GetInstance(InstanceContext instanceContext, System.ServiceModel.Channels.Message message)
         {
-            Serwis serwis = new Serwis(_parametry);
-            return serwis;
+            return new Serwis(_parametry);
         }
         public object GetInstance(InstanceContext instanceContext)
         {
-            Serwis serwis = new Serwis(_parametry);
-            return serwis;
+            return new Serwis(_parametry);
         }
         /// <summary>
         /// Nothing is released here, so disposing of the instance is left to WCF and the garbage

@@ -57,7 +57,7 @@ namespace SolvoRo.WCF.Serwis.Host
 
 			BasicHttpBinding podstawowyBinding = new BasicHttpBinding();
 
-			ServiceEndpoint koncowkaUslugi = AddServiceEndpoint(typeof(ISerwis), podstawowyBinding, pParametryUslugi.Adres);
+			AddServiceEndpoint(typeof(ISerwis), podstawowyBinding, pParametryUslugi.Adres);
 		}
 
 		#endregion
