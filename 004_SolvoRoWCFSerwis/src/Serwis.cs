@@ -947,7 +947,7 @@ namespace SolvoRo.WCF.Serwis
                             ? pZadanie.NumerEwidencyjny.Value
                             : Uzytkownik.NumerEwidencyjny, Parametry.StringPolaczeniaKomax);
 
-                    odpowiedz.CzyPrzekroczenie = new TimeSpan(odpowiedz.WykorzystaneNadgodziny.Ticks) > TimeSpan.FromHours(_parametry.LimitNadgodzin);
+                    odpowiedz.CzyPrzekroczenie = odpowiedz.WykorzystaneNadgodziny > TimeSpan.FromHours(_parametry.LimitNadgodzin);
 
                     odpowiedz.LimitNadgodzin = _parametry.LimitNadgodzin;
                 }
