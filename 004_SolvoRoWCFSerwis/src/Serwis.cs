@@ -1804,7 +1804,7 @@ namespace SolvoRo.WCF.Serwis
                             parametrykip.Dzien = odbicie.Dzien;
                             parametrykip.NumeryEwidencyjny = odbicie.NumerEwidencyjny;
 
-                            Odbicia odbiciowrachunek = MenadzerOdbic.KontrolujPrzeliczDzienTest(parametrykip, Parametry.StringPolaczeniaKomax, Parametry.StringPolaczeniaGlobe, Parametry.StringPolaczeniaRaportow, odbicie.Klonuj(), null);
+                            Odbicia przeliczone_odbicia = MenadzerOdbic.KontrolujPrzeliczDzienTest(parametrykip, Parametry.StringPolaczeniaKomax, Parametry.StringPolaczeniaGlobe, Parametry.StringPolaczeniaRaportow, odbicie.Klonuj(), null);
 
                             #region Przekroczenie o nadgodziny
 
@@ -1812,7 +1812,7 @@ namespace SolvoRo.WCF.Serwis
 
                             TimeSpan przepracowano = informator_nadgodzin.DajIloscNadgodzinPrzepracowanaWRoku(pZadanie.Odbicie.NumerEwidencyjny, Parametry.StringPolaczeniaKomax, pZadanie.Odbicie.Dzien);
 
-                            foreach (Odbicie wiersz in odbiciowrachunek)
+                            foreach (Odbicie wiersz in przeliczone_odbicia)
                             {
                                 przepracowano += wiersz.Czas50;
                                 przepracowano += wiersz.Czas100;
