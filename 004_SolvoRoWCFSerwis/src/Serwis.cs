@@ -114,9 +114,7 @@ namespace SolvoRo.WCF.Serwis
 
                 if (typeof(O) == typeof(ZalogujOdpowiedz))
                 {
-                    ZalogujOdpowiedz odpowiedz = new ZalogujOdpowiedz(Sesja.Gid, Parametry, Uzytkownik, Sesja.Kultura);
-
-                    return odpowiedz as O;
+                    return new ZalogujOdpowiedz(Sesja.Gid, Parametry, Uzytkownik, Sesja.Kultura) as O;
                 }
                 else
                 {
@@ -279,9 +277,9 @@ namespace SolvoRo.WCF.Serwis
 
                 odpowiedz.Rezultat = InformatorOdbic.Daj(parametry, Parametry.StringPolaczeniaKomax, false);
 
-                using (SqlConnection polaczenie0 = new SqlConnection(Parametry.StringPolaczeniaKomax))
+                using (SqlConnection polaczenie = new SqlConnection(Parametry.StringPolaczeniaKomax))
                 {
-                    polaczenie0.Open();
+                    polaczenie.Open();
 
                     #region Uzupełnij parametry dnia
 
@@ -289,7 +287,7 @@ namespace SolvoRo.WCF.Serwis
                     {
                         #region 1 - Znajdź numery dni
 
-                        await ParametryDniRozszerzenia.UzupelnijParametryDniAsync(odpowiedz.Rezultat, polaczenie0);
+                        await ParametryDniRozszerzenia.UzupelnijParametryDniAsync(odpowiedz.Rezultat, polaczenie);
 
                         #endregion
                     }).Wait();
@@ -329,20 +327,20 @@ namespace SolvoRo.WCF.Serwis
             {
                 #region Znajdź ostatni dzień
 
-                Odbicie d = InformatorOdbic.DajOstatniePrzyjscie(pZadanie.NumerEwidencyjny, Parametry.StringPolaczeniaKomax);
+                Odbicie ostatnie_przyjscie = InformatorOdbic.DajOstatniePrzyjscie(pZadanie.NumerEwidencyjny, Parametry.StringPolaczeniaKomax);
 
                 #endregion
                 #region Jeśli ostatni dzień istnieje, pobierz odbicia z tego dnia
 
-                if (d != null)
+                if (ostatnie_przyjscie != null)
                 {
                     #region Ustal parametry wyszukania odbić
 
                     ParametryWyboruOdbic parametry = new ParametryWyboruOdbic(Uzytkownik)
                     {
                         NumeryEwidencyjne = new Collection<int> { pZadanie.NumerEwidencyjny },
-                        OkresDo = d.Dzien,
-                        OkresOd = d.Dzien
+                        OkresDo = ostatnie_przyjscie.Dzien,
+                        OkresOd = ostatnie_przyjscie.Dzien
                     };
 
                     #endregion
@@ -531,14 +529,14 @@ namespace SolvoRo.WCF.Serwis
 
                 Zgloszenia sprawdzanie = InformatorZgloszen.Daj(Parametry.StringPolaczeniaKomax, parametry);
 
-                Zgloszenie staregl = sprawdzanie != null ? sprawdzanie.Any() ? sprawdzanie[0] : null : null;
+                Zgloszenie stare_zgloszenie = sprawdzanie != null ? sprawdzanie.Any() ? sprawdzanie[0] : null : null;
 
                 #endregion
                 #region Nazwij zmieniającego
 
-                if (staregl != null)
+                if (stare_zgloszenie != null)
                 {
-                    if (staregl.Status != pZadanie.Zgloszenie.Status)
+                    if (stare_zgloszenie.Status != pZadanie.Zgloszenie.Status)
                     {
                         pZadanie.Zgloszenie.Zmieniajacy = _uzytkownik.Nazwisko + " " + _uzytkownik.Imie;
                     }
@@ -883,9 +881,9 @@ namespace SolvoRo.WCF.Serwis
         /// <returns>Znacznik lub pusty tekst</returns> 
         public string DajZNNaDzien(int pNrewid, DateTime pDzien)
         {
-            using (SqlConnection polaczenie0 = new SqlConnection(_parametry.StringPolaczeniaKomax))
+            using (SqlConnection polaczenie = new SqlConnection(_parametry.StringPolaczeniaKomax))
             {
-                polaczenie0.Open();
+                polaczenie.Open();
 
                 #region SQL
 
@@ -895,16 +893,16 @@ namespace SolvoRo.WCF.Serwis
                     "NREWID = @NREWID AND DU <= @DZIEN AND (DR = '' OR DR >= @DZIEN)";
 
                 #endregion
-                using (SqlCommand cmm1 = new SqlCommand(sql, polaczenie0))
+                using (SqlCommand polecenie = new SqlCommand(sql, polaczenie))
                 {
-                    cmm1.Parameters.AddWithValue("NREWID", pNrewid);
-                    cmm1.Parameters.AddWithValue("DZIEN", pDzien.ToString("yyyyMMdd"));
+                    polecenie.Parameters.AddWithValue("NREWID", pNrewid);
+                    polecenie.Parameters.AddWithValue("DZIEN", pDzien.ToString("yyyyMMdd"));
 
-                    using (SqlDataReader odczyt0 = cmm1.ExecuteReader())
+                    using (SqlDataReader odczyt = polecenie.ExecuteReader())
                     {
-                        while (odczyt0.Read())
+                        while (odczyt.Read())
                         {
-                            return RozszerzeniaCSharp.DajDBString(odczyt0["ZN"]).ToUpper().Trim();
+                            return RozszerzeniaCSharp.DajDBString(odczyt["ZN"]).ToUpper().Trim();
                         }
                     }
                 }
@@ -949,7 +947,7 @@ namespace SolvoRo.WCF.Serwis
                             ? pZadanie.NumerEwidencyjny.Value
                             : Uzytkownik.NumerEwidencyjny, Parametry.StringPolaczeniaKomax);
 
-                    odpowiedz.CzyPrzekroczenie = new TimeSpan(odpowiedz.WykorzystaneNadgodziny.Ticks) > TimeSpan.FromHours(_parametry.LimitNadgodzin);
+                    odpowiedz.CzyPrzekroczenie = odpowiedz.WykorzystaneNadgodziny > TimeSpan.FromHours(_parametry.LimitNadgodzin);
 
                     odpowiedz.LimitNadgodzin = _parametry.LimitNadgodzin;
                 }
@@ -1328,9 +1326,9 @@ namespace SolvoRo.WCF.Serwis
         {
             try
             {
-                using (SqlConnection polaczenie0 = new SqlConnection(Parametry.StringPolaczeniaKomax))
+                using (SqlConnection polaczenie = new SqlConnection(Parametry.StringPolaczeniaKomax))
                 {
-                    polaczenie0.Open();
+                    polaczenie.Open();
 
                     #region Uzupełnij istotne informacje
 
@@ -1343,18 +1341,18 @@ namespace SolvoRo.WCF.Serwis
                         "NREWID = @NREWID AND DATAOD <= @DZIEN AND DATADO >= @DZIEN";
 
                     #endregion
-                    using (SqlCommand polecenie0 = new SqlCommand(sql, polaczenie0))
+                    using (SqlCommand polecenie = new SqlCommand(sql, polaczenie))
                     {
-                        polecenie0.Parameters.AddWithValue("DZIEN", pDzien.ToString("yyyyMMdd"));
-                        polecenie0.Parameters.AddWithValue("NREWID", pNrewid);
+                        polecenie.Parameters.AddWithValue("DZIEN", pDzien.ToString("yyyyMMdd"));
+                        polecenie.Parameters.AddWithValue("NREWID", pNrewid);
 
-                        using (SqlDataReader odczyt0 = polecenie0.ExecuteReader())
+                        using (SqlDataReader odczyt = polecenie.ExecuteReader())
                         {
-                            while (odczyt0.Read())
+                            while (odczyt.Read())
                             {
-                                if (RozszerzeniaCSharp.DajDBString(odczyt0["KODNIE"]) != "569")
+                                if (RozszerzeniaCSharp.DajDBString(odczyt["KODNIE"]) != "569")
                                 {
-                                    return RozszerzeniaCSharp.DajDBString(odczyt0["KODNIE"]);
+                                    return RozszerzeniaCSharp.DajDBString(odczyt["KODNIE"]);
                                 }
                             }
                         }
@@ -1397,18 +1395,18 @@ namespace SolvoRo.WCF.Serwis
                     "NREWID = @NREWID AND DATAOD <= @DZIEN AND DATADO >= @DZIEN";
 
                 #endregion
-                using (SqlCommand polecenie0 = new SqlCommand(sql, pPolaczenie))
+                using (SqlCommand polecenie = new SqlCommand(sql, pPolaczenie))
                 {
-                    polecenie0.Parameters.AddWithValue("DZIEN", pDzien.ToString("yyyyMMdd"));
-                    polecenie0.Parameters.AddWithValue("NREWID", pNrewid);
+                    polecenie.Parameters.AddWithValue("DZIEN", pDzien.ToString("yyyyMMdd"));
+                    polecenie.Parameters.AddWithValue("NREWID", pNrewid);
 
-                    using (SqlDataReader odczyt0 = polecenie0.ExecuteReader())
+                    using (SqlDataReader odczyt = polecenie.ExecuteReader())
                     {
-                        while (odczyt0.Read())
+                        while (odczyt.Read())
                         {
-                            if (RozszerzeniaCSharp.DajDBString(odczyt0["KODNIE"]) != "569")
+                            if (RozszerzeniaCSharp.DajDBString(odczyt["KODNIE"]) != "569")
                             {
-                                return RozszerzeniaCSharp.DajDBString(odczyt0["KODNIE"]);
+                                return RozszerzeniaCSharp.DajDBString(odczyt["KODNIE"]);
                             }
                         }
                     }
@@ -1473,9 +1471,9 @@ namespace SolvoRo.WCF.Serwis
 
                 var kody_nieobecnosci = InformatorKodow.DajKody(51, Parametry.StringPolaczeniaKomax);
 
-                using (var polaczenie0 = new SqlConnection(Parametry.StringPolaczeniaKomax))
+                using (var polaczenie = new SqlConnection(Parametry.StringPolaczeniaKomax))
                 {
-                    polaczenie0.Open();
+                    polaczenie.Open();
 
                     #region Znajdź nieobecność
 
@@ -1488,19 +1486,19 @@ namespace SolvoRo.WCF.Serwis
                         "NREWID = @NREWID AND DATAOD <= @DZIEN AND DATADO >= @DZIEN";
 
                     #endregion
-                    using (var polecenie0 = new SqlCommand(sql, polaczenie0))
+                    using (var polecenie = new SqlCommand(sql, polaczenie))
                     {
-                        polecenie0.Parameters.AddWithValue("DZIEN", pZadanie.Dzien.ToString("yyyyMMdd"));
-                        polecenie0.Parameters.AddWithValue("NREWID", pZadanie.NumerPracownika);
+                        polecenie.Parameters.AddWithValue("DZIEN", pZadanie.Dzien.ToString("yyyyMMdd"));
+                        polecenie.Parameters.AddWithValue("NREWID", pZadanie.NumerPracownika);
 
-                        using (SqlDataReader odczyt0 = polecenie0.ExecuteReader())
+                        using (SqlDataReader odczyt = polecenie.ExecuteReader())
                         {
-                            while (odczyt0.Read())
+                            while (odczyt.Read())
                             {
-                                if (RozszerzeniaCSharp.DajDBString(odczyt0["KODNIE"]) != "569")
+                                if (RozszerzeniaCSharp.DajDBString(odczyt["KODNIE"]) != "569")
                                 {
                                     odpowiedz.CzyNieobecnosc = true;
-                                    odpowiedz.NieobecnoscKod = RozszerzeniaCSharp.DajDBString(odczyt0["KODNIE"]);
+                                    odpowiedz.NieobecnoscKod = RozszerzeniaCSharp.DajDBString(odczyt["KODNIE"]);
                                     odpowiedz.NieobecnoscOpis = kody_nieobecnosci.Opisz(odpowiedz.NieobecnoscKod);
                                     break;
                                 }
@@ -1806,7 +1804,7 @@ namespace SolvoRo.WCF.Serwis
                             parametrykip.Dzien = odbicie.Dzien;
                             parametrykip.NumeryEwidencyjny = odbicie.NumerEwidencyjny;
 
-                            Odbicia odbiciowrachunek = MenadzerOdbic.KontrolujPrzeliczDzienTest(parametrykip, Parametry.StringPolaczeniaKomax, Parametry.StringPolaczeniaGlobe, Parametry.StringPolaczeniaRaportow, odbicie.Klonuj(), null);
+                            Odbicia przeliczone_odbicia = MenadzerOdbic.KontrolujPrzeliczDzienTest(parametrykip, Parametry.StringPolaczeniaKomax, Parametry.StringPolaczeniaGlobe, Parametry.StringPolaczeniaRaportow, odbicie.Klonuj(), null);
 
                             #region Przekroczenie o nadgodziny
 
@@ -1814,7 +1812,7 @@ namespace SolvoRo.WCF.Serwis
 
                             TimeSpan przepracowano = informator_nadgodzin.DajIloscNadgodzinPrzepracowanaWRoku(pZadanie.Odbicie.NumerEwidencyjny, Parametry.StringPolaczeniaKomax, pZadanie.Odbicie.Dzien);
 
-                            foreach (Odbicie wiersz in odbiciowrachunek)
+                            foreach (Odbicie wiersz in przeliczone_odbicia)
                             {
                                 przepracowano += wiersz.Czas50;
                                 przepracowano += wiersz.Czas100;
@@ -1904,50 +1902,50 @@ namespace SolvoRo.WCF.Serwis
 
                 ParametryWyboruOdbic parametry = new ParametryWyboruOdbic(Uzytkownik);
                 parametry.Gids = new Collection<Guid> { pZadanie.Gid };
-                Odbicia lista_odbic_a1 = InformatorOdbic.Daj(parametry, Parametry.StringPolaczeniaKomax, false);
+                Odbicia lista_odbic_docelowych = InformatorOdbic.Daj(parametry, Parametry.StringPolaczeniaKomax, false);
 
-                if (lista_odbic_a1.Count != 1)
+                if (lista_odbic_docelowych.Count != 1)
                 {
                     throw new FaultException(Properties.Resources.Serwis_S30);
                 }
 
-                Odbicie odbicie_a1 = lista_odbic_a1[0].Klonuj();
+                Odbicie odbicie_docelowe = lista_odbic_docelowych[0].Klonuj();
 
                 #endregion
                 #region Pobierz listę odbić
 
                 parametry = new ParametryWyboruOdbic(Uzytkownik);
-                parametry.NumeryEwidencyjne = new Collection<int> { odbicie_a1.NumerEwidencyjny };
-                parametry.OkresDo = odbicie_a1.Dzien;
-                parametry.OkresOd = odbicie_a1.Dzien;
+                parametry.NumeryEwidencyjne = new Collection<int> { odbicie_docelowe.NumerEwidencyjny };
+                parametry.OkresDo = odbicie_docelowe.Dzien;
+                parametry.OkresOd = odbicie_docelowe.Dzien;
 
-                Odbicia lista_odbic_a2 = InformatorOdbic.Daj(parametry, Parametry.StringPolaczeniaKomax, false);
+                Odbicia lista_odbic_dnia = InformatorOdbic.Daj(parametry, Parametry.StringPolaczeniaKomax, false);
 
-                var lista_odbic_a3 = lista_odbic_a2.OrderBy(wiersze => wiersze.Dzien).ThenByDescending(wiersze => wiersze.GodzinaOd);
+                var lista_odbic_posortowana = lista_odbic_dnia.OrderBy(wiersz => wiersz.Dzien).ThenByDescending(wiersz => wiersz.GodzinaOd);
 
                 #endregion
                 #region Dla każdego rekordu jeżeli istnieje usuwaj od najpóźniejszego
 
-                using (SqlConnection polaczenie0 = new SqlConnection(Parametry.StringPolaczeniaKomax))
+                using (SqlConnection polaczenie = new SqlConnection(Parametry.StringPolaczeniaKomax))
                 {
-                    polaczenie0.Open();
+                    polaczenie.Open();
 
-                    var transakcja = polaczenie0.BeginTransaction();
+                    var transakcja = polaczenie.BeginTransaction();
 
                     try
                     {
-                        foreach (Odbicie odbicie in lista_odbic_a3)
+                        foreach (Odbicie odbicie in lista_odbic_posortowana)
                         {
-                            if (odbicie.GodzinaOd > odbicie_a1.GodzinaOd)
+                            if (odbicie.GodzinaOd > odbicie_docelowe.GodzinaOd)
                             {
                                 if (pZadanie.CzyWszystkiePozniejsze)
-                                    odbicie.DELETE(polaczenie0, transakcja);
+                                    odbicie.DELETE(polaczenie, transakcja);
                             }
-                            else if (odbicie.Gid == odbicie_a1.Gid)
+                            else if (odbicie.Gid == odbicie_docelowe.Gid)
                             {
-                                odbicie.DELETE(polaczenie0, transakcja);
+                                odbicie.DELETE(polaczenie, transakcja);
                             }
-                            else if (odbicie.GodzinaOd < odbicie_a1.GodzinaOd)
+                            else if (odbicie.GodzinaOd < odbicie_docelowe.GodzinaOd)
                             {
                                 break;
                             }
