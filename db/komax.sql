@@ -84,7 +84,7 @@ CREATE TABLE K_RCP2016_SESJE (
 GO
 
 -- Service tickets. Written by 004 RejestrZgloszen/Zgloszenie.cs (INSERT, UPDATE, DELETE by GID);
--- read by RejestrZgloszen.cs (InformatorZgloszen) into Zgloszenie(SqlDataReader).
+-- read by RejestrZgloszen/InformatorZgloszen.cs into Zgloszenie(SqlDataReader).
 -- STATUS holds StatusyZgloszenia; rows are selected with STATUS > Int32.MinValue.
 CREATE TABLE K_RCP2016_ZGLOSZENIA (
     GID uniqueidentifier NOT NULL PRIMARY KEY,
