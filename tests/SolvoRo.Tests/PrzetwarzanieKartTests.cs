@@ -153,7 +153,7 @@ namespace SolvoRo.Tests
         {
             Wykonaj(() => new PrzetwarzanieKartAllalix(Baza.Komax).ImportujOdbiciaDormaKabaAsync(Dzien, true, true, false, Nrewidy));
 
-            var komunikaty = Wykonaj(() => new PrzetwarzanieKartAllalix(Baza.Komax).AutomatycznieOkceptujOdbiciaAsync(Dzien, Parametry(), true, true, Nrewidy));
+            var komunikaty = Wykonaj(() => new PrzetwarzanieKartAllalix(Baza.Komax).AutomatycznieAkceptujOdbiciaAsync(Dzien, Parametry(), true, true, Nrewidy));
             Pokaz("acceptance", komunikaty);
 
             Assert.All(Wiersze(951, "AKCEPRACJAADMINISTRATORA"), w => Assert.EndsWith(" True", w));
@@ -170,7 +170,7 @@ namespace SolvoRo.Tests
             Wykonaj(() => new PrzetwarzanieKartAllalix(Baza.Komax).ImportujOdbiciaDormaKabaAsync(Dzien, true, true, false, new[] { 950 }));
             Baza.Wykonaj(Baza.Komax, "UPDATE K_RCP2016_ODBICIA SET AKCEPTACJAKADR = 1 WHERE NREWID = 950");
 
-            var komunikaty = Wykonaj(() => new PrzetwarzanieKartAllalix(Baza.Komax).AutomatycznieOkceptujOdbiciaAsync(Dzien, Parametry(), true, true, new[] { 950 }));
+            var komunikaty = Wykonaj(() => new PrzetwarzanieKartAllalix(Baza.Komax).AutomatycznieAkceptujOdbiciaAsync(Dzien, Parametry(), true, true, new[] { 950 }));
             Pokaz("acceptance of a day HR accepted", komunikaty);
 
             Assert.Contains(Tytuly(komunikaty, RodzajeKomunikatu.Potwierdzenie), t => t.StartsWith("Dzień został już zaakceptowany 950 - "));

@@ -633,7 +633,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
         /// <summary>
         /// Publiczna metoda do automatycznego zatwierdzania odbić
         /// </summary>
-        public async Task<Komunikaty> AutomatycznieOkceptujOdbiciaAsync(
+        public async Task<Komunikaty> AutomatycznieAkceptujOdbiciaAsync(
             DateTime pDzien,
             ParametryUslugi pParametryUslugi,
             bool pCzyCichyTryb = true,
@@ -714,7 +714,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
 
                         // The int argument selects the private per-person overload, which takes no
                         // silent-mode flag.
-                        var _rezultat = await this.AutomatycznieOkceptujOdbiciaAsync(pDzien, pParametryUslugi, nrewid);
+                        var _rezultat = await this.AutomatycznieAkceptujOdbiciaAsync(pDzien, pParametryUslugi, nrewid);
 
                         foreach (var komunikat in _rezultat)
                             rezultat.Insert(0, komunikat);
@@ -769,7 +769,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
         /// This validates one person's day and, when every check passes, accepts it as the
         /// automatic-acceptance user.
         /// </summary>
-        private async Task<Komunikaty> AutomatycznieOkceptujOdbiciaAsync(
+        private async Task<Komunikaty> AutomatycznieAkceptujOdbiciaAsync(
             DateTime pDzien,
             ParametryUslugi pParametryUslugi,
             int pNrewid,

@@ -375,7 +375,7 @@ namespace SolvoRo.WCF.Host
                                 if (okno.CzyAkceptacja)
                                 {
                                     PrzetwarzanieKartAllalix przetwarzanie = new PrzetwarzanieKartAllalix(uslugaItemUslugi.StringPolaczeniaKomax);
-                                    treatment.Dodaj(await przetwarzanie.AutomatycznieOkceptujOdbiciaAsync(okno.Dzien,uslugaItemUslugi, false, true, okno.Nrewidy, this));
+                                    treatment.Dodaj(await przetwarzanie.AutomatycznieAkceptujOdbiciaAsync(okno.Dzien,uslugaItemUslugi, false, true, okno.Nrewidy, this));
                                 }
 
                                 OKomunikaty.Pokaz(treatment, "Komunikaty przetwarzania dnia", this);
