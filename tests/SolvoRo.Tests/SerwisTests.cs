@@ -197,7 +197,7 @@ namespace SolvoRo.Tests
                 var godzina = klient.DajGodzineRozpoczecia(token, new DajRozpoczeciePracyWDniuZadanie { NumerEwidencyjny = 602, Data = Dzien }).Godzina;
                 Assert.Equal(new TimeSpan(7, 30, 0), godzina);
                 Assert.Equal(new TimeSpan(15, 30, 0), InformatorKalendarzyHarmonogramow.DajGodzineZakonczeniaPracyWDniu(Baza.Komax, 602, Dzien));
-                Assert.Equal(TimeSpan.FromHours(8), InformatorKalendarzyHarmonogramow.DajIloscGodzinPracyPracyWDniu(Baza.Komax, 602, Dzien));
+                Assert.Equal(TimeSpan.FromHours(8), InformatorKalendarzyHarmonogramow.DajIloscGodzinPracyWDniu(Baza.Komax, 602, Dzien));
 
                 var limit = klient.DajLimitNadgodzin(token, new DajLimitNadgodzinZadanie { NumerEwidencyjny = 602 });
                 Assert.Equal(TimeSpan.FromHours(2), limit.WykorzystaneNadgodziny);

@@ -67,12 +67,12 @@ namespace SolvoRo.WCF.Serwis.RejestrKalendarzyHarmonogramow
     /// <summary>
     ///   Dostarcza ilość godzin pracy w dniu zgodnie z harmonogramem
     /// </summary>
-    public static TimeSpan? DajIloscGodzinPracyPracyWDniu(string pStringPolaczenia, int pNrewid, DateTime pDzien, bool pCzyCichyTryb = false)
+    public static TimeSpan? DajIloscGodzinPracyWDniu(string pStringPolaczenia, int pNrewid, DateTime pDzien, bool pCzyCichyTryb = false)
     {
       using (var polaczenie = new SqlConnection(pStringPolaczenia))
       {
         polaczenie.Open();
-        return DajIloscGodzinPracyPracyWDniu(polaczenie, pNrewid, pDzien, pCzyCichyTryb);
+        return DajIloscGodzinPracyWDniu(polaczenie, pNrewid, pDzien, pCzyCichyTryb);
       }
     }
 
@@ -80,7 +80,7 @@ namespace SolvoRo.WCF.Serwis.RejestrKalendarzyHarmonogramow
     /// Uses an open connection that the caller owns and does not close. The procedure returns a
     /// whole month, and the loop picks the row matching both the employee and the date.
     /// </summary>
-    public static TimeSpan? DajIloscGodzinPracyPracyWDniu(SqlConnection pPolaczenie, int pNrewid, DateTime pDzien, bool pCzyCichyTryb = false)
+    public static TimeSpan? DajIloscGodzinPracyWDniu(SqlConnection pPolaczenie, int pNrewid, DateTime pDzien, bool pCzyCichyTryb = false)
     {
       try
       {
