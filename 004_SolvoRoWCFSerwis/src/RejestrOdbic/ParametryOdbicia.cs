@@ -10,17 +10,17 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
   /// </summary>
   public struct ParametryPrzetwarzaniaOdbicia
   {
-    private bool _czyOdbiciePodaczasLogowania;
+    private bool _czyOdbiciePodczasLogowania;
 
-    public bool CzyOdbiciePodaczasLogowania
+    public bool CzyOdbiciePodczasLogowania
     {
       get
       {
-        return _czyOdbiciePodaczasLogowania;
+        return _czyOdbiciePodczasLogowania;
       }
       set
       {
-        _czyOdbiciePodaczasLogowania = value;
+        _czyOdbiciePodczasLogowania = value;
       }
     }
 
@@ -30,14 +30,14 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
     }
 
     /// <summary>
-    /// Preset with CzyOdbiciePodaczasLogowania set to true. A new value is built on every call, so
+    /// Preset with CzyOdbiciePodczasLogowania set to true. A new value is built on every call, so
     /// changing it never affects later callers.
     /// </summary>
-    public static ParametryPrzetwarzaniaOdbicia OdbiciePodaczasLogowania
+    public static ParametryPrzetwarzaniaOdbicia OdbiciePodczasLogowania
     {
       get
       {
-        return new ParametryPrzetwarzaniaOdbicia() { CzyOdbiciePodaczasLogowania = true };
+        return new ParametryPrzetwarzaniaOdbicia() { CzyOdbiciePodczasLogowania = true };
       }
     }
   }
