@@ -2,7 +2,7 @@ using System;
 
 namespace SolvoRo.WCF.Serwis {
   public sealed class ParametryAkceptacji:ParametryWyboru {
-    private bool _czyAktualizwoacERCP = false;
+    private bool _czyAktualizowacERCP = false;
     private DateTime _dzien = DateTime.Today.Date;
     private int _numerEwidencyjny = 0;
 
@@ -20,8 +20,8 @@ namespace SolvoRo.WCF.Serwis {
     }
 
     public bool CzyAktualizowacERCP {
-      get { return _czyAktualizwoacERCP; }
-      set { _czyAktualizwoacERCP = value; }
+      get { return _czyAktualizowacERCP; }
+      set { _czyAktualizowacERCP = value; }
     }
 
     public DateTime Dzien {

@@ -5,7 +5,7 @@ namespace SolvoRo.WCF.Serwis {
   /// Holds the same fields as ParametryAkceptacji, which converts into this type implicitly.
   /// </summary>
   public sealed class ParametryKontroliIPrzeliczenia:ParametryWyboru {
-    private bool _czyAktualizwoacERCP = false;
+    private bool _czyAktualizowacERCP = false;
     private DateTime _dzien = DateTime.Today.Date;
     private int _numerEwidencyjny = 0;
 
@@ -27,8 +27,8 @@ namespace SolvoRo.WCF.Serwis {
     }
 
     public bool CzyAktualizowacERCP {
-      get { return _czyAktualizwoacERCP; }
-      set { _czyAktualizwoacERCP = value; }
+      get { return _czyAktualizowacERCP; }
+      set { _czyAktualizowacERCP = value; }
     }
 
     public int NumeryEwidencyjny {
