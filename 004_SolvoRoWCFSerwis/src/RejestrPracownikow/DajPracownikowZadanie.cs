@@ -17,8 +17,8 @@ namespace SolvoRo.WCF.Serwis.RejestrPracownikow
         /// Null means no particular day is requested.
         /// </summary>
         private DateTime? _dzien;
-        private DateTime _okresAkcepracjiDo;
-        private DateTime _okresAkcepracjiOd;
+        private DateTime _okresAkceptacjiDo;
+        private DateTime _okresAkceptacjiOd;
 
         public DajPracownikowZadanie()
         {
@@ -27,8 +27,8 @@ namespace SolvoRo.WCF.Serwis.RejestrPracownikow
             _dzien = null;
             // The range is set to the MSSQL() forms of MinValue and MaxValue, so the default
             // bounds stay within what the database accepts.
-            _okresAkcepracjiDo = DateTime.MaxValue.MSSQL();
-            _okresAkcepracjiOd = DateTime.MinValue.MSSQL();
+            _okresAkceptacjiDo = DateTime.MaxValue.MSSQL();
+            _okresAkceptacjiOd = DateTime.MinValue.MSSQL();
         }
 
         [DataMember]
@@ -80,12 +80,12 @@ namespace SolvoRo.WCF.Serwis.RejestrPracownikow
             {
                 // Reads and writes both pass through MSSQL(), so values set by clients are
                 // normalised the same way.
-                return _okresAkcepracjiDo.MSSQL();
+                return _okresAkceptacjiDo.MSSQL();
             }
 
             set
             {
-                _okresAkcepracjiDo = value.MSSQL();
+                _okresAkceptacjiDo = value.MSSQL();
             }
         }
 
@@ -94,12 +94,12 @@ namespace SolvoRo.WCF.Serwis.RejestrPracownikow
         {
             get
             {
-                return _okresAkcepracjiOd.MSSQL();
+                return _okresAkceptacjiOd.MSSQL();
             }
 
             set
             {
-                _okresAkcepracjiOd = value.MSSQL();
+                _okresAkceptacjiOd = value.MSSQL();
             }
         }
     }
