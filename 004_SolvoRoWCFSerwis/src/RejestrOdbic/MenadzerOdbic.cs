@@ -202,11 +202,11 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
             for (int n = k_Odbicia.Count - 1; n >= 1; n--)
             {
                 var k_OdbicieNastepne = k_Odbicia[n];
-                var k_Odbiciepoptzednie = k_Odbicia[n - 1];
-                if (k_Odbiciepoptzednie.GodzinaOd != k_OdbicieNastepne.GodzinaDo)
+                var k_OdbiciePoprzednie = k_Odbicia[n - 1];
+                if (k_OdbiciePoprzednie.GodzinaOd != k_OdbicieNastepne.GodzinaDo)
                 {
-                    var k_kKomunikat = new Komunikat(RodzajeKomunikatu.Informacja, "Brak ciągłości czasu pracy pomiędzy czynnosciami: " + k_OdbicieNastepne.OdDo + " oraz " + k_Odbiciepoptzednie.OdDo, "Czas pracy musi być ciągły w zakresie pomiędzy przyjściem i wyjściem z pracy");
-                    k_Komunikaty.Add(k_kKomunikat);
+                    var k_Komunikat = new Komunikat(RodzajeKomunikatu.Informacja, "Brak ciągłości czasu pracy pomiędzy czynnosciami: " + k_OdbicieNastepne.OdDo + " oraz " + k_OdbiciePoprzednie.OdDo, "Czas pracy musi być ciągły w zakresie pomiędzy przyjściem i wyjściem z pracy");
+                    k_Komunikaty.Add(k_Komunikat);
                     return k_Komunikaty;
                 }
             }
@@ -425,8 +425,8 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
             for (int n = k_Odbicia.Count - 1; n >= 1; n--)
             {
                 var k_OdbicieNastepne = k_Odbicia[n];
-                var k_Odbiciepoptzednie = k_Odbicia[n - 1];
-                if (k_Odbiciepoptzednie.GodzinaOd != k_OdbicieNastepne.GodzinaDo)
+                var k_OdbiciePoprzednie = k_Odbicia[n - 1];
+                if (k_OdbiciePoprzednie.GodzinaOd != k_OdbicieNastepne.GodzinaDo)
                 {
                     return k_Odbicia;
                 }
