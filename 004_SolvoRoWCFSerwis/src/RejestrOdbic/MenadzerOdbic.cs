@@ -30,7 +30,7 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
                 {
                     l_SqlCommand.Parameters.AddWithValue("NREWID", pParametry.NumeryEwidencyjny);
                     l_SqlCommand.Parameters.AddWithValue("DZIEN", pParametry.Dzien);
-                    l_SqlCommand.Parameters.AddWithValue("RODZAJ", 4);
+                    l_SqlCommand.Parameters.AddWithValue("RODZAJ", (int)RodzajeOdbic.Przyjscie);
                     l_SqlCommand.Parameters.AddWithValue("AKCEPTUJACYDNIA", pParametry.Uzytkownik.Gid);
 
                     using (SqlDataReader l_SqlDataReader = l_SqlCommand.ExecuteReader())
