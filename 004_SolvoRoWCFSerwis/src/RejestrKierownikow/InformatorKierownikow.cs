@@ -31,7 +31,7 @@ namespace SolvoRo.WCF.Serwis.RejestrKierownikow
           {
             // The SQL pre-filters on role value 2 and above. Each row is then kept only if its
             // role has the Kierownik flag.
-            komenda.Parameters.AddWithValue("ZEWN_ROLA", 2);
+            komenda.Parameters.AddWithValue("ZEWN_ROLA", (int)RoleUzytkownika.Kierownik);
 
             using (var czytelnik = komenda.ExecuteReader())
             {
