@@ -23,17 +23,17 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 
 		Collection<Guid> _akceptacje = new Collection<Guid>();
 		Guid _akceptujacyDnia = Guid.Empty;
-		double _czas = (double)0;
-		double _czas100 = (double)0;
-		double _czas50 = (double)0;
-		double _czasNoc = (double)0;
-		double _czasNorma = (double)0;
-		bool _czyAkcepracjaAdministratora = (bool)false;
-		bool _czyAkcepracjaKadr = (bool)false;
-		bool _czyAkcepracjaKierownika = (bool)false;
-		bool _czyAkcepracjaPracownika = (bool)false;
+		double _czas = 0;
+		double _czas100 = 0;
+		double _czas50 = 0;
+		double _czasNoc = 0;
+		double _czasNorma = 0;
+		bool _czyAkcepracjaAdministratora = false;
+		bool _czyAkcepracjaKadr = false;
+		bool _czyAkcepracjaKierownika = false;
+		bool _czyAkcepracjaPracownika = false;
 		string _czynnosc = string.Empty;
-		bool _czySwieto = (bool)false;
+		bool _czySwieto = false;
 		DateTime _dzien = DateTime.Now;
 		Guid _gid = Guid.NewGuid();
 		DateTime _godzinaDo = DateTime.Today;
@@ -43,7 +43,7 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 		string _miejsce = string.Empty;
 		string _nieobecnoscKod = string.Empty;
 		string _nieobecnoscOpis = string.Empty;
-		int _numerEwidencyjny = (int)0;
+		int _numerEwidencyjny = 0;
 		string _projekt = string.Empty;
 		RodzajeOdbic _rodzaj = RodzajeOdbic.Czynnosc;
 		string _rysunek = string.Empty;
@@ -212,7 +212,7 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 			set
 			{
 				value = value.Normalny(TraktowaniaZnakow.ZapietyDoDługości, 10);
-				Int32 i = (Int32)0;
+				Int32 i = 0;
 				if (Int32.TryParse(value, out i))
 				{
 					_komplet = value;
@@ -351,7 +351,7 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 			o._akceptacje = new Collection<Guid>();
 			foreach (Guid id in this.Akceptacje)
 				o._akceptacje.Add(id);
-			return (object)o;
+			return o;
 		}
 
 		#endregion
