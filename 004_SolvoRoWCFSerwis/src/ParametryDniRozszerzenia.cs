@@ -146,14 +146,14 @@ namespace SolvoRo.WCF.Serwis
                         komendaSql.Parameters.AddWithValue("MIESIAC", wypelnienieDzien.Month);
                         komendaSql.Parameters.AddWithValue("NREWID", 0);
 
-                        using (SqlDataReader dr2 = await komendaSql.ExecuteReaderAsync())
+                        using (SqlDataReader dr = await komendaSql.ExecuteReaderAsync())
                         {
-                            while (await dr2.ReadAsync())
+                            while (await dr.ReadAsync())
                             {
-                                DateTime dataKalendarza = SolvoRo.Fundament.RozszerzeniaCSharp.DajDBDateTime(dr2["DATA"]);
-                                String sOd = SolvoRo.Fundament.RozszerzeniaCSharp.DajDBString(dr2["Godzina_Rozpoczecia"]);
-                                String sDo = SolvoRo.Fundament.RozszerzeniaCSharp.DajDBString(dr2["Godzina_Zakonczenia"]);
-                                Int32 nrewidZDormy = SolvoRo.Fundament.RozszerzeniaCSharp.DajDBInt(dr2["NREWID"]);
+                                DateTime dataKalendarza = SolvoRo.Fundament.RozszerzeniaCSharp.DajDBDateTime(dr["DATA"]);
+                                String sOd = SolvoRo.Fundament.RozszerzeniaCSharp.DajDBString(dr["Godzina_Rozpoczecia"]);
+                                String sDo = SolvoRo.Fundament.RozszerzeniaCSharp.DajDBString(dr["Godzina_Zakonczenia"]);
+                                Int32 nrewidZDormy = SolvoRo.Fundament.RozszerzeniaCSharp.DajDBInt(dr["NREWID"]);
 
                                 TimeSpan? pracaOd = sOd.DajGodzineNullable();
                                 TimeSpan? pracaDo = sDo.DajGodzineNullable();
