@@ -202,7 +202,7 @@ namespace SolvoRo.WCF.Serwis
                         TimeSpan? planowanaPraca = null;
                         TimeSpan? planowanaPracaOdGodziny = null;
                         TimeSpan? planowanaPracaDoGodziny = null;
-                        DateTime nastepnyDzien;
+                        DateTime poczatekPracy;
 
                         planowanaPracaOdGodziny = RejestrKalendarzyHarmonogramow.InformatorKalendarzyHarmonogramow.DajGodzineRozpoczeciaPracyWDniu(pPolaczenie, wierszeParametryDni.NumerEwidencyjny, wierszeParametryDni.Dzien, System.Diagnostics.Debugger.IsAttached);
                         if (planowanaPracaOdGodziny != null)
@@ -211,11 +211,11 @@ namespace SolvoRo.WCF.Serwis
                             // below, and the planned hours then come from the contract's daily
                             // leave dimension, not from the calendar.
                             planowanaPraca = umowaOPrace.WymiarGodzinowyDniaUrlopu;
-                            nastepnyDzien = wierszeParametryDni.Dzien.Add(planowanaPracaOdGodziny.Value);
+                            poczatekPracy = wierszeParametryDni.Dzien.Add(planowanaPracaOdGodziny.Value);
                             // The end hour is the start of the day plus the start hour plus the
                             // daily hours, taken as a time of day, so a shift from 22:00 lasting
                             // 8:00 gives 06:00 of the next day.
-                            planowanaPracaDoGodziny = nastepnyDzien.Add(planowanaPraca.Value).TimeOfDay;
+                            planowanaPracaDoGodziny = poczatekPracy.Add(planowanaPraca.Value).TimeOfDay;
                         }
 
                         // Only reached when the schedule service gave no start hour; an employee's
