@@ -369,11 +369,11 @@ namespace SolvoRo.WCF.Serwis.Integracja
                         {
                             wymiarGodzinPracy = umowaOPrace.WymiarGodzinowyDniaUrlopu;
 
-                            DateTime pDzienTmp = pDzien.Add(planowanaGodzinaRozpoczeciaPracy.Value);
+                            DateTime poczatekPracy = pDzien.Add(planowanaGodzinaRozpoczeciaPracy.Value);
                             // The planned end is the start plus the daily hours, e.g. 08:00 + 8h =
                             // 16:00. TimeOfDay keeps only the clock time, so 22:00 + 8h gives
                             // 06:00. That wrap is handled when the times are placed on dates.
-                            planowanaGodzinaZakonczeniaPracy = pDzienTmp.Add(wymiarGodzinPracy.Value).TimeOfDay;
+                            planowanaGodzinaZakonczeniaPracy = poczatekPracy.Add(wymiarGodzinPracy.Value).TimeOfDay;
                         }
 
                         if (!wymiarGodzinPracy.HasValue)
