@@ -537,7 +537,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
                                                 godzinaWyjscia = kalendarzGodzinaDoTmp;
                                         }
 
-                                        var odbicie1 = new Odbicie()
+                                        var odbiciePrzyjscia = new Odbicie()
                                         {
                                             Dzien = pDzien,
                                             Gid = Guid.NewGuid(),
@@ -550,7 +550,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
                                             Rodzaj = RodzajeOdbic.Przyjscie
                                         };
 
-                                        var odbicie2 = new Odbicie()
+                                        var odbicieCzynnosci = new Odbicie()
                                         {
                                             Dzien = pDzien,
                                             Gid = Guid.NewGuid(),
@@ -565,7 +565,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
                                             Rodzaj = RodzajeOdbic.Czynnosc
                                         };
 
-                                        var odbicie3 = new Odbicie()
+                                        var odbicieWyjscia = new Odbicie()
                                         {
                                             Dzien = pDzien,
                                             Gid = Guid.NewGuid(),
@@ -580,9 +580,9 @@ namespace SolvoRo.WCF.Serwis.Integracja
 
                                         Odbicia _odbicia = new Odbicia();
 
-                                        _odbicia.Add(odbicie1);
-                                        _odbicia.Add(odbicie2);
-                                        _odbicia.Add(odbicie3);
+                                        _odbicia.Add(odbiciePrzyjscia);
+                                        _odbicia.Add(odbicieCzynnosci);
+                                        _odbicia.Add(odbicieWyjscia);
 
                                         // Day parameters must be filled on the new entries before
                                         // they are inserted.
@@ -595,11 +595,11 @@ namespace SolvoRo.WCF.Serwis.Integracja
                                         {
                                             try
                                             {
-                                                odbicie1.INSERT(polaczenie, transakcja);
-                                                odbicie2.INSERT(polaczenie, transakcja);
-                                                odbicie3.INSERT(polaczenie, transakcja);
+                                                odbiciePrzyjscia.INSERT(polaczenie, transakcja);
+                                                odbicieCzynnosci.INSERT(polaczenie, transakcja);
+                                                odbicieWyjscia.INSERT(polaczenie, transakcja);
 
-                                                odbicie2.INSERTUPDATE_K_ERCP(polaczenie, transakcja);
+                                                odbicieCzynnosci.INSERTUPDATE_K_ERCP(polaczenie, transakcja);
 
                                                 transakcja.Commit();
                                             }
