@@ -172,10 +172,10 @@ namespace SolvoRo.WCF.Serwis.Integracja
                             throw new OperationCanceledException();
 
                         // The int argument selects the private per-person overload.
-                        var _rezultat = await this.ImportujOdbiciaDormaKabaAsync(pDzien, nrewid, null, pCzyCichyTryb, pCzyRekursywnie, _pasekPostepu);
+                        var rezultatOsoby = await this.ImportujOdbiciaDormaKabaAsync(pDzien, nrewid, null, pCzyCichyTryb, pCzyRekursywnie, _pasekPostepu);
 
                         // Insert(0) puts later messages on top, so the list reads newest first.
-                        foreach (var komunikat in _rezultat)
+                        foreach (var komunikat in rezultatOsoby)
                             rezultat.Insert(0, komunikat);
                     }
                 }
@@ -578,15 +578,15 @@ namespace SolvoRo.WCF.Serwis.Integracja
                                             Rodzaj = RodzajeOdbic.Wyjscie
                                         };
 
-                                        Odbicia _odbicia = new Odbicia();
+                                        Odbicia odbicia = new Odbicia();
 
-                                        _odbicia.Add(odbiciePrzyjscia);
-                                        _odbicia.Add(odbicieCzynnosci);
-                                        _odbicia.Add(odbicieWyjscia);
+                                        odbicia.Add(odbiciePrzyjscia);
+                                        odbicia.Add(odbicieCzynnosci);
+                                        odbicia.Add(odbicieWyjscia);
 
                                         // Day parameters must be filled on the new entries before
                                         // they are inserted.
-                                        await ParametryDniRozszerzenia.UzupelnijParametryDniAsync(_odbicia, polaczenie);
+                                        await ParametryDniRozszerzenia.UzupelnijParametryDniAsync(odbicia, polaczenie);
 
                                         // The arrival, work and exit entries and the K_ERCP row
                                         // are written in one transaction, so either all of them
@@ -714,9 +714,9 @@ namespace SolvoRo.WCF.Serwis.Integracja
 
                         // The int argument selects the private per-person overload, which takes no
                         // silent-mode flag.
-                        var _rezultat = await this.AutomatycznieAkceptujOdbiciaAsync(pDzien, pParametryUslugi, nrewid);
+                        var rezultatOsoby = await this.AutomatycznieAkceptujOdbiciaAsync(pDzien, pParametryUslugi, nrewid);
 
-                        foreach (var komunikat in _rezultat)
+                        foreach (var komunikat in rezultatOsoby)
                             rezultat.Insert(0, komunikat);
                     }
                 }
