@@ -217,7 +217,7 @@ GO
 -- Raw DormaKaba card-reader punches: one row per punch at DATA (date and time),
 -- KIERUNEK 1 = in, 2 = out. Read only by the Platan stand-in's SwatOdbicDormakaba.SwatajAsync,
 -- which pairs a person's punches of a day into arrival/exit pairs
--- (004 Integracja/PrzetwarzanieKartAllalix.cs:485-496).
+-- (004 Integracja/PrzetwarzanieKartAllalix.cs, ImportujOdbiciaDormaKabaAsync).
 CREATE TABLE K_ODBICIA_ZEGARA (
     NREWID numeric(10,0) NOT NULL,
     DATA datetime NOT NULL,

@@ -378,28 +378,17 @@ namespace SolvoRo.WCF.Serwis.Integracja
 
                         if (!wymiarGodzinPracy.HasValue)
                         {
-                            Platan.PlatanSystem.RejestrCzasuPracy.KalendarzHarmonogram kalendarz = null;
-
-                            var _kalendarz1 = await Platan.PlatanSystem.RejestrCzasuPracy.InformatorKalendarzyHarmonogramow.DajHarmonogramDlaPracownikaWDniuAsync(polaczenie, pracownik.NumerEwidencyjny, pDzien);
-
-                            if (_kalendarz1 != null)
-                                kalendarz = _kalendarz1;
-
-                            var _kalendarz2 = kalendarz;
+                            Platan.PlatanSystem.RejestrCzasuPracy.KalendarzHarmonogram kalendarz = await Platan.PlatanSystem.RejestrCzasuPracy.InformatorKalendarzyHarmonogramow.DajHarmonogramDlaPracownikaWDniuAsync(polaczenie, pracownik.NumerEwidencyjny, pDzien);
 
                             // The employee's calendar is used only when no schedule exists for
                             // that day.
-                            if (_kalendarz2 == null)
+                            if (kalendarz == null)
                             {
-                                var _kalendarz3 = await Platan.PlatanSystem.RejestrCzasuPracy.InformatorKalendarzyHarmonogramow.DajKalendarzDlaPracownikaWDniuAsync(polaczenie, pracownik.NumerEwidencyjny, pDzien, pracownik.Kalendarz);
-
-                                _kalendarz2 = _kalendarz3;
+                                kalendarz = await Platan.PlatanSystem.RejestrCzasuPracy.InformatorKalendarzyHarmonogramow.DajKalendarzDlaPracownikaWDniuAsync(polaczenie, pracownik.NumerEwidencyjny, pDzien, pracownik.Kalendarz);
                             }
 
-                            if (_kalendarz2 != null)
+                            if (kalendarz != null)
                             {
-                                kalendarz = _kalendarz2;
-
                                 // The schedule's own start and end replace any values set earlier,
                                 // together with its hours.
                                 wymiarGodzinPracy = kalendarz[pDzien].PlanowanaPracaGodzin;
