@@ -25,9 +25,9 @@ namespace SolvoRo.WCF.Serwis
 
             if(pLista != null)
             {
-                foreach (ParametryDnia lKluczowe in pLista)
+                foreach (ParametryDnia lParametryDnia in pLista)
                 {
-                    Add(pCzyBezKlonowania ? lKluczowe : lKluczowe.Klonuj());
+                    Add(pCzyBezKlonowania ? lParametryDnia : lParametryDnia.Klonuj());
                 }
             }
             
