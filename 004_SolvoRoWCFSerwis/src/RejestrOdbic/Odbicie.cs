@@ -652,7 +652,7 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 			return sb.ToString();
 		}
 
-		public Boolean UPDATE(SqlConnection pPolaczenie, SqlTransaction pTranzakacja)
+		public Boolean UPDATE(SqlConnection pPolaczenie, SqlTransaction pTranzakcja)
 		{
 			string CommandText = @"UPDATE K_RCP2016_ODBICIA SET AKCEPRACJAADMINISTRATORA = @AKCEPRACJAADMINISTRATORA,AKCEPTACJAKADR = @AKCEPTACJAKADR,AKCEPTACJAKIEROWNIKA = @AKCEPTACJAKIEROWNIKA,AKCEPTACJAPRACOWNIKA = @AKCEPTACJAPRACOWNIKA,AKCEPTACJE = @AKCEPTACJE,AKCEPTUJACYDNIA = @AKCEPTUJACYDNIA,CZAS = @CZAS,CZAS100 = @CZAS100,CZAS50 = @CZAS50,CZASNOC = @CZASNOC,CZASNORMA = @CZASNORMA,CZYNNOSC = @CZYNNOSC,DZIEN = @DZIEN,GID = @GID,GODZINADO = @GODZINADO,GODZINAOD = @GODZINAOD,KOMPLET = @KOMPLET,KTO = @KTO,MIEJSCE = @MIEJSCE,NREWID = @NREWID,PROJEKT = @PROJEKT,RODZAJ = @RODZAJ,RYSUNEK = @RYSUNEK WHERE GID = @GID";
 
@@ -681,12 +681,12 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 				cmd.Parameters.AddWithValue("PROJEKT", Projekt);
 				cmd.Parameters.AddWithValue("RODZAJ", (int)Rodzaj);
 				cmd.Parameters.AddWithValue("RYSUNEK", Rysunek);
-				cmd.Transaction = pTranzakacja;
+				cmd.Transaction = pTranzakcja;
 				// When no row has this GID the update falls back to an insert, so UPDATE also acts
 				// as an upsert and returns whatever INSERT returns.
 				if (cmd.ExecuteNonQuery() == 0)
 				{
-					return INSERT(pPolaczenie, pTranzakacja);
+					return INSERT(pPolaczenie, pTranzakcja);
 				}
 				else return true;
 			}

@@ -466,7 +466,7 @@ namespace SolvoRo.WCF.Serwis.RejestrZgloszen
 			}
 		}
 
-		public bool UPDATE(SqlConnection pPolaczenie, SqlTransaction pTranzakacja)
+		public bool UPDATE(SqlConnection pPolaczenie, SqlTransaction pTranzakcja)
 		{
 			const String SQL_UPDATE = "UPDATE K_RCP2016_ZGLOSZENIA SET " +
 				"ARCHIWALNE = @ARCHIWALNE" +
@@ -497,7 +497,7 @@ namespace SolvoRo.WCF.Serwis.RejestrZgloszen
 				lKomendaUPDATE.Parameters.AddWithValue("TYTUL", Tytul);
 				lKomendaUPDATE.Parameters.AddWithValue("ZGLASZAJACY", Zglaszajacy);
 				lKomendaUPDATE.Parameters.AddWithValue("ZMIENIAJACY", Zmieniajacy);
-				lKomendaUPDATE.Transaction = pTranzakacja;
+				lKomendaUPDATE.Transaction = pTranzakcja;
 
 				// True only if at least one row matched the GID; zero rows means no stored report
 				// has this identifier, and the caller learns that from the false result.
