@@ -358,16 +358,16 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 
 		public void DELETE(String pStringPolaczenia)
 		{
-			using (SqlConnection pPolaczenie = new SqlConnection(pStringPolaczenia))
+			using (SqlConnection lPolaczenie = new SqlConnection(pStringPolaczenia))
 			{
-				pPolaczenie.Open();
+				lPolaczenie.Open();
 				// The connection-string overloads open their own connection and transaction,
 				// commit on success, roll back and rethrow on any exception, and always dispose
 				// the transaction.
-				SqlTransaction pTranzakcja = pPolaczenie.BeginTransaction();
-				try { DELETE(pPolaczenie, pTranzakcja); pTranzakcja.Commit(); }
-				catch { pTranzakcja.Rollback(); throw; }
-				finally { pTranzakcja.Dispose(); }
+				SqlTransaction lTranzakcja = lPolaczenie.BeginTransaction();
+				try { DELETE(lPolaczenie, lTranzakcja); lTranzakcja.Commit(); }
+				catch { lTranzakcja.Rollback(); throw; }
+				finally { lTranzakcja.Dispose(); }
 			}
 		}
 
@@ -421,27 +421,27 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 
 		public Boolean INSERT(String pStringPolaczenia)
 		{
-			using (SqlConnection pPolaczenie = new SqlConnection(pStringPolaczenia))
+			using (SqlConnection lPolaczenie = new SqlConnection(pStringPolaczenia))
 			{
-				pPolaczenie.Open();
-				SqlTransaction pTranzakcja = pPolaczenie.BeginTransaction();
+				lPolaczenie.Open();
+				SqlTransaction lTranzakcja = lPolaczenie.BeginTransaction();
 				// A false result from INSERT, meaning no row was affected, is rolled back, not
 				// committed.
-				try { if (INSERT(pPolaczenie, pTranzakcja)) { pTranzakcja.Commit(); return true; } else { pTranzakcja.Rollback(); return false; } }
-				catch { pTranzakcja.Rollback(); throw; }
-				finally { pTranzakcja.Dispose(); }
+				try { if (INSERT(lPolaczenie, lTranzakcja)) { lTranzakcja.Commit(); return true; } else { lTranzakcja.Rollback(); return false; } }
+				catch { lTranzakcja.Rollback(); throw; }
+				finally { lTranzakcja.Dispose(); }
 			}
 		}
 
 		public void INSERTUPDATE_K_ERCP(String pStringPolaczenia)
 		{
-			using (SqlConnection pPolaczenie = new SqlConnection(pStringPolaczenia))
+			using (SqlConnection lPolaczenie = new SqlConnection(pStringPolaczenia))
 			{
-				pPolaczenie.Open();
-				SqlTransaction pTranzakcja = pPolaczenie.BeginTransaction();
-				try { INSERTUPDATE_K_ERCP(pPolaczenie, pTranzakcja); pTranzakcja.Commit(); }
-				catch { pTranzakcja.Rollback(); throw; }
-				finally { pTranzakcja.Dispose(); }
+				lPolaczenie.Open();
+				SqlTransaction lTranzakcja = lPolaczenie.BeginTransaction();
+				try { INSERTUPDATE_K_ERCP(lPolaczenie, lTranzakcja); lTranzakcja.Commit(); }
+				catch { lTranzakcja.Rollback(); throw; }
+				finally { lTranzakcja.Dispose(); }
 			}
 		}
 
@@ -551,9 +551,9 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 		{
 			// A message with Status of zero or less ends the check by throwing a FaultException
 			// with that message's title; messages are checked in the order they were added.
-			Komunikaty pKomunikaty = new Komunikaty();
-			this.Kontroluj(pKomunikaty, pStringPolaczenia, pStringPolaczeniaGLOBE, pStringPolaczeniaRaportow);
-			foreach (Komunikat komunikat in pKomunikaty)
+			Komunikaty lKomunikaty = new Komunikaty();
+			this.Kontroluj(lKomunikaty, pStringPolaczenia, pStringPolaczeniaGLOBE, pStringPolaczeniaRaportow);
+			foreach (Komunikat komunikat in lKomunikaty)
 				if (komunikat.Status <= 0)
 					throw new FaultException(komunikat.Tytul);
 		}
@@ -694,13 +694,13 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 
 		public Boolean UPDATE(String pStringPolaczenia)
 		{
-			using (SqlConnection pPolaczenie = new SqlConnection(pStringPolaczenia))
+			using (SqlConnection lPolaczenie = new SqlConnection(pStringPolaczenia))
 			{
-				pPolaczenie.Open();
-				SqlTransaction pTranzakcja = pPolaczenie.BeginTransaction();
-				try { if (UPDATE(pPolaczenie, pTranzakcja)) { pTranzakcja.Commit(); return true; } else { pTranzakcja.Rollback(); return false; } }
-				catch { pTranzakcja.Rollback(); throw; }
-				finally { pTranzakcja.Dispose(); }
+				lPolaczenie.Open();
+				SqlTransaction lTranzakcja = lPolaczenie.BeginTransaction();
+				try { if (UPDATE(lPolaczenie, lTranzakcja)) { lTranzakcja.Commit(); return true; } else { lTranzakcja.Rollback(); return false; } }
+				catch { lTranzakcja.Rollback(); throw; }
+				finally { lTranzakcja.Dispose(); }
 			}
 		}
 
