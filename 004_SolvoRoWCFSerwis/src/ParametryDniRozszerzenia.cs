@@ -1,10 +1,8 @@
-using Platan.PlatanSystem;
 using Platan.PlatanSystem.Kadry;
 using Platan.PlatanSystem.Kadry.Nieobecnosci;
 using Platan.PlatanSystem.Kadry.RejestrUmowOPrace;
 using Platan.PlatanSystem.RejestrCzasuPracy;
 using SolvoRo.Fundament;
-using SolvoRo.WCF.Serwis;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;

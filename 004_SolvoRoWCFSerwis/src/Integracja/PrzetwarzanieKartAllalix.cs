@@ -4,8 +4,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using Platan.Fundament;
 using Platan.Fundament.RejestrInstancji;
-using Platan.PlatanSystem.RejestrCzasuPracy;
-using Platan.PlatanSystem.Kadry.Nieobecnosci;
 using Platan.PlatanSystem.Kadry.RCPx.RejestrOdbicZegara;
 using Platan.PlatanSystem.Kadry.RCPx.RejestrOdbicZegara.Integracje;
 using Platan.PlatanSystem.Kadry.RejestrUmowOPrace;
@@ -20,7 +18,6 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using SolvoRo.WCF.Serwis.RejestrKalendarzyHarmonogramow;
 using SolvoRo.WCF.Serwis.RejestrPracownikow;
 
 namespace SolvoRo.WCF.Serwis.Integracja

@@ -1,5 +1,3 @@
-using SolvoRo.Fundament;
-
 namespace SolvoRo.WCF.Serwis.RejestrKierownikow
 {
   /// <summary>

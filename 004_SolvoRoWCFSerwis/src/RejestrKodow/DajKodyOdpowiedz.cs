@@ -1,8 +1,4 @@
-using System.Collections.Concurrent;
 using System.Runtime.Serialization;
-using System.Windows.Forms;
-using System.Data.SqlClient;
-using SolvoRo.Fundament;
 using SolvoRo.WindowsForms.Fundament;
 using SolvoRo.Program.Enumeratory;
 

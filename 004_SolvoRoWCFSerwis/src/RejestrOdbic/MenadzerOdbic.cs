@@ -1,7 +1,4 @@
 using System;
-using System.Linq;
-using System.ServiceModel;
-using System.Collections.Concurrent;
 using SolvoRo.WindowsForms.Fundament;
 using System.Data.SqlClient;
 using SolvoRo.WCF.Serwis.RejestrSwiat;

@@ -1,12 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using System.ServiceModel;
-using System.Collections.Concurrent;
-using SolvoRo.WindowsForms.Fundament;
-using System.Data.SqlClient;
-using SolvoRo.WCF.Serwis.RejestrPracownikow;
-using SolvoRo.Fundament;
 
 namespace SolvoRo.WCF.Serwis.RejestrOdbic
 {

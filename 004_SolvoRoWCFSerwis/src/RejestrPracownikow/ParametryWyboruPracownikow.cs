@@ -1,5 +1,4 @@
 using System;
-using SolvoRo.Fundament;
 
 namespace SolvoRo.WCF.Serwis.RejestrPracownikow
 {

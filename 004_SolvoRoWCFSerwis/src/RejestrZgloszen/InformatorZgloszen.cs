@@ -1,14 +1,10 @@
 using System;
-using System.Collections;
-using System.Collections.Concurrent;
 using System.Collections.ObjectModel;
-using System.Runtime.CompilerServices;
 using System.Data.SqlClient;
 using System.Globalization;
 using System.Runtime.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Windows.Forms;
 using SolvoRo.Fundament;
 using SolvoRo.WindowsForms.Fundament;
 using SolvoRo.Program.Enumeratory;

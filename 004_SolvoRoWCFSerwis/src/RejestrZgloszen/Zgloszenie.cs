@@ -2,8 +2,6 @@ using System;
 using System.Data.SqlClient;
 
 using System.Runtime.Serialization;
-using System.ServiceModel;
-using System.Windows.Forms;
 
 using SolvoRo.Fundament;
 
