@@ -84,7 +84,7 @@ CREATE TABLE K_RCP2016_SESJE (
 GO
 
 -- Service tickets. Written by 004 RejestrZgloszen/Zgloszenie.cs (INSERT, UPDATE, DELETE by GID);
--- read by RejestrZgloszen.cs (InformatorZgloszen) into Zgloszenie(SqlDataReader).
+-- read by RejestrZgloszen/InformatorZgloszen.cs into Zgloszenie(SqlDataReader).
 -- STATUS holds StatusyZgloszenia; rows are selected with STATUS > Int32.MinValue.
 CREATE TABLE K_RCP2016_ZGLOSZENIA (
     GID uniqueidentifier NOT NULL PRIMARY KEY,
@@ -217,7 +217,7 @@ GO
 -- Raw DormaKaba card-reader punches: one row per punch at DATA (date and time),
 -- KIERUNEK 1 = in, 2 = out. Read only by the Platan stand-in's SwatOdbicDormakaba.SwatajAsync,
 -- which pairs a person's punches of a day into arrival/exit pairs
--- (004 Integracja/PrzetwarzanieKartAllalix.cs:485-496).
+-- (004 Integracja/PrzetwarzanieKartAllalix.cs, ImportujOdbiciaDormaKabaAsync).
 CREATE TABLE K_ODBICIA_ZEGARA (
     NREWID numeric(10,0) NOT NULL,
     DATA datetime NOT NULL,

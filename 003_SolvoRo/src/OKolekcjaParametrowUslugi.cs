@@ -374,7 +374,7 @@ namespace SolvoRo.WCF.Host
                                 if (okno.CzyAkceptacja)
                                 {
                                     PrzetwarzanieKartAllalix przetwarzanie = new PrzetwarzanieKartAllalix(usluga.StringPolaczeniaKomax);
-                                    komunikaty.Dodaj(await przetwarzanie.AutomatycznieOkceptujOdbiciaAsync(okno.Dzien,usluga, false, true, okno.Nrewidy, this));
+                                    komunikaty.Dodaj(await przetwarzanie.AutomatycznieAkceptujOdbiciaAsync(okno.Dzien,usluga, false, true, okno.Nrewidy, this));
                                 }
 
                                 OKomunikaty.Pokaz(komunikaty, "Komunikaty przetwarzania dnia", this);

@@ -1,10 +1,8 @@
-using Platan.PlatanSystem;
 using Platan.PlatanSystem.Kadry;
 using Platan.PlatanSystem.Kadry.Nieobecnosci;
 using Platan.PlatanSystem.Kadry.RejestrUmowOPrace;
 using Platan.PlatanSystem.RejestrCzasuPracy;
 using SolvoRo.Fundament;
-using SolvoRo.WCF.Serwis;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -146,14 +144,14 @@ namespace SolvoRo.WCF.Serwis
                         komendaSql.Parameters.AddWithValue("MIESIAC", wypelnienieDzien.Month);
                         komendaSql.Parameters.AddWithValue("NREWID", 0);
 
-                        using (SqlDataReader dr2 = await komendaSql.ExecuteReaderAsync())
+                        using (SqlDataReader dr = await komendaSql.ExecuteReaderAsync())
                         {
-                            while (await dr2.ReadAsync())
+                            while (await dr.ReadAsync())
                             {
-                                DateTime dataKalendarza = SolvoRo.Fundament.RozszerzeniaCSharp.DajDBDateTime(dr2["DATA"]);
-                                String sOd = SolvoRo.Fundament.RozszerzeniaCSharp.DajDBString(dr2["Godzina_Rozpoczecia"]);
-                                String sDo = SolvoRo.Fundament.RozszerzeniaCSharp.DajDBString(dr2["Godzina_Zakonczenia"]);
-                                Int32 nrewidZDormy = SolvoRo.Fundament.RozszerzeniaCSharp.DajDBInt(dr2["NREWID"]);
+                                DateTime dataKalendarza = SolvoRo.Fundament.RozszerzeniaCSharp.DajDBDateTime(dr["DATA"]);
+                                String sOd = SolvoRo.Fundament.RozszerzeniaCSharp.DajDBString(dr["Godzina_Rozpoczecia"]);
+                                String sDo = SolvoRo.Fundament.RozszerzeniaCSharp.DajDBString(dr["Godzina_Zakonczenia"]);
+                                Int32 nrewidZDormy = SolvoRo.Fundament.RozszerzeniaCSharp.DajDBInt(dr["NREWID"]);
 
                                 TimeSpan? pracaOd = sOd.DajGodzineNullable();
                                 TimeSpan? pracaDo = sDo.DajGodzineNullable();
@@ -202,7 +200,7 @@ namespace SolvoRo.WCF.Serwis
                         TimeSpan? planowanaPraca = null;
                         TimeSpan? planowanaPracaOdGodziny = null;
                         TimeSpan? planowanaPracaDoGodziny = null;
-                        DateTime nastepnyDzien;
+                        DateTime poczatekPracy;
 
                         planowanaPracaOdGodziny = RejestrKalendarzyHarmonogramow.InformatorKalendarzyHarmonogramow.DajGodzineRozpoczeciaPracyWDniu(pPolaczenie, wierszeParametryDni.NumerEwidencyjny, wierszeParametryDni.Dzien, System.Diagnostics.Debugger.IsAttached);
                         if (planowanaPracaOdGodziny != null)
@@ -211,11 +209,11 @@ namespace SolvoRo.WCF.Serwis
                             // below, and the planned hours then come from the contract's daily
                             // leave dimension, not from the calendar.
                             planowanaPraca = umowaOPrace.WymiarGodzinowyDniaUrlopu;
-                            nastepnyDzien = wierszeParametryDni.Dzien.Add(planowanaPracaOdGodziny.Value);
+                            poczatekPracy = wierszeParametryDni.Dzien.Add(planowanaPracaOdGodziny.Value);
                             // The end hour is the start of the day plus the start hour plus the
                             // daily hours, taken as a time of day, so a shift from 22:00 lasting
                             // 8:00 gives 06:00 of the next day.
-                            planowanaPracaDoGodziny = nastepnyDzien.Add(planowanaPraca.Value).TimeOfDay;
+                            planowanaPracaDoGodziny = poczatekPracy.Add(planowanaPraca.Value).TimeOfDay;
                         }
 
                         // Only reached when the schedule service gave no start hour; an employee's

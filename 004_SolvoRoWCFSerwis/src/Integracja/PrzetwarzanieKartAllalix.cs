@@ -4,8 +4,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using Platan.Fundament;
 using Platan.Fundament.RejestrInstancji;
-using Platan.PlatanSystem.RejestrCzasuPracy;
-using Platan.PlatanSystem.Kadry.Nieobecnosci;
 using Platan.PlatanSystem.Kadry.RCPx.RejestrOdbicZegara;
 using Platan.PlatanSystem.Kadry.RCPx.RejestrOdbicZegara.Integracje;
 using Platan.PlatanSystem.Kadry.RejestrUmowOPrace;
@@ -19,7 +17,6 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using SolvoRo.WCF.Serwis.RejestrKalendarzyHarmonogramow;
 using SolvoRo.WCF.Serwis.RejestrPracownikow;
 
 namespace SolvoRo.WCF.Serwis.Integracja
@@ -171,10 +168,10 @@ namespace SolvoRo.WCF.Serwis.Integracja
                             throw new OperationCanceledException();
 
                         // The int argument selects the private per-person overload.
-                        var _rezultat = await this.ImportujOdbiciaDormaKabaAsync(pDzien, nrewid, null, pCzyCichyTryb, pCzyRekursywnie, _pasekPostepu);
+                        var rezultatOsoby = await this.ImportujOdbiciaDormaKabaAsync(pDzien, nrewid, null, pCzyCichyTryb, pCzyRekursywnie, _pasekPostepu);
 
                         // Insert(0) puts later messages on top, so the list reads newest first.
-                        foreach (var komunikat in _rezultat)
+                        foreach (var komunikat in rezultatOsoby)
                             rezultat.Insert(0, komunikat);
                     }
                 }
@@ -368,37 +365,26 @@ namespace SolvoRo.WCF.Serwis.Integracja
                         {
                             wymiarGodzinPracy = umowaOPrace.WymiarGodzinowyDniaUrlopu;
 
-                            DateTime pDzienTmp = pDzien.Add(planowanaGodzinaRozpoczeciaPracy.Value);
+                            DateTime poczatekPracy = pDzien.Add(planowanaGodzinaRozpoczeciaPracy.Value);
                             // The planned end is the start plus the daily hours, e.g. 08:00 + 8h =
                             // 16:00. TimeOfDay keeps only the clock time, so 22:00 + 8h gives
                             // 06:00. That wrap is handled when the times are placed on dates.
-                            planowanaGodzinaZakonczeniaPracy = pDzienTmp.Add(wymiarGodzinPracy.Value).TimeOfDay;
+                            planowanaGodzinaZakonczeniaPracy = poczatekPracy.Add(wymiarGodzinPracy.Value).TimeOfDay;
                         }
 
                         if (!wymiarGodzinPracy.HasValue)
                         {
-                            Platan.PlatanSystem.RejestrCzasuPracy.KalendarzHarmonogram kalendarz = null;
-
-                            var _kalendarz1 = await Platan.PlatanSystem.RejestrCzasuPracy.InformatorKalendarzyHarmonogramow.DajHarmonogramDlaPracownikaWDniuAsync(polaczenie, pracownik.NumerEwidencyjny, pDzien);
-
-                            if (_kalendarz1 != null)
-                                kalendarz = _kalendarz1;
-
-                            var _kalendarz2 = kalendarz;
+                            Platan.PlatanSystem.RejestrCzasuPracy.KalendarzHarmonogram kalendarz = await Platan.PlatanSystem.RejestrCzasuPracy.InformatorKalendarzyHarmonogramow.DajHarmonogramDlaPracownikaWDniuAsync(polaczenie, pracownik.NumerEwidencyjny, pDzien);
 
                             // The employee's calendar is used only when no schedule exists for
                             // that day.
-                            if (_kalendarz2 == null)
+                            if (kalendarz == null)
                             {
-                                var _kalendarz3 = await Platan.PlatanSystem.RejestrCzasuPracy.InformatorKalendarzyHarmonogramow.DajKalendarzDlaPracownikaWDniuAsync(polaczenie, pracownik.NumerEwidencyjny, pDzien, pracownik.Kalendarz);
-
-                                _kalendarz2 = _kalendarz3;
+                                kalendarz = await Platan.PlatanSystem.RejestrCzasuPracy.InformatorKalendarzyHarmonogramow.DajKalendarzDlaPracownikaWDniuAsync(polaczenie, pracownik.NumerEwidencyjny, pDzien, pracownik.Kalendarz);
                             }
 
-                            if (_kalendarz2 != null)
+                            if (kalendarz != null)
                             {
-                                kalendarz = _kalendarz2;
-
                                 // The schedule's own start and end replace any values set earlier,
                                 // together with its hours.
                                 wymiarGodzinPracy = kalendarz[pDzien].PlanowanaPracaGodzin;
@@ -536,7 +522,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
                                                 godzinaWyjscia = kalendarzGodzinaDoTmp;
                                         }
 
-                                        var odbicie1 = new Odbicie()
+                                        var odbiciePrzyjscia = new Odbicie()
                                         {
                                             Dzien = pDzien,
                                             Gid = Guid.NewGuid(),
@@ -549,7 +535,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
                                             Rodzaj = RodzajeOdbic.Przyjscie
                                         };
 
-                                        var odbicie2 = new Odbicie()
+                                        var odbicieCzynnosci = new Odbicie()
                                         {
                                             Dzien = pDzien,
                                             Gid = Guid.NewGuid(),
@@ -564,7 +550,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
                                             Rodzaj = RodzajeOdbic.Czynnosc
                                         };
 
-                                        var odbicie3 = new Odbicie()
+                                        var odbicieWyjscia = new Odbicie()
                                         {
                                             Dzien = pDzien,
                                             Gid = Guid.NewGuid(),
@@ -577,15 +563,15 @@ namespace SolvoRo.WCF.Serwis.Integracja
                                             Rodzaj = RodzajeOdbic.Wyjscie
                                         };
 
-                                        Odbicia _odbicia = new Odbicia();
+                                        Odbicia odbicia = new Odbicia();
 
-                                        _odbicia.Add(odbicie1);
-                                        _odbicia.Add(odbicie2);
-                                        _odbicia.Add(odbicie3);
+                                        odbicia.Add(odbiciePrzyjscia);
+                                        odbicia.Add(odbicieCzynnosci);
+                                        odbicia.Add(odbicieWyjscia);
 
                                         // Day parameters must be filled on the new entries before
                                         // they are inserted.
-                                        await ParametryDniRozszerzenia.UzupelnijParametryDniAsync(_odbicia, polaczenie);
+                                        await ParametryDniRozszerzenia.UzupelnijParametryDniAsync(odbicia, polaczenie);
 
                                         // The arrival, work and exit entries and the K_ERCP row
                                         // are written in one transaction, so either all of them
@@ -594,11 +580,11 @@ namespace SolvoRo.WCF.Serwis.Integracja
                                         {
                                             try
                                             {
-                                                odbicie1.INSERT(polaczenie, transakcja);
-                                                odbicie2.INSERT(polaczenie, transakcja);
-                                                odbicie3.INSERT(polaczenie, transakcja);
+                                                odbiciePrzyjscia.INSERT(polaczenie, transakcja);
+                                                odbicieCzynnosci.INSERT(polaczenie, transakcja);
+                                                odbicieWyjscia.INSERT(polaczenie, transakcja);
 
-                                                odbicie2.INSERTUPDATE_K_ERCP(polaczenie, transakcja);
+                                                odbicieCzynnosci.INSERTUPDATE_K_ERCP(polaczenie, transakcja);
 
                                                 transakcja.Commit();
                                             }
@@ -632,7 +618,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
         /// <summary>
         /// Publiczna metoda do automatycznego zatwierdzania odbić
         /// </summary>
-        public async Task<Komunikaty> AutomatycznieOkceptujOdbiciaAsync(
+        public async Task<Komunikaty> AutomatycznieAkceptujOdbiciaAsync(
             DateTime pDzien,
             ParametryUslugi pParametryUslugi,
             bool pCzyCichyTryb = true,
@@ -713,9 +699,9 @@ namespace SolvoRo.WCF.Serwis.Integracja
 
                         // The int argument selects the private per-person overload, which takes no
                         // silent-mode flag.
-                        var _rezultat = await this.AutomatycznieOkceptujOdbiciaAsync(pDzien, pParametryUslugi, nrewid);
+                        var rezultatOsoby = await this.AutomatycznieAkceptujOdbiciaAsync(pDzien, pParametryUslugi, nrewid);
 
-                        foreach (var komunikat in _rezultat)
+                        foreach (var komunikat in rezultatOsoby)
                             rezultat.Insert(0, komunikat);
                     }
                 }
@@ -768,7 +754,7 @@ namespace SolvoRo.WCF.Serwis.Integracja
         /// This validates one person's day and, when every check passes, accepts it as the
         /// automatic-acceptance user.
         /// </summary>
-        private async Task<Komunikaty> AutomatycznieOkceptujOdbiciaAsync(
+        private async Task<Komunikaty> AutomatycznieAkceptujOdbiciaAsync(
             DateTime pDzien,
             ParametryUslugi pParametryUslugi,
             int pNrewid,

@@ -1,7 +1,4 @@
 using System;
-using System.Linq;
-using System.ServiceModel;
-using System.Collections.Concurrent;
 using SolvoRo.WindowsForms.Fundament;
 using System.Data.SqlClient;
 using SolvoRo.WCF.Serwis.RejestrSwiat;
@@ -30,7 +27,7 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
                 {
                     l_SqlCommand.Parameters.AddWithValue("NREWID", pParametry.NumeryEwidencyjny);
                     l_SqlCommand.Parameters.AddWithValue("DZIEN", pParametry.Dzien);
-                    l_SqlCommand.Parameters.AddWithValue("RODZAJ", 4);
+                    l_SqlCommand.Parameters.AddWithValue("RODZAJ", (int)RodzajeOdbic.Przyjscie);
                     l_SqlCommand.Parameters.AddWithValue("AKCEPTUJACYDNIA", pParametry.Uzytkownik.Gid);
 
                     using (SqlDataReader l_SqlDataReader = l_SqlCommand.ExecuteReader())
@@ -202,11 +199,11 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
             for (int n = k_Odbicia.Count - 1; n >= 1; n--)
             {
                 var k_OdbicieNastepne = k_Odbicia[n];
-                var k_Odbiciepoptzednie = k_Odbicia[n - 1];
-                if (k_Odbiciepoptzednie.GodzinaOd != k_OdbicieNastepne.GodzinaDo)
+                var k_OdbiciePoprzednie = k_Odbicia[n - 1];
+                if (k_OdbiciePoprzednie.GodzinaOd != k_OdbicieNastepne.GodzinaDo)
                 {
-                    var k_kKomunikat = new Komunikat(RodzajeKomunikatu.Informacja, "Brak ciągłości czasu pracy pomiędzy czynnosciami: " + k_OdbicieNastepne.OdDo + " oraz " + k_Odbiciepoptzednie.OdDo, "Czas pracy musi być ciągły w zakresie pomiędzy przyjściem i wyjściem z pracy");
-                    k_Komunikaty.Add(k_kKomunikat);
+                    var k_Komunikat = new Komunikat(RodzajeKomunikatu.Informacja, "Brak ciągłości czasu pracy pomiędzy czynnosciami: " + k_OdbicieNastepne.OdDo + " oraz " + k_OdbiciePoprzednie.OdDo, "Czas pracy musi być ciągły w zakresie pomiędzy przyjściem i wyjściem z pracy");
+                    k_Komunikaty.Add(k_Komunikat);
                     return k_Komunikaty;
                 }
             }
@@ -425,8 +422,8 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
             for (int n = k_Odbicia.Count - 1; n >= 1; n--)
             {
                 var k_OdbicieNastepne = k_Odbicia[n];
-                var k_Odbiciepoptzednie = k_Odbicia[n - 1];
-                if (k_Odbiciepoptzednie.GodzinaOd != k_OdbicieNastepne.GodzinaDo)
+                var k_OdbiciePoprzednie = k_Odbicia[n - 1];
+                if (k_OdbiciePoprzednie.GodzinaOd != k_OdbicieNastepne.GodzinaDo)
                 {
                     return k_Odbicia;
                 }

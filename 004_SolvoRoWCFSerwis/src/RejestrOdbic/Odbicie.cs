@@ -23,17 +23,17 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 
 		Collection<Guid> _akceptacje = new Collection<Guid>();
 		Guid _akceptujacyDnia = Guid.Empty;
-		double _czas = (double)0;
-		double _czas100 = (double)0;
-		double _czas50 = (double)0;
-		double _czasNoc = (double)0;
-		double _czasNorma = (double)0;
-		bool _czyAkcepracjaAdministratora = (bool)false;
-		bool _czyAkcepracjaKadr = (bool)false;
-		bool _czyAkcepracjaKierownika = (bool)false;
-		bool _czyAkcepracjaPracownika = (bool)false;
+		double _czas = 0;
+		double _czas100 = 0;
+		double _czas50 = 0;
+		double _czasNoc = 0;
+		double _czasNorma = 0;
+		bool _czyAkcepracjaAdministratora = false;
+		bool _czyAkcepracjaKadr = false;
+		bool _czyAkcepracjaKierownika = false;
+		bool _czyAkcepracjaPracownika = false;
 		string _czynnosc = string.Empty;
-		bool _czySwieto = (bool)false;
+		bool _czySwieto = false;
 		DateTime _dzien = DateTime.Now;
 		Guid _gid = Guid.NewGuid();
 		DateTime _godzinaDo = DateTime.Today;
@@ -43,7 +43,7 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 		string _miejsce = string.Empty;
 		string _nieobecnoscKod = string.Empty;
 		string _nieobecnoscOpis = string.Empty;
-		int _numerEwidencyjny = (int)0;
+		int _numerEwidencyjny = 0;
 		string _projekt = string.Empty;
 		RodzajeOdbic _rodzaj = RodzajeOdbic.Czynnosc;
 		string _rysunek = string.Empty;
@@ -212,7 +212,7 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 			set
 			{
 				value = value.Normalny(TraktowaniaZnakow.ZapietyDoDługości, 10);
-				Int32 i = (Int32)0;
+				Int32 i = 0;
 				if (Int32.TryParse(value, out i))
 				{
 					_komplet = value;
@@ -351,23 +351,23 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 			o._akceptacje = new Collection<Guid>();
 			foreach (Guid id in this.Akceptacje)
 				o._akceptacje.Add(id);
-			return (object)o;
+			return o;
 		}
 
 		#endregion
 
 		public void DELETE(String pStringPolaczenia)
 		{
-			using (SqlConnection pPolaczenie = new SqlConnection(pStringPolaczenia))
+			using (SqlConnection lPolaczenie = new SqlConnection(pStringPolaczenia))
 			{
-				pPolaczenie.Open();
+				lPolaczenie.Open();
 				// The connection-string overloads open their own connection and transaction,
 				// commit on success, roll back and rethrow on any exception, and always dispose
 				// the transaction.
-				SqlTransaction pTranzakcja = pPolaczenie.BeginTransaction();
-				try { DELETE(pPolaczenie, pTranzakcja); pTranzakcja.Commit(); }
-				catch { pTranzakcja.Rollback(); throw; }
-				finally { pTranzakcja.Dispose(); }
+				SqlTransaction lTranzakcja = lPolaczenie.BeginTransaction();
+				try { DELETE(lPolaczenie, lTranzakcja); lTranzakcja.Commit(); }
+				catch { lTranzakcja.Rollback(); throw; }
+				finally { lTranzakcja.Dispose(); }
 			}
 		}
 
@@ -421,27 +421,27 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 
 		public Boolean INSERT(String pStringPolaczenia)
 		{
-			using (SqlConnection pPolaczenie = new SqlConnection(pStringPolaczenia))
+			using (SqlConnection lPolaczenie = new SqlConnection(pStringPolaczenia))
 			{
-				pPolaczenie.Open();
-				SqlTransaction pTranzakcja = pPolaczenie.BeginTransaction();
+				lPolaczenie.Open();
+				SqlTransaction lTranzakcja = lPolaczenie.BeginTransaction();
 				// A false result from INSERT, meaning no row was affected, is rolled back, not
 				// committed.
-				try { if (INSERT(pPolaczenie, pTranzakcja)) { pTranzakcja.Commit(); return true; } else { pTranzakcja.Rollback(); return false; } }
-				catch { pTranzakcja.Rollback(); throw; }
-				finally { pTranzakcja.Dispose(); }
+				try { if (INSERT(lPolaczenie, lTranzakcja)) { lTranzakcja.Commit(); return true; } else { lTranzakcja.Rollback(); return false; } }
+				catch { lTranzakcja.Rollback(); throw; }
+				finally { lTranzakcja.Dispose(); }
 			}
 		}
 
 		public void INSERTUPDATE_K_ERCP(String pStringPolaczenia)
 		{
-			using (SqlConnection pPolaczenie = new SqlConnection(pStringPolaczenia))
+			using (SqlConnection lPolaczenie = new SqlConnection(pStringPolaczenia))
 			{
-				pPolaczenie.Open();
-				SqlTransaction pTranzakcja = pPolaczenie.BeginTransaction();
-				try { INSERTUPDATE_K_ERCP(pPolaczenie, pTranzakcja); pTranzakcja.Commit(); }
-				catch { pTranzakcja.Rollback(); throw; }
-				finally { pTranzakcja.Dispose(); }
+				lPolaczenie.Open();
+				SqlTransaction lTranzakcja = lPolaczenie.BeginTransaction();
+				try { INSERTUPDATE_K_ERCP(lPolaczenie, lTranzakcja); lTranzakcja.Commit(); }
+				catch { lTranzakcja.Rollback(); throw; }
+				finally { lTranzakcja.Dispose(); }
 			}
 		}
 
@@ -551,9 +551,9 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 		{
 			// A message with Status of zero or less ends the check by throwing a FaultException
 			// with that message's title; messages are checked in the order they were added.
-			Komunikaty pKomunikaty = new Komunikaty();
-			this.Kontroluj(pKomunikaty, pStringPolaczenia, pStringPolaczeniaGLOBE, pStringPolaczeniaRaportow);
-			foreach (Komunikat komunikat in pKomunikaty)
+			Komunikaty lKomunikaty = new Komunikaty();
+			this.Kontroluj(lKomunikaty, pStringPolaczenia, pStringPolaczeniaGLOBE, pStringPolaczeniaRaportow);
+			foreach (Komunikat komunikat in lKomunikaty)
 				if (komunikat.Status <= 0)
 					throw new FaultException(komunikat.Tytul);
 		}
@@ -652,7 +652,7 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 			return sb.ToString();
 		}
 
-		public Boolean UPDATE(SqlConnection pPolaczenie, SqlTransaction pTranzakacja)
+		public Boolean UPDATE(SqlConnection pPolaczenie, SqlTransaction pTranzakcja)
 		{
 			string CommandText = @"UPDATE K_RCP2016_ODBICIA SET AKCEPRACJAADMINISTRATORA = @AKCEPRACJAADMINISTRATORA,AKCEPTACJAKADR = @AKCEPTACJAKADR,AKCEPTACJAKIEROWNIKA = @AKCEPTACJAKIEROWNIKA,AKCEPTACJAPRACOWNIKA = @AKCEPTACJAPRACOWNIKA,AKCEPTACJE = @AKCEPTACJE,AKCEPTUJACYDNIA = @AKCEPTUJACYDNIA,CZAS = @CZAS,CZAS100 = @CZAS100,CZAS50 = @CZAS50,CZASNOC = @CZASNOC,CZASNORMA = @CZASNORMA,CZYNNOSC = @CZYNNOSC,DZIEN = @DZIEN,GID = @GID,GODZINADO = @GODZINADO,GODZINAOD = @GODZINAOD,KOMPLET = @KOMPLET,KTO = @KTO,MIEJSCE = @MIEJSCE,NREWID = @NREWID,PROJEKT = @PROJEKT,RODZAJ = @RODZAJ,RYSUNEK = @RYSUNEK WHERE GID = @GID";
 
@@ -681,12 +681,12 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 				cmd.Parameters.AddWithValue("PROJEKT", Projekt);
 				cmd.Parameters.AddWithValue("RODZAJ", (int)Rodzaj);
 				cmd.Parameters.AddWithValue("RYSUNEK", Rysunek);
-				cmd.Transaction = pTranzakacja;
+				cmd.Transaction = pTranzakcja;
 				// When no row has this GID the update falls back to an insert, so UPDATE also acts
 				// as an upsert and returns whatever INSERT returns.
 				if (cmd.ExecuteNonQuery() == 0)
 				{
-					return INSERT(pPolaczenie, pTranzakacja);
+					return INSERT(pPolaczenie, pTranzakcja);
 				}
 				else return true;
 			}
@@ -694,13 +694,13 @@ namespace SolvoRo.WCF.Serwis.RejestrOdbic
 
 		public Boolean UPDATE(String pStringPolaczenia)
 		{
-			using (SqlConnection pPolaczenie = new SqlConnection(pStringPolaczenia))
+			using (SqlConnection lPolaczenie = new SqlConnection(pStringPolaczenia))
 			{
-				pPolaczenie.Open();
-				SqlTransaction pTranzakcja = pPolaczenie.BeginTransaction();
-				try { if (UPDATE(pPolaczenie, pTranzakcja)) { pTranzakcja.Commit(); return true; } else { pTranzakcja.Rollback(); return false; } }
-				catch { pTranzakcja.Rollback(); throw; }
-				finally { pTranzakcja.Dispose(); }
+				lPolaczenie.Open();
+				SqlTransaction lTranzakcja = lPolaczenie.BeginTransaction();
+				try { if (UPDATE(lPolaczenie, lTranzakcja)) { lTranzakcja.Commit(); return true; } else { lTranzakcja.Rollback(); return false; } }
+				catch { lTranzakcja.Rollback(); throw; }
+				finally { lTranzakcja.Dispose(); }
 			}
 		}
 

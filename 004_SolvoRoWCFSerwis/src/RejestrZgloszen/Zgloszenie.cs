@@ -2,8 +2,6 @@ using System;
 using System.Data.SqlClient;
 
 using System.Runtime.Serialization;
-using System.ServiceModel;
-using System.Windows.Forms;
 
 using SolvoRo.Fundament;
 
@@ -466,7 +464,7 @@ namespace SolvoRo.WCF.Serwis.RejestrZgloszen
 			}
 		}
 
-		public bool UPDATE(SqlConnection pPolaczenie, SqlTransaction pTranzakacja)
+		public bool UPDATE(SqlConnection pPolaczenie, SqlTransaction pTranzakcja)
 		{
 			const String SQL_UPDATE = "UPDATE K_RCP2016_ZGLOSZENIA SET " +
 				"ARCHIWALNE = @ARCHIWALNE" +
@@ -497,7 +495,7 @@ namespace SolvoRo.WCF.Serwis.RejestrZgloszen
 				lKomendaUPDATE.Parameters.AddWithValue("TYTUL", Tytul);
 				lKomendaUPDATE.Parameters.AddWithValue("ZGLASZAJACY", Zglaszajacy);
 				lKomendaUPDATE.Parameters.AddWithValue("ZMIENIAJACY", Zmieniajacy);
-				lKomendaUPDATE.Transaction = pTranzakacja;
+				lKomendaUPDATE.Transaction = pTranzakcja;
 
 				// True only if at least one row matched the GID; zero rows means no stored report
 				// has this identifier, and the caller learns that from the false result.
