@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using SolvoRo.WindowsForms.Fundament;
 
 namespace SolvoRo.WCF.Serwis
 {

@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
 using SolvoRo.Fundament;
-using SolvoRo.WindowsForms.Fundament;
 
 namespace SolvoRo.WCF.Serwis
 {
