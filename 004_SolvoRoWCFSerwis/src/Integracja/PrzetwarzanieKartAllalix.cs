@@ -99,19 +99,19 @@ namespace SolvoRo.WCF.Serwis.Integracja
 
                 await OdswiezKonfiguracjeAsync();
 
-                using (var _pasekPostepu = new OPasekPostepu(new ParametryPaskaPostepu()
+                using (var pasekPostepu = new OPasekPostepu(new ParametryPaskaPostepu()
                 {
                     CzyDrugiPasekPostepu = false,
                     CzyMozliwoscPrzerwania = true,
                     CzyOpis = false
                 }))
                 {
-                    _pasekPostepu.Text = $"Przetwarzanie dnia {pDzien:yyyy.MM.dd}";
-                    _pasekPostepu.StartPosition = pRodzic != null ? FormStartPosition.CenterParent : FormStartPosition.CenterScreen;
-                    _pasekPostepu.NapisGlownyText = "Trwa pobieranie listy osób...";
+                    pasekPostepu.Text = $"Przetwarzanie dnia {pDzien:yyyy.MM.dd}";
+                    pasekPostepu.StartPosition = pRodzic != null ? FormStartPosition.CenterParent : FormStartPosition.CenterScreen;
+                    pasekPostepu.NapisGlownyText = "Trwa pobieranie listy osób...";
 
                     if (!pCzyCichyTryb)
-                        _pasekPostepu.Show(pRodzic);
+                        pasekPostepu.Show(pRodzic);
 
                     var nrewidy = new List<int>();
 
@@ -148,27 +148,27 @@ namespace SolvoRo.WCF.Serwis.Integracja
 
                     if (!pCzyCichyTryb)
                     {
-                        _pasekPostepu.PasekGlowny.Minimum = 0;
-                        _pasekPostepu.PasekGlowny.Value = 0;
-                        _pasekPostepu.PasekGlowny.Maximum = nrewidy.Count;
-                        _pasekPostepu.PasekGlowny.Step = 1;
+                        pasekPostepu.PasekGlowny.Minimum = 0;
+                        pasekPostepu.PasekGlowny.Value = 0;
+                        pasekPostepu.PasekGlowny.Maximum = nrewidy.Count;
+                        pasekPostepu.PasekGlowny.Step = 1;
                     }
 
                     foreach (var nrewid in nrewidy)
                     {
                         if (!pCzyCichyTryb)
-                            _pasekPostepu.PasekGlowny.PerformStep();
+                            pasekPostepu.PasekGlowny.PerformStep();
 
                         // DoEvents keeps the progress window responsive and lets its cancel button
                         // set CzyPrzerwac. The check runs even in silent mode, when the window is
                         // never shown.
                         System.Windows.Forms.Application.DoEvents();
 
-                        if (_pasekPostepu.CzyPrzerwac)
+                        if (pasekPostepu.CzyPrzerwac)
                             throw new OperationCanceledException();
 
                         // The int argument selects the private per-person overload.
-                        var rezultatOsoby = await this.ImportujOdbiciaDormaKabaAsync(pDzien, nrewid, null, pCzyCichyTryb, pCzyRekursywnie, _pasekPostepu);
+                        var rezultatOsoby = await this.ImportujOdbiciaDormaKabaAsync(pDzien, nrewid, null, pCzyCichyTryb, pCzyRekursywnie, pasekPostepu);
 
                         // Insert(0) puts later messages on top, so the list reads newest first.
                         foreach (var komunikat in rezultatOsoby)
@@ -636,19 +636,19 @@ namespace SolvoRo.WCF.Serwis.Integracja
 
                 rezultat.Insert(0, new Komunikat(RodzajeKomunikatu.Informacja, "Rozpoczynam automatyczną akceptację odbić ALLALIX..."));
 
-                using (var _pasekPostepu = new OPasekPostepu(new ParametryPaskaPostepu()
+                using (var pasekPostepu = new OPasekPostepu(new ParametryPaskaPostepu()
                 {
                     CzyDrugiPasekPostepu = false,
                     CzyMozliwoscPrzerwania = true,
                     CzyOpis = false
                 }))
                 {
-                    _pasekPostepu.Text = $"Automatyczna akceptacja odbić dnia {pDzien:yyyy.MM.dd}";
-                    _pasekPostepu.StartPosition = pRodzic != null ? FormStartPosition.CenterParent : FormStartPosition.CenterScreen;
-                    _pasekPostepu.NapisGlownyText = "Trwa pobieranie listy osób...";
+                    pasekPostepu.Text = $"Automatyczna akceptacja odbić dnia {pDzien:yyyy.MM.dd}";
+                    pasekPostepu.StartPosition = pRodzic != null ? FormStartPosition.CenterParent : FormStartPosition.CenterScreen;
+                    pasekPostepu.NapisGlownyText = "Trwa pobieranie listy osób...";
 
                     if (!pCzyCichyTryb)
-                        _pasekPostepu.Show(pRodzic);
+                        pasekPostepu.Show(pRodzic);
 
                     var nrewidy = new List<int>();
 
@@ -681,20 +681,20 @@ namespace SolvoRo.WCF.Serwis.Integracja
 
                     if (!pCzyCichyTryb)
                     {
-                        _pasekPostepu.PasekGlowny.Minimum = 0;
-                        _pasekPostepu.PasekGlowny.Value = 0;
-                        _pasekPostepu.PasekGlowny.Maximum = nrewidy.Count;
-                        _pasekPostepu.PasekGlowny.Step = 1;
+                        pasekPostepu.PasekGlowny.Minimum = 0;
+                        pasekPostepu.PasekGlowny.Value = 0;
+                        pasekPostepu.PasekGlowny.Maximum = nrewidy.Count;
+                        pasekPostepu.PasekGlowny.Step = 1;
                     }
 
                     foreach (var nrewid in nrewidy)
                     {
                         if (!pCzyCichyTryb)
-                            _pasekPostepu.PasekGlowny.PerformStep();
+                            pasekPostepu.PasekGlowny.PerformStep();
 
                         System.Windows.Forms.Application.DoEvents();
 
-                        if (_pasekPostepu.CzyPrzerwac)
+                        if (pasekPostepu.CzyPrzerwac)
                             throw new OperationCanceledException();
 
                         // The int argument selects the private per-person overload, which takes no
